@@ -1,0 +1,194 @@
+namespace TortaVo.IXVELIN.Kaoqin
+{
+    partial class OrderS
+    {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Windows Form Designer generated code
+
+        private void InitializeComponent()
+        {
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(OrderS));
+            this.txtName1 = new System.Windows.Forms.TextBox();
+            this.lbName1 = new System.Windows.Forms.Label();
+            this.dtpStrTime = new System.Windows.Forms.DateTimePicker();
+            this.txtName0 = new System.Windows.Forms.TextBox();
+            this.lbStrTime = new System.Windows.Forms.Label();
+            this.lbName0 = new System.Windows.Forms.Label();
+            this.btnSave = new TortaVo.Common.Controls.ImageButton();
+            this.dtpEndTime = new System.Windows.Forms.DateTimePicker();
+            this.label1 = new System.Windows.Forms.Label();
+            this.syslink = new System.Windows.Forms.LinkLabel();
+            this.sysmsg = new System.Windows.Forms.Label();
+            this.SuspendLayout();
+            // 
+            // txtName1
+            // 
+            this.txtName1.AcceptsTab = true;
+            this.txtName1.Location = new System.Drawing.Point(25, 94);
+            this.txtName1.Name = "txtName1";
+            this.txtName1.Size = new System.Drawing.Size(27, 21);
+            this.txtName1.TabIndex = 43;
+            this.txtName1.Visible = false;
+            this.txtName1.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.txtName1_KeyPress);
+            // 
+            // lbName1
+            // 
+            this.lbName1.Location = new System.Drawing.Point(12, 91);
+            this.lbName1.Name = "lbName1";
+            this.lbName1.Size = new System.Drawing.Size(145, 15);
+            this.lbName1.TabIndex = 42;
+            this.lbName1.Text = "市别名称(外)";
+            this.lbName1.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.lbName1.Visible = false;
+            // 
+            // dtpStrTime
+            // 
+            this.dtpStrTime.CustomFormat = "HH:mm";
+            this.dtpStrTime.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
+            this.dtpStrTime.Location = new System.Drawing.Point(152, 40);
+            this.dtpStrTime.Name = "dtpStrTime";
+            this.dtpStrTime.ShowUpDown = true;
+            this.dtpStrTime.Size = new System.Drawing.Size(173, 21);
+            this.dtpStrTime.TabIndex = 41;
+            this.dtpStrTime.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.dtpStrTime_KeyPress);
+            // 
+            // txtName0
+            // 
+            this.txtName0.AcceptsTab = true;
+            this.txtName0.Location = new System.Drawing.Point(152, 9);
+            this.txtName0.Name = "txtName0";
+            this.txtName0.Size = new System.Drawing.Size(173, 21);
+            this.txtName0.TabIndex = 40;
+            this.txtName0.TextChanged += new System.EventHandler(this.txtName0_TextChanged);
+            this.txtName0.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.txtName0_KeyPress);
+            // 
+            // lbStrTime
+            // 
+            this.lbStrTime.Location = new System.Drawing.Point(1, 46);
+            this.lbStrTime.Name = "lbStrTime";
+            this.lbStrTime.Size = new System.Drawing.Size(145, 15);
+            this.lbStrTime.TabIndex = 39;
+            this.lbStrTime.Text = "上班时间";
+            this.lbStrTime.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            // 
+            // lbName0
+            // 
+            this.lbName0.Location = new System.Drawing.Point(1, 15);
+            this.lbName0.Name = "lbName0";
+            this.lbName0.Size = new System.Drawing.Size(145, 15);
+            this.lbName0.TabIndex = 38;
+            this.lbName0.Text = "市别名称(中)";
+            this.lbName0.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            // 
+            // btnSave
+            // 
+            this.btnSave.BackColor = System.Drawing.Color.Transparent;
+            this.btnSave.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("btnSave.BackgroundImage")));
+            this.btnSave.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
+            this.btnSave.FlatAppearance.BorderSize = 0;
+            this.btnSave.FlatAppearance.MouseDownBackColor = System.Drawing.Color.Transparent;
+            this.btnSave.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Transparent;
+            this.btnSave.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.btnSave.ForeColor = System.Drawing.Color.White;
+            this.btnSave.Location = new System.Drawing.Point(238, 106);
+            this.btnSave.Name = "btnSave";
+            this.btnSave.Size = new System.Drawing.Size(87, 29);
+            this.btnSave.TabIndex = 44;
+            this.btnSave.Text = "保  存";
+            this.btnSave.UseVisualStyleBackColor = true;
+            this.btnSave.Click += new System.EventHandler(this.btnSave_Click);
+            // 
+            // dtpEndTime
+            // 
+            this.dtpEndTime.CustomFormat = "HH:mm";
+            this.dtpEndTime.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
+            this.dtpEndTime.Location = new System.Drawing.Point(152, 70);
+            this.dtpEndTime.Name = "dtpEndTime";
+            this.dtpEndTime.ShowUpDown = true;
+            this.dtpEndTime.Size = new System.Drawing.Size(173, 21);
+            this.dtpEndTime.TabIndex = 147;
+            // 
+            // label1
+            // 
+            this.label1.Location = new System.Drawing.Point(1, 76);
+            this.label1.Name = "label1";
+            this.label1.Size = new System.Drawing.Size(145, 15);
+            this.label1.TabIndex = 146;
+            this.label1.Text = "下班时间";
+            this.label1.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            // 
+            // syslink
+            // 
+            this.syslink.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.syslink.AutoSize = true;
+            this.syslink.Font = new System.Drawing.Font("宋体", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
+            this.syslink.Location = new System.Drawing.Point(50, 136);
+            this.syslink.Name = "syslink";
+            this.syslink.Size = new System.Drawing.Size(31, 12);
+            this.syslink.TabIndex = 149;
+            this.syslink.TabStop = true;
+            this.syslink.Text = "马上升级";
+            this.syslink.Visible = false;
+            this.syslink.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.syslink_LinkClicked);
+            // 
+            // sysmsg
+            // 
+            this.sysmsg.AutoSize = true;
+            this.sysmsg.Font = new System.Drawing.Font("宋体", 10F);
+            this.sysmsg.ForeColor = System.Drawing.Color.Red;
+            this.sysmsg.Location = new System.Drawing.Point(49, 113);
+            this.sysmsg.Name = "sysmsg";
+            this.sysmsg.Size = new System.Drawing.Size(49, 14);
+            this.sysmsg.TabIndex = 148;
+            this.sysmsg.Text = "label2";
+            this.sysmsg.Visible = false;
+            // 
+            // OrderS
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ClientSize = new System.Drawing.Size(344, 167);
+            this.Controls.Add(this.syslink);
+            this.Controls.Add(this.sysmsg);
+            this.Controls.Add(this.dtpEndTime);
+            this.Controls.Add(this.label1);
+            this.Controls.Add(this.btnSave);
+            this.Controls.Add(this.txtName1);
+            this.Controls.Add(this.lbName1);
+            this.Controls.Add(this.dtpStrTime);
+            this.Controls.Add(this.txtName0);
+            this.Controls.Add(this.lbStrTime);
+            this.Controls.Add(this.lbName0);
+            this.Name = "OrderS";
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.Text = "市别管理";
+            this.Load += new System.EventHandler(this.OrderS_Load);
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+
+        #endregion
+
+        private System.Windows.Forms.TextBox txtName1;
+        private System.Windows.Forms.Label lbName1;
+        private System.Windows.Forms.DateTimePicker dtpStrTime;
+        private System.Windows.Forms.TextBox txtName0;
+        private System.Windows.Forms.Label lbStrTime;
+        private System.Windows.Forms.Label lbName0;
+        private TortaVo.Common.Controls.ImageButton btnSave;
+        private System.Windows.Forms.DateTimePicker dtpEndTime;
+        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.LinkLabel syslink;
+        private System.Windows.Forms.Label sysmsg;
+    }
+}

@@ -1,0 +1,778 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using TortaVo.Common.Controls;
+using TortaVo.Common.Function;
+using TortaVo.GPRTD.Statis;
+using TortaVo.GPRTSD;
+using TortaVo.GPSkin.Buttons;
+using TortaVo.GPSkin.Forms;
+using TortaVo.GPSkin.Labels;
+using TortaVo.GPSkin.Tips;
+using Newtonsoft.Json.Linq;
+using System.IO.Ports;
+using System.Management;
+using System.Collections.Specialized;
+using System.Diagnostics;
+using zkemkeeper; 
+using TortaVo.GPRTL;
+using TortaVo.Common;
+using System.IO;
+using TortaVo.IXVELIN.CouPons;
+using TortaVo.GPRTSD.Member;
+using TortaVo.GPRTA.Statis;
+using TortaVo.GPRTX;
+//添加记录日志引用
+using System.Web;
+using TortaVo.GPRTSD.Desk;
+using System.Web.UI;
+using TortaVo.GPRTSD.Systems;
+
+using TortaVo.GPRTSD.Systems.IncomePay;
+using System.Diagnostics.Eventing.Reader;
+using TortaVo.GPRTSC.HD;
+using Newtonsoft.Json;
+
+namespace TortaVo.OBRILIO
+{
+    public partial class MainC : SkinForm
+    {
+        
+        #region << 设置系统菜单 >>
+        
+        private void SetMenuInfo(String flag)
+        {
+            try
+            {
+                pnlSysMenu.Controls.Clear();
+                
+
+                // "HP" builds the fixed help page instead of a permission-based menu.
+                if (flag == "HP")
+                {
+
+                    GPButton box = new GPButton();
+                    box.Size = new System.Drawing.Size(110, 60);
+                    box.Text = "硬件说明";
+                    box.BaseColor = Color.YellowGreen;
+                    box.Location = new System.Drawing.Point(50, 100);
+                    box.Tag = "1002";
+                    box.Click += new EventHandler(ShowHelp);
+                    pnlSysMenu.Controls.Add(box);
+
+                     box = new GPButton();
+                    box.Size = new System.Drawing.Size(110, 60);
+                    box.Text = "基本功能说明";
+                    box.BaseColor = Color.YellowGreen;
+                    box.Location = new System.Drawing.Point(180, 100);
+                    box.Tag = "2001";
+                    box.Click += new EventHandler(ShowHelp);
+                    pnlSysMenu.Controls.Add(box);
+
+                    box = new GPButton();
+                    box.Size = new System.Drawing.Size(110, 60);
+                    box.Text = "会员说明";
+                    box.BaseColor = Color.YellowGreen;
+                    box.Location = new System.Drawing.Point(310, 100);
+                    box.Tag = "3001";
+                    box.Click += new EventHandler(ShowHelp);
+                    pnlSysMenu.Controls.Add(box);
+
+                    box = new GPButton();
+                    box.Size = new System.Drawing.Size(110, 60);
+                    box.Text = "库存说明";
+                    box.BaseColor = Color.YellowGreen;
+                    box.Location = new System.Drawing.Point(440, 100);
+                    box.Tag = "4001";
+                    box.Click += new EventHandler(ShowHelp);
+                    pnlSysMenu.Controls.Add(box);
+
+                    box = new GPButton();
+                    box.Size = new System.Drawing.Size(110, 60);
+                    box.Text = "前台说明";
+                    box.BaseColor = Color.YellowGreen;
+                    box.Location = new System.Drawing.Point(570, 100);
+                    box.Tag = "8001";
+                    box.Click += new EventHandler(ShowHelp);
+                    pnlSysMenu.Controls.Add(box);
+
+                    box = new GPButton();
+                    box.Size = new System.Drawing.Size(110, 60);
+                    box.Text = "关于我们";
+                    box.BaseColor = Color.YellowGreen;
+                    box.Location = new System.Drawing.Point(700, 100);
+                    box.Tag = "gywm";
+                    box.Click += new EventHandler(ShowHelp);
+                    pnlSysMenu.Controls.Add(box);
+
+                  
+                    PictureBox pictureBox1 = new PictureBox();
+                    pictureBox1.Image = TortaVo.Properties.Resources.haocanyin;//主界面二维码                   
+                    pictureBox1.Location = new System.Drawing.Point(300, 200);
+                    pictureBox1.Name = "pictureBox1";
+                    pictureBox1.Size = new System.Drawing.Size(120, 120);
+                    pictureBox1.SizeMode = PictureBoxSizeMode.StretchImage;
+                    pnlSysMenu.Controls.Add(pictureBox1);
+
+                    Label label = new Label();
+                    label.AutoSize = true;
+                    label.ForeColor = System.Drawing.SystemColors.HotTrack;
+                    label.Location = new System.Drawing.Point(290, 330);
+                    label.Name = "label3";
+                    label.Size = new System.Drawing.Size(173, 12);
+                    label.Text = "扫描上方二维码连接客服";
+                    pnlSysMenu.Controls.Add(label);
+                }
+                else {
+                    
+                    // Single quotes are doubled for the SQL literals, and a null flag becomes an
+                    // empty string.
+                    string safeFlag = ("" + flag).Replace("'", "''");
+
+                    DataTable dtMenu;
+                    // Lists the entries under the chosen group. MenuTire must start with flag, and
+                    // the flag + "0000" entry is left out. The ORDER BY sets the on-screen order
+                    // of the buttons.
+                    dtMenu = SqlHelper.ExecuteTables("SELECT MenuTire, MenuTitle0 , MenuTitle1, MenuPath, Keys " +
+                        "FROM TBProgram WHERE SystemFlag=0 AND UseYn=0 and MenuTire like '" + safeFlag + "%' and MenuTire<>'" + safeFlag + "0000' ORDER BY MenuTire");
+
+                    DataTable dtPower;
+                    dtPower = SqlHelper.ExecuteTables("SELECT MenuTire FROM TBUserPower WHERE UserID='" + ("" + ParamInfo.USER_ID).Replace("'", "''") + "' ORDER BY MenuTire");
+
+                    int countHeight = 100;
+                    int iCount = 0;
+
+                    int sx = 0;
+
+                   
+
+                    for (int i = 0; i < dtMenu.Rows.Count; i++)
+                    {
+                        // Starts a new row once six buttons have been placed. sx counts only
+                        // buttons that passed the filters below, so skipped entries leave no gap.
+                        // Columns sit at x = 130 * iCount + 50 (50, 180 … 700) and rows step down
+                        // 100 px from y = 100.
+                        if (sx % 6 == 0 && sx>0)
+                        {
+                            countHeight += 100;
+                            iCount = 0;
+                        }
+
+
+                        if (ParamInfo.SYS_TYPE == "2")
+                        {
+                            if (dtMenu.Rows[i]["MenuPath"].ToString().Trim().IndexOf("UnitM") > 0 ||
+                              dtMenu.Rows[i]["MenuPath"].ToString().Trim().IndexOf("MoreM") > 0 ||
+                              dtMenu.Rows[i]["MenuPath"].ToString().Trim().IndexOf("GoodsM") > 0 ||
+                              dtMenu.Rows[i]["MenuPath"].ToString().Trim().IndexOf("SetMenuM") > 0 ||
+                               dtMenu.Rows[i]["MenuPath"].ToString().Trim().IndexOf("HotMenuM") > 0 ||
+                                dtMenu.Rows[i]["MenuPath"].ToString().Trim().IndexOf("ConsumablesM") > 0 ||
+                                 dtMenu.Rows[i]["MenuPath"].ToString().Trim().IndexOf("RawM") > 0 ||
+                                 dtMenu.Rows[i]["MenuPath"].ToString().Trim().IndexOf("RingM") > 0
+                              ) continue;
+
+                        }
+                        else
+                        {
+                            // Outside SYS_TYPE "2", any entry whose path contains AllocationM
+                            // after its first character is not shown.
+                            if (dtMenu.Rows[i]["MenuPath"].ToString().Trim().IndexOf("AllocationM") > 0) continue;
+
+
+                        }
+
+                        if (ParamInfo.MSW_IP == "vendor-cloud.example")
+                        {
+                            if (dtMenu.Rows[i]["MenuPath"].ToString().Trim().IndexOf("Guanggao") > 0 ||
+                              dtMenu.Rows[i]["MenuPath"].ToString().Trim().IndexOf("JopM") > 0 ||
+                              dtMenu.Rows[i]["MenuPath"].ToString().Trim().IndexOf("Tuangou") > 0 ||
+                             dtMenu.Rows[i]["MenuPath"].ToString().Trim().IndexOf("CouponM") > 0
+                              ) continue;
+                            sx++;
+                        }
+                        else {
+                            sx++;
+                        }
+                        GPButton box = new GPButton();
+                        box.Text = dtMenu.Rows[i]["MenuTitle0"].ToString();
+                        box.Size = new System.Drawing.Size(110, 60);
+                        box.BaseColor = Color.YellowGreen;
+                        box.Location = new System.Drawing.Point(130 * iCount+50 , countHeight);
+                        box.Tag = "TortaVo.IXVELIN." + dtMenu.Rows[i]["MenuPath"].ToString().Trim();
+                        box.Click += new EventHandler(ShowSubForm);
+
+                        // A button stays visible but disabled when the user has no TBUserPower row
+                        // with the same MenuTire.
+                        if (dtPower.Select("MenuTire='" + dtMenu.Rows[i]["MenuTire"].ToString() + "'").Length == 0)
+                        {                            
+                           box.Enabled = false;
+                          
+                        }
+                       
+                            pnlSysMenu.Controls.Add(box);
+                       
+
+                        iCount++;
+                        
+                    }
+
+                    if (flag == "07")
+                    {
+                        // The QR image is cached in the working directory. It is fetched again
+                        // only when the file is missing, SHOP_ID is empty, or SHOP_ID equals this
+                        // fixed value.
+                        if (File.Exists("PRINT_TAGE_XCX.JPG") && (ParamInfo.SHOP_ID != "" && ParamInfo.SHOP_ID != "13800000000"))
+                        { }
+                        else {
+                            
+                            NameValueCollection nvCollection = new NameValueCollection();
+
+                            nvCollection.Add("var_data", ParamInfo.VPN_ID);
+
+
+                            BaseForm bf = new BaseForm();
+
+                            // The service returns the image as Base64 text. FromBase64String
+                            // throws on anything else, and the catch at the end of the method
+                            // reports it.
+                            string cuponAd = bf.LoadingYun(nvCollection,ParamInfo.HTTPS + ParamInfo.MSW_IP + "/Shops/Haocanyin_V2/XCXQRCodeCreate/0?sid=" + ParamInfo.SHOP_ID);
+                            byte[] bytes = Convert.FromBase64String(cuponAd);
+                            using (MemoryStream ms = new MemoryStream(bytes, 0, bytes.Length))
+                            {
+                                ms.Write(bytes, 0, bytes.Length);
+
+                                System.Drawing.Image.FromStream(ms, true).Save("PRINT_TAGE_XCX.JPG");
+                            }
+                        }
+                        PictureBox pictureBox1 = new PictureBox();
+                        // Loads from the file path. If the file was never written, this throws and
+                        // the catch shows the error instead of the menu image.
+                        pictureBox1.Load("PRINT_TAGE_XCX.JPG");
+                        pictureBox1.Location = new System.Drawing.Point(320, 30);
+                        pictureBox1.Name = "pictureBox1";
+                        pictureBox1.Size = new System.Drawing.Size(200, 200);
+                        pictureBox1.SizeMode = PictureBoxSizeMode.StretchImage;
+                        pnlSysMenu.Controls.Add(pictureBox1);
+
+                        Label label = new Label();
+                        label.AutoSize = true;
+                        label.ForeColor = System.Drawing.SystemColors.HotTrack;
+                        label.Location = new System.Drawing.Point(310, 240);
+                        label.Name = "label3";
+                        label.Size = new System.Drawing.Size(173, 12);
+                        label.Font = new System.Drawing.Font("宋体", 22F);
+                        label.Text = "本店免费小程序";
+                        pnlSysMenu.Controls.Add(label);
+                    }
+                
+                }
+               
+            }
+            catch (Exception err)
+            { MessageBox.Show(err.Message, "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error); ; }
+        }
+
+        private void ShowHelp(object sender, EventArgs e)
+        {
+            // "gywm" opens the About dialog. Any other Tag is appended to the help page URL.
+            if ((sender as GPButton).Tag.ToString()=="gywm")
+            {
+                new TortaVo.IXVELIN.Systems.frmAbout().ShowDialog();
+            }else{
+            System.Diagnostics.Process.Start(ParamInfo.HTTPS + ParamInfo.MSW_IP + "/Haocanyin/View" + (sender as GPButton).Tag.ToString());
+            }
+        }
+
+        #endregion
+        
+        #region << 打开子窗体 >>
+        
+        private void ShowSubForm(object sender, EventArgs e)
+        {
+            try
+            {
+                // Any open MDI child is closed before a module opens, so only one module window is
+                // shown at a time.
+                for (int i = 0; i < MdiChildren.Length; i++)
+                {
+                    MdiChildren[i].Close();
+                }
+                GPButton box = (GPButton)sender;
+
+                if (box.Tag.ToString().Equals(string.Empty))
+                {
+                    return;
+                }
+
+                // Only the text after the last '.' of the type name is compared. These entries
+                // open web pages or messages and return before any form is created.
+                if (box.Tag.ToString().Trim().Substring(box.Tag.ToString().Trim().LastIndexOf(".") + 1) == "CouponM")
+                {
+                    // LOGIN_GUBUM above 1 opens the general coupon page. Otherwise the page is
+                    // opened with this shop's id.
+                    if (ParamInfo.LOGIN_GUBUM > 1)
+                    {
+                        System.Diagnostics.Process.Start(ParamInfo.HTTPS + ParamInfo.MSW_IP + "/Coupon");
+                    }
+                    else
+                    {
+                        System.Diagnostics.Process.Start(ParamInfo.HTTPS + ParamInfo.MSW_IP + "/Shops/Coupons/systemLogin/0?c_uid=" + ParamInfo.SHOP_ID);
+                    }
+                    
+                    return;
+                }
+
+                if (box.Tag.ToString().Trim().Substring(box.Tag.ToString().Trim().LastIndexOf(".") + 1) == "JopM")
+                {
+                    System.Diagnostics.Process.Start(ParamInfo.HTTPS + ParamInfo.MSW_IP + "/Job");
+                    return;
+                }
+
+                if (box.Tag.ToString().Trim().Substring(box.Tag.ToString().Trim().LastIndexOf(".") + 1) == "Guanggao")
+                {
+                    System.Diagnostics.Process.Start(ParamInfo.HTTPS + ParamInfo.MSW_IP + "/About?flg=01");
+                    return;
+                }
+                
+                if (box.Tag.ToString().Trim().Substring(box.Tag.ToString().Trim().LastIndexOf(".") + 1) == "Tuangou")
+                {
+                    // Group buying needs LOGIN_GUBUM of 2 or more. Below that, the registration
+                    // dialog opens and nothing is launched.
+                    if (ParamInfo.LOGIN_GUBUM < 2)
+                    {
+                        MessageBox.Show("因未申请网络认证,不能使用此功能！", "网络认证");
+                        new Register().ShowDialog();
+                        return;
+                    }
+
+                    System.Diagnostics.Process.Start(ParamInfo.HTTPS + ParamInfo.MSW_IP + "/Malls/systemLogin/0?shopId=" + ParamInfo.SHOP_ID);
+                    return;
+                }
+
+                if (box.Tag.ToString().Trim().Substring(box.Tag.ToString().Trim().LastIndexOf(".") + 1) == "MemberM")
+                {
+                    MessageBox.Show("连锁店功能开发中，敬请期待！！", "连锁店开发中");
+                    return;
+                }
+
+                if (box.Tag.ToString().Trim().Substring(box.Tag.ToString().Trim().LastIndexOf(".") + 1) == "GoodsM")
+                {
+                    //点菜宝为触摸屏
+                    if (ParamInfo.ISUSETOUCH=="2" || ParamInfo.ISUSETOUCH == "3")
+                    {
+                       // This changes the button's Tag itself, so later clicks on the same button
+                       // go straight to GoodsC.
+                       box.Tag= box.Tag.ToString().Replace("GoodsM","GoodsC");
+                    }
+                }
+                
+                Form frm;
+                object tm = null;
+
+                // 实例化要打开的窗体
+                Assembly ass = Assembly.LoadFrom("DRAMEVAN.exe");
+                // Tag holds the full type name built from "TortaVo.IXVELIN." plus MenuPath, so the
+                // form is created by reflection from DRAMEVAN.exe, resolved against the current
+                // directory. If the type is not found, GetType returns null, CreateInstance
+                // throws, and the catch below shows the message.
+                Type aass = ass.GetType(box.Tag.ToString().Trim().Substring(0, box.Tag.ToString().Trim().Length));
+                tm = Activator.CreateInstance(aass);
+                frm = (Form)tm;
+                frm.Text = box.Text;
+				frm.StartPosition = FormStartPosition.CenterScreen;
+                // 调用从基类中继承过来的方法
+                frm.ShowDialog(this);
+            }
+            catch (Exception err)
+            { MessageBox.Show(err.Message, "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error); ; }
+        }
+
+        #endregion
+
+        #region << 扫描商品 >>
+
+        // 条形码扫描
+        private void Listener_ScanerEvent(ScanerHook.ScanerCodes codes)
+        {
+            // Scans are ignored unless this form is the active one, so input meant for a dialog is
+            // not routed here.
+            if (!(this == Form.ActiveForm)) return;           
+
+            // The visible panel decides where a scan goes: payment, the card box (only when
+            // WRITECARDID is "1"), or the item box. Results of one character or less are dropped.
+            if (pnlWX.Visible)
+            {
+                if (codes.Result.Length > 1)
+                {
+                    BarcodePay(codes.Result);
+                }
+            }
+            else if (pnlCC.Visible)
+            {
+                if (codes.Result.Length > 1 && ParamInfo.WRITECARDID == "1")
+                {
+                    txtCardCC.Text = codes.Result;
+                }
+            }
+            else
+            {
+                if (codes.Result.Length > 1)
+                {
+                    txtID.Focus();
+                }
+            }
+        }
+        
+        #endregion
+
+        #region << 扫描条码、商品编码查找 >>
+
+        private void txtID_KeyUp(object sender, KeyEventArgs e)
+        {
+            if (strFlag == 1)
+                return;
+
+            if (e.KeyValue == 13)
+            {
+                // isAct set to 1 stops a second pass of the same Enter key.
+                if (isAct == 1) //处理会执行两次，有的话第二次不执行
+                {
+                    return;
+                }
+
+
+               
+                // An empty Enter hides the suggestion grid and adds nothing.
+                if (txtID.Text.Trim() == "")
+                {
+                    gvList.Visible = false;
+
+                    txtID.Focus();
+                    txtID.Select(txtID.Text.Length, 0);
+                    return;
+
+                }
+
+                // An 18-character code starting with '9' carries a six-character MenuID in
+                // positions 1–6. For example, the code 9 + 000123 + 11 more characters looks up
+                // MenuID "000123". A missing row and a null IsSeason are both rejected.
+                if (txtID.Text.Length == 18 && txtID.Text.Substring(0,1)=="9")
+                {
+                    object a = SqlHelper.ExecuteScalar("select IsSeason from TBMenuList where MenuID='" + txtID.Text.Substring(1, 6).Replace("'", "''") + "'");
+                    if (a is DBNull || a == null)
+                    {
+                        bf.ShowMsg("条码有误，商品不存在！");
+                        txtID.Text = "";
+                        txtID.Focus();
+                        txtID.Select(0, txtID.Text.Length);
+                        return;
+                    }
+                    else
+                    {
+
+						AddConsumCZ(txtID.Text);
+                        return;
+                    }
+                }
+                else if (gvList.Visible == true)
+                {
+
+                    if (gvList.Rows.Count == 0)
+                    {
+                        bf.ShowMsg("请选择要增加的商品信息！");
+                        txtID.Text = "";
+                        txtID.Focus();
+                        txtID.Select(0, txtID.Text.Length);
+                        return;
+                    }
+
+                    if (gvList.CurrentRow == null)
+                    {
+                        bf.ShowMsg("请选择要增加的商品信息！");
+                        txtID.Text = "";
+                        txtID.Focus();
+                        txtID.Select(0, txtID.Text.Length);
+                        return;
+                    }
+
+                    AddConsum();
+                    txtID.Focus();
+                    txtID.Text = "";
+                   
+
+                    txtID.Select(0, txtID.Text.Length);
+
+                    gvList.Visible = false;
+
+                }
+                else
+                {
+                    if (txtID.Text.Trim() == "")
+                    {
+                        gvList.Visible = false;
+
+                        txtID.Focus();
+                        txtID.Select(txtID.Text.Length, 0);
+                        return;
+
+                    }
+
+                    string keyword = txtID.Text.Replace("'", "''");
+
+                    // Three unioned searches are run: MenuID or QueryID equal to the text plus
+                    // "1", equal to the text itself, and containing the text while not equal to
+                    // either. The whole result is sorted by COrderID and OrderID0, so exact
+                    // matches are not forced to the top.
+                    strCom = "select * from (";
+
+                    strCom += "SELECT MenuID MenuID0,MenuName0,UnitName0,SPrice SPrice0,Stock Stock0,IsSale IsGuqing0,IsStock IsStock0,CPrice CPrice0,MPrice MPrice0,Rate Rate0," +
+                        "PlaceID PlaceID0,UnitID UnitID0,ClassID ClassID0,ClassName0,COrderID,OrderID OrderID0,IsCompo IsCompo0,IsDiscount IsDiscount0 FROM ViewMenuList" +
+                        " WHERE ClassID<>1 AND ClassID<>3 AND IsSale=1 AND IsStop=0 AND UseYn=0 AND (MenuID = '" + keyword + "1' OR QueryID  = '" + keyword + "1')";
+
+                    strCom += " union all ";
+
+                    strCom += "SELECT MenuID MenuID0,MenuName0,UnitName0,SPrice SPrice0,Stock Stock0,IsSale IsGuqing0,IsStock IsStock0,CPrice CPrice0,MPrice MPrice0,Rate Rate0," +
+                        "PlaceID PlaceID0,UnitID UnitID0,ClassID ClassID0,ClassName0,COrderID,OrderID OrderID0,IsCompo IsCompo0,IsDiscount IsDiscount0 FROM ViewMenuList" +
+                        " WHERE ClassID<>1 AND ClassID<>3 AND IsSale=1 AND IsStop=0 AND UseYn=0 AND (MenuID = '" + keyword + "' OR QueryID  = '" + keyword + "')";
+
+                    strCom += " union all ";
+
+                    strCom += "SELECT MenuID MenuID0,MenuName0,UnitName0,SPrice SPrice0,Stock Stock0,IsSale IsGuqing0,IsStock IsStock0,CPrice CPrice0,MPrice MPrice0,Rate Rate0," +
+                        "PlaceID PlaceID0,UnitID UnitID0,ClassID ClassID0,ClassName0,COrderID,OrderID OrderID0,IsCompo IsCompo0,IsDiscount IsDiscount0 FROM ViewMenuList" +
+                        " WHERE ClassID<>1 AND ClassID<>3 AND IsSale=1 AND IsStop=0 AND UseYn=0 AND (MenuID <> '" + keyword + "1' and MenuID <> '" + keyword + "' and QueryID  <> '" + keyword + "' and QueryID  <> '" + keyword + "1') AND (MenuID LIKE '%" + keyword + "%' OR QueryID  LIKE '%" + keyword + "%') ";
+
+                    strCom += ") ts order by ts.COrderID,ts.OrderID0";
+
+                    DataTable tabMenu = SqlHelper.ExecuteTables(strCom);
+
+                    if (tabMenu.Rows.Count == 0)
+                    {
+                        bf.ShowMsg("条码有误，商品不存在！");
+
+                        gvList.Visible = false;
+
+                        txtID.Focus();
+                        txtID.Select(txtID.Text.Length, 0);
+                        return;
+                    }
+                    else if (tabMenu.Rows.Count == 1)
+                    {
+                        // A single hit is passed on as the typed text, and AddConsumScan then
+                        // looks for MenuID equal to that text plus "1".
+                        AddConsumScan(txtID.Text);
+                    }
+                    else
+                    {
+                        // With several hits, the grid is shown, and the next Enter adds its
+                        // current row through the branch above.
+                        gvList.Visible = true;
+                        gvList.DataSource = tabMenu;
+
+                        txtID.Focus();
+                        txtID.Select(txtID.Text.Length, 0);
+                    }
+                }
+            }
+
+            e.Handled = true;
+
+            txtID.Focus();
+            txtID.Select(txtID.Text.Length, 0);
+        }
+        
+        #endregion
+
+        #region << 删除商品 >>
+        //键位对应表： http://vb.net-informations.com/keyboard/keyboard_key_constants.htm
+        private void gvConsum_KeyUp(object sender, KeyEventArgs e)
+        {
+            if (e.KeyValue == 46)
+            {
+                if (gvConsum.Items.Count > 0)
+                {
+                    if (gvConsum.SelectedItems.Count > 0)
+                    {
+                        int iIndex = gvConsum.SelectedItems[0].Index;
+
+                        // txtPriceY drops by the row's Price and txtPrice by SPrice times Counts.
+                        // For example, with SPrice 12.0, Counts 2 and a total of 30.0, txtPrice
+                        // becomes 6.0.
+                        txtPriceY.Text = Convert.ToDecimal(Convert.ToDecimal(txtPriceY.Text) - Convert.ToDecimal(dtConsum.Rows[iIndex]["Price"])).ToString("0.0");
+
+                        txtPrice.Text = Convert.ToDecimal(Convert.ToDecimal(txtPrice.Text) - (Convert.ToDecimal(dtConsum.Rows[iIndex]["SPrice"]) * Convert.ToDecimal(dtConsum.Rows[iIndex]["Counts"]))).ToString("0.0");
+
+                        // Each ListView item sits at the same index as its row in dtConsum, so
+                        // removing both by iIndex keeps them aligned. The totals above must be
+                        // reduced before the row is deleted, because they read from it.
+                        dtConsum.Rows[iIndex].Delete();
+
+                        gvConsum.Items[iIndex].Remove();
+
+                        // After a delete, the item now at the same index is selected. If the last
+                        // line was removed, the one before it is selected.
+                        if (gvConsum.Items.Count > iIndex)
+                        {
+                            gvConsum.Items[iIndex].Selected = true;
+                        }
+                        else
+                        {
+                            if (iIndex > 0)
+                                gvConsum.Items[iIndex - 1].Selected = true;
+                            else if (gvConsum.Items.Count > 0)
+                                gvConsum.Items[iIndex].Selected = true;
+                        }
+                        CheckDisCountInfo();
+                        
+
+                    }
+                }
+            }
+            else if (e.KeyValue > 64 && e.KeyValue < 91)
+            {
+                //A-Z
+                txtID.Focus();
+                txtID.Text = Convert.ToString(e.KeyCode);
+                txtID.Select(txtID.Text.Length, txtID.Text.Length);
+            }
+            else if (e.KeyValue > 47 && e.KeyValue < 58)
+            {
+                //0-9
+                txtID.Focus();
+                txtID.Text = Convert.ToString(Convert.ToInt32(e.KeyValue) - 48);
+                txtID.Select(txtID.Text.Length, txtID.Text.Length);
+            }
+            else if (e.KeyValue > 95 && e.KeyValue < 106)
+            {
+                //0-9
+                txtID.Focus();
+                txtID.Text = Convert.ToString(Convert.ToInt32(e.KeyValue) - 96);
+                txtID.Select(txtID.Text.Length, txtID.Text.Length);
+            }
+        }
+
+        #endregion
+
+        #region << 点菜宝-扫描加菜 >>
+
+        public delegate string AddConsumScanDelegate(string menuId);
+
+        private string AddConsumScan(string menuId)
+        {
+            // When called from a non-UI thread, the call is queued on the UI thread and "" is
+            // returned at once. The queued call's own return value is not seen by the caller.
+            if (InvokeRequired)
+            {
+                BeginInvoke(new AddConsumScanDelegate(AddConsumScan), new object[] { menuId });
+            }
+            else
+            {
+                try
+                {
+                    //查询菜品
+
+                    strCom = "SELECT MenuID,MenuName0 MenuName,UnitName0 UnitName,SPrice,Stock,IsSale IsGuqing,IsStock," +
+                             "CPrice,MPrice,Rate,PlaceID,UnitID,ClassID,ClassName0 ClassName,IsCompo,IsDiscount FROM ViewMenuList WHERE ClassID<>1 AND ClassID<>3 AND IsSale=1 AND IsStop=0 AND UseYn=0 AND MenuID = '" + ("" + menuId).Replace("'", "''") + "1'";
+
+
+                    DataTable dt1 = SqlHelper.ExecuteTables(strCom);
+
+                    if (dt1.Rows.Count == 0)
+                    {
+                        bf.ShowMsg("条码有误，商品不存在！");
+                        return "";
+                    }
+
+                    // Stock at zero or below only raises a warning. The item is still added.
+                    if (dt1.Rows[0]["IsStock"].ToString() == "1")
+                        if (Convert.ToDecimal(dt1.Rows[0]["Stock"].ToString()) <= 0)
+                            bf.ShowMsg("此产品库存不足！");
+
+                    DataRow dr1 = dtConsum.NewRow();
+
+                    dr1["MenuID"] = dt1.Rows[0]["MenuID"].ToString();
+
+                    dr1["MenuName"] = dt1.Rows[0]["MenuName"].ToString();
+                    dr1["ClassID"] = dt1.Rows[0]["ClassID"].ToString();
+                    // SPrice and PriceZ are stored rounded to one decimal, so an SPrice of 12.35
+                    // is stored as 12.4. The second ListView column shows the raw, unrounded
+                    // SPrice.
+                    dr1["SPrice"] = Convert.ToDecimal(dt1.Rows[0]["SPrice"].ToString()).ToString("0.0");
+
+                    dr1["Discount"] = "1";
+
+                    dr1["PriceZ"] = Convert.ToDecimal(dt1.Rows[0]["SPrice"].ToString()).ToString("0.0");
+                    dr1["Counts"] = "1";
+
+                    // A new line always starts with Counts 1 and Discount 1, so Price equals
+                    // PriceZ.
+                    dr1["Price"] = Convert.ToDecimal(Convert.ToDecimal(dr1["PriceZ"]) * Convert.ToDecimal(dr1["Counts"])) ;
+                    dr1["UnitName"] = dt1.Rows[0]["UnitName"].ToString();
+                    dr1["ClassName"] = dt1.Rows[0]["ClassName"].ToString();
+                    dr1["InDate"] = gf.GetServerTime();
+                    dr1["InUser"] = ParamInfo.USER_NAME;
+                    dr1["UnitID"] = dt1.Rows[0]["UnitID"].ToString();
+                    dr1["CPrice"] = dt1.Rows[0]["CPrice"].ToString();
+                    dr1["MPrice"] = dt1.Rows[0]["MPrice"].ToString();
+                    dr1["Rate"] = dt1.Rows[0]["Rate"].ToString();
+                    dr1["PlaceID"] = dt1.Rows[0]["PlaceID"].ToString();
+                    dr1["InFlag"] = "1";
+                    dr1["BuyFlag"] = "1";
+                    dr1["Memos"] = "";
+                    dr1["TargetID"] = "";
+                    dr1["OrderNo"] = "0";
+                    dr1["IsStock"] = dt1.Rows[0]["IsStock"].ToString();
+                    dr1["MenuType"] = dt1.Rows[0]["IsCompo"].ToString();
+                    dr1["CountFlag"] = "1";
+                    dr1["IsDiscount"] = dt1.Rows[0]["IsDiscount"].ToString();
+                    dr1["IsChengzhong"] = "0";  //是否称重标识
+
+                    dtConsum.Rows.Add(dr1);
+
+                    ListViewItem itemX;
+
+                    itemX = new ListViewItem(new[] { dt1.Rows[0]["MenuName"].ToString(),
+                                                      dt1.Rows[0]["SPrice"].ToString(),
+                                                      Convert.ToDecimal(Convert.ToDecimal(dt1.Rows[0]["SPrice"].ToString()) * Convert.ToDecimal(dr1["Discount"])).ToString("0.0"),
+                                                      "1.0",
+                                                       Convert.ToDecimal(Convert.ToDecimal(dr1["PriceZ"]) * Convert.ToDecimal(dr1["Counts"])).ToString("0.0")
+                                                                      });
+
+                    gvConsum.Items.Add(itemX);
+                    gvConsum.Items[gvConsum.Items.Count - 1].Selected = true;
+                    gvConsum.SelectedItems[0].Focused = true;
+                    CheckDisCountInfo();
+                    if (ParamInfo.KEXIAN != "0")
+                    {
+                        try
+                        {
+                            // Opens the port named "COM" + KEXIAN at 2400 baud, 8 data bits and
+                            // one stop bit, then shows the order total from txtPriceY.
+                            disliay = new CustomerDisplay("COM" + ParamInfo.KEXIAN, int.Parse("2400"), StopBits.One.ToString(), 8);
+                            disliay.DispiayType = CustomerDispiayType.Total;
+                            disliay.DisplayData(txtPriceY.Text);//调用该方法，向客户显示窗口传入商品名称，该方法与商品名称调用位置放在一起即可
+                        }
+                        catch (Exception err)
+                        {
+                            // A display failure returns its message instead of throwing. By this
+                            // point the item is already in the order.
+                            return err.Message;
+                        }
+                    }
+                }
+                catch (Exception err)
+                {
+                    throw err;
+                }
+            }
+
+            return "";
+        }
+
+        #endregion
+    }
+
+
+}
