@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using TortaVo.Common.Controls;
 using TortaVo.Common.Function;
-using TortaVo.Common.Resource;
 using TortaVo.Properties;
 #endregion
 

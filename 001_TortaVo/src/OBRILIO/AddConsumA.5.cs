@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Data;
-using TortaVo.Common.GUI;
 using TortaVo.Common.Function;
-using TortaVo.Common.DAL;
 using System.Data.SQLite;
 using TortaVo.Common.Controls;
 using System.Drawing;
-using TortaVo.Common.Log;
 namespace TortaVo.OBRILIO
 {
     public partial class AddConsumA : BaseForm

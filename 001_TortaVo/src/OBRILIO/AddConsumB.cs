@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using System.Collections.Specialized;
 using TortaVo.Common.Controls;
 using TortaVo.Common.Function;
-using TortaVo.GPSkin;//自定义控件 皮肤
 using System.Data.SqlTypes;
 using System.Reflection;  //调用com添加引用
 

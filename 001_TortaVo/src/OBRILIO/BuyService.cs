@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Text;
 using System.Data.SqlClient;
-using DRAMEVAN_Library;
 
 namespace TortaVo.OBRILIO
 {

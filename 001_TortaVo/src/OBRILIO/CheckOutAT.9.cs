@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Data.SqlClient;
-using TortaVo.CommonClass;
 namespace TortaVo.OBRILIO
 {
     public partial class CheckOutAT : TortaVo.Common.Controls.BaseForm

@@ -7,8 +7,6 @@ using TortaVo.Common.Controls;
 using TortaVo.Common.Function;
 using System.IO.Ports;
 using System.Xml.Serialization;
-using TortaVo.Utility.Xml;
-using OEM;
 
 namespace TortaVo.OBRILIO
 {
@@ -217,7 +215,6 @@ namespace TortaVo.OBRILIO
         private Label WXYS;
         private Label label7;
         private Timer tmAdd;
-        private IContainer components = null;
 
         #endregion
         #region 构造函数

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using TortaVo.Common.Function;
-using DrameVan.Controls;
 using TortaVo.Common.Controls;
-using TortaVo.Common.CtrHelper;
 using System.Drawing.Drawing2D;
 
 

@@ -2,8 +2,6 @@ namespace TortaVo.OBRILIO
 {
     using TortaVo.Common.Controls;
     using TortaVo.Common.Function;
-    using TortaVo.Common.GTools;
-    using TortaVo.NORNEREL;
     using System;
     using System.Drawing;
     using System.Drawing.Imaging;

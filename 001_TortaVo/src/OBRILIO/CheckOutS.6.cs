@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using TortaVo.Common.Function;
 using TortaVo.Common.Controls;
-using TortaVo.OBRILIO.Print;
 using TortaVo.Common;
 
 namespace TortaVo.OBRILIO

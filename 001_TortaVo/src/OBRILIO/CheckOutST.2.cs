@@ -7,7 +7,6 @@ using System.Net.Sockets;
 using System.Windows.Forms;
 using TortaVo.Common.Function;
 using TortaVo.Common.Controls;
-using TortaVo.Common.Media;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

@@ -1,7 +1,6 @@
 namespace TortaVo.OBRILIO
 {
     using TortaVo.Common.Controls;
-    using TortaVo.Common.Data;
     using TortaVo.Common.Function;
     using TortaVo.IXVELIN.Systems;
     using TortaVo.Properties;

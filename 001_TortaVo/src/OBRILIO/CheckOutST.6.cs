@@ -9,7 +9,6 @@ using System.Collections;
 using System.Collections.Specialized;
 using System.Windows.Forms;
 using System.Data.OleDb;
-using Microsoft.Reporting.WinForms;
 using System.Data.SQLite;
 using System.Management;
 using TortaVo.Common.Function;

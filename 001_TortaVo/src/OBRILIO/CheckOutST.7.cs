@@ -1,12 +1,10 @@
 using System;
 using System.Windows;
 using System.Windows.Forms;
-using TortaVo.Common.DBUtility;
 using TortaVo.Common.Controls;
 using System.Data;
 using System.Drawing;
 using TortaVo.Common.Function;
-using TortaVo.Common.WordPrint;
 using System.Data.SqlClient;
 using Newtonsoft.Json;
 

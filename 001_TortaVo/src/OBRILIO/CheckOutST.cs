@@ -8,22 +8,12 @@ using System.Windows.Forms;
 using System.Management;
 using TortaVo.Common.Function;
 using TortaVo.Common.Controls;
-using DRAMEVAN.Library;
 
-using Common.Func;
-using RALROLIN.BLL.Core;
-using RALROLIN.Model;
 using System.Drawing.Imaging;
 using RALROLIN.SDO;
 using static RALROLIN.SDO.WxSDO;
 using System.Web;
-using CommUtils;
-using DRAMEVAN.BLL.ActStrategy.Core;
-using DRAMEVAN.BLL.ActStrategy.Model;
-using DRAMEVAN.BLL.ActStrategy.Model.Types;
-using DRAMEVAN.BLL.ActStrategy.Model.Results;
 
-using LitJson;
 namespace TortaVo.OBRILIO
 {
     public partial class CheckOutST : BaseForm

@@ -8,36 +8,16 @@ using System.Net.Mail;
 using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
-using GPCY_BIZ;
-using GPCY_BIZ.Client;
-using GPCY_Library.BizMessage;
 using GPCY_Library.Enmu;
-using GPCY_Library.Net;
-using GPCY_Library.Net.TCP;
 using GPCY_Library.Organization;
 using GPCY_Library.Protocol;
-using TortaVo.AD.Play;
 using TortaVo.Common;
 using TortaVo.Common.Controls;
 using TortaVo.Common.Function;
-using TortaVo.Common.Msg;
 using TortaVo.DRAMEVAN;
-using TortaVo.IXVELIN.NetWork;
-using TortaVo.IXVELIN.NetWork.CheckOut;
-using TortaVo.IXVELIN.NetWork.DataSetTableAdapters;
-using TortaVo.IXVELIN.NetWork.SignIn;
-using TortaVo.IXVELIN.NetWork.SignIn.HttpService;
-using TortaVo.IXVELIN.SOE;
 using TortaVo.IXVELIN.Systems;
-using TortaVo.IXVELIN.Systems.Login;
 using TortaVo.GPSkin.Buttons;
 using TortaVo.GPSkin.Forms;
-using GPSkin;
-using GPSkin.ThinUI.Controls;
-using GPSkin.ThinUI.Panel;
-using GPSkin.ThinUI.Window;
-using GpSysSetting;
-using zkemkeeper;
 
 namespace TortaVo.OBRILIO
 {

@@ -6,23 +6,16 @@ using System.Text;
 using System.Windows.Forms;
 using TortaVo.Common.Controls;
 using TortaVo.Common.Function;
-using TortaVo.Common.Data;
 using TortaVo.GPSkin.Forms;
 using System.Media;
 using System.Diagnostics;
 using System.Net;
 using System.Collections.Specialized;
-using DRAMEVAN_Library.TcpSocket;
 using System.Net.NetworkInformation;
 using System.Threading;
 using DRAMEVAN_Library.Enmu;
-using DRAMEVAN_Library;
-using TortaVo.Common.Function.declareJD;
-using TortaVo.Common.Controls.Report;
 using DRAMEVAN_Library.Protocol;
 using DRAMEVAN_Library.Net;
-using GPSkin;
-using DRAMEVAN_Library.Net.TCP;
 namespace TortaVo.OBRILIO
 {
     public partial class Main : SkinForm

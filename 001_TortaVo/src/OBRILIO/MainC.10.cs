@@ -11,50 +11,24 @@ using System.Drawing.Imaging;
 using System.Data;
 using TortaVo.Common.Function;
 using TortaVo.Common.Controls;
-using TortaVo.GPRTAM.ASSM;
-using TortaVo.GPRTAM.ASSM.BLL;
 using TortaVo.IXVELIN.Systems;
-using TortaVo.GPRTMM.MENU.BLL;
-using TortaVo.OBRILIO.SYS.BLL;
-using TortaVo.GPRTMM.MENU;
-using TortaVo.IXVELIN.Common.BLL;
-using TortaVo.IXVELIN.Common;
-using TortaVo.OBRILIO.SYS;
 using System.Linq;
-using TortaVo.GPRTOD.ORD.BLL;
-using TortaVo.GPRTOD.ORD;
 using System.Management;
 using System.Net.Sockets;
-using TortaVo.DRAMEVAN.BLL;
  
  
  
 
-using zkemkeeper;
 using System.Collections.Specialized;
 using System.Net.NetworkInformation;
-using TortaVo.Print;
-using PowerPrint;
-using TortaVo.GPRTMM.RES;
-using TortaVo.GPRTMM.TAB;
 using Newtonsoft.Json;
 using TortaVo.GPSkin.Forms;
-using TortaVo.GPPayApi;
-using TortaVo.GPPayApi.HelpClass;
-using TortaVo.IXVELIN.OD;
-using TortaVo.GPRTBS.FORM;
-using TortaVo.GPPayApi.Service;
-using TortaVo.GPPayApi.StateService;
-using TortaVo.GPPayApi.Model;
-using TortaVo.GPPayApi.Common;
 using ZXing;
-using TortaVo.Common.Properties;
 
 namespace TortaVo.OBRILIO
 {
     public partial class MainC : SkinForm
     {
-        private delegate string AddConsumScanDelegate(string menuId);
         private delegate int DelegateFunction(string TeleNo, string time, string DevID);
         private delegate void DisonnectedDelegate();
         private delegate void HeartbeatDelegate();

@@ -7,7 +7,6 @@ using DRAMEVAN_Library.Protocol;
 using DRAMEVAN_Library.Net;
 using TortaVo.GPSkin.Buttons;
 using DRAMEVAN_Library.Enmu;
-using DRAMEVAN_Library.Net.TCP;
 using System.Threading;
 using System.Net;
 using System.Net.NetworkInformation;
@@ -291,7 +290,6 @@ namespace TortaVo.OBRILIO
             DisonnectedDelegate method = new DisonnectedDelegate(Disonnected);
             this.BeginInvoke(method);
         }
-        private delegate void DisonnectedDelegate();
         private void Disonnected()
         {
             label5.Text = "因网络掉线，不能与云端服务器正常通讯！";

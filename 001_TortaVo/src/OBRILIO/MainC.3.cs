@@ -7,21 +7,12 @@ using System.Data.SqlClient;
 using System.Threading;
 using System.Diagnostics;
 using System.Management;
-using TortaVo.IXVELIN.AnyCheck.clsMange;
-using TortaVo.IXVELIN.Demo;
-using TortaVo.IXVELIN.Incode;
-using TortaVo.IXVELIN.Menu;
 using TortaVo.IXVELIN.Systems;
-using TortaVo.IXVELIN.YJPOS;
 using TortaVo.OBRILIO;
 using TortaVo.Common.Function;
-using DRAMEVAN_Library.Pos;
 using DRAMEVAN_Library.Net;
 using DRAMEVAN_Library.Organization;
-using DRAMEVAN_Library.Property;
 using DRAMEVAN_Library.Protocol;
-using DRAMEVAN_Library.Device;
-using DRAMEVAN_Library.Occupation;
 using System.IO.MemoryMappedFiles;
 namespace TortaVo.OBRILIO
 {

@@ -10,9 +10,7 @@ using TortaVo.Common.Function;
 using System.Data;
 using System.Net;
 using System.Collections.Specialized;
-using TortaVo.OBRILIO.Help;
 using TortaVo.GPSkin.Buttons;
-using DRAMEVAN_Library.Models;
 using TortaVo.OBRILIO;
 
 namespace TortaVo.OBRILIO

@@ -6,34 +6,20 @@ using System.Reflection;
 using System.Windows.Forms;
 using TortaVo.Common.Controls;
 using TortaVo.Common.Function;
-using TortaVo.GPRTD.Statis;
-using TortaVo.GPRTSD;
 using TortaVo.GPSkin.Buttons;
 using TortaVo.GPSkin.Forms;
-using TortaVo.GPSkin.Labels;
-using TortaVo.GPSkin.Tips;
 using Newtonsoft.Json.Linq;
 using System.IO.Ports;
 using System.Management;
 using System.Collections.Specialized;
 using System.Diagnostics;
-using zkemkeeper; 
-using TortaVo.GPRTL;
 using TortaVo.Common;
 using System.IO;
-using TortaVo.IXVELIN.CouPons;
-using TortaVo.GPRTSD.Member;
-using TortaVo.GPRTA.Statis;
-using TortaVo.GPRTX;
 //添加记录日志引用
 using System.Web;
-using TortaVo.GPRTSD.Desk;
 using System.Web.UI;
-using TortaVo.GPRTSD.Systems;
 
-using TortaVo.GPRTSD.Systems.IncomePay;
 using System.Diagnostics.Eventing.Reader;
-using TortaVo.GPRTSC.HD;
 using Newtonsoft.Json;
 
 namespace TortaVo.OBRILIO

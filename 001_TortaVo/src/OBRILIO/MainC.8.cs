@@ -12,9 +12,7 @@ using TortaVo.GPSkin.Forms;
 using TortaVo.Common.Controls;
 using TortaVo.Common.Function;
 
-using Microsoft.Reporting.WinForms;
 
-using FenvaZo.JSONClass;
 
 using Newtonsoft.Json;
 
@@ -48,18 +46,6 @@ namespace TortaVo.OBRILIO
 
         private DataTable dtConsum;
         private CustomerDisplay disliay;
-
-        protected GlovalFunction gf = new GlovalFunction();
-        private BaseForm bf;
-
-        string[] arrMember = new string[0];
-        string dzkq = "";
-        string strCom;
-        DataSet dsGuadan = new DataSet();
-
-        decimal salePrice = 0;
-
-        string jdName = "";
 
         private void CheckoutInfo(int flg, string data)
         {

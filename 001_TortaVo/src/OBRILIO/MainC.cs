@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using TortaVo.Common;
 using TortaVo.Common.Controls;
 using System.Threading;
-using DRAMEVAN_Library.Converted;
-using TortaVo.OBRILIO.Printer;
 
 namespace TortaVo.OBRILIO
 {

@@ -12,12 +12,8 @@ using System.Data.SqlClient;
 using TortaVo.GPSkin.Forms;
 using TortaVo.Common.Controls;
 using TortaVo.Common.Function;
-using OpenMacro.Rtcl.Device;
 using System.Collections.Specialized;
 using Microsoft.Win32;
-using Microsoft.Reporting.WinForms;
-using zkemkeeper;
-using TortaVo.Common.Function.ELE_LP.btw;
 using System.Net.NetworkInformation;
 namespace TortaVo.OBRILIO
 {

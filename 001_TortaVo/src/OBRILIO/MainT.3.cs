@@ -2,16 +2,12 @@ using System;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using DrameVan.MSW.LNX.CtrlHelp;
 using System.IO.Ports;
 using System.Runtime.Remoting.Messaging;
 using TortaVo.Common.Function;
 using TortaVo.Common.Controls;
 using TortaVo.GPSkin.Forms;
 using System.Collections.Specialized;
-using Microsoft.Office.Interop.Word;
-using TortaVo.Common.Windows;
-using DrameVan.MSW.LNX.VO;
 using TortaVo.IXVELIN.Systems;
 
 namespace TortaVo.OBRILIO

@@ -11,30 +11,20 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using DRAMEVAN_Library.Net;
-using DRAMEVAN_Library.Net.TCP;
 
 using DRAMEVAN_Library.Organization;
 using DRAMEVAN_Library.Enmu;
 
 using TortaVo.IXVELIN.Systems;
-using TortaVo.OBRILIO.Statement;
 
-using TortaVo.IXVELIN.Control;
 using TortaVo.GPSkin.Buttons;
 using TortaVo.GPSkin.Forms;
-using TortaVo.GPSkin.Menus;
-using TortaVo.GPSkin.SkinEngine;
 
-using TortaVo.OBRILIO.Set;
-using TortaVo.OBRILIO.Base;
-using TortaVo.OBRILIO.Stock;
 
 using TortaVo.Common.Function;
 using TortaVo.Common.Controls;
 
-using DRAMEVAN_Library;
 using DRAMEVAN_Library.Protocol;
-using DRAMEVAN_Library.Function;
 
 
 using System.ComponentModel;

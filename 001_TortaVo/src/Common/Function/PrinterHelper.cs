@@ -7,7 +7,6 @@ using Newtonsoft.Json;
 using System.Drawing.Imaging;
 using ZXing;
 using System.Drawing.Printing;
-using GpCommand;
 using System.Windows.Forms;
 namespace TortaVo.Common.Function {
     public class PrinterHelper {

@@ -1,6 +1,5 @@
 namespace TortaVo.Common.Function
 {
-    using TortaVo.Common.ClassManage;
     using TortaVo.Common.Controls;
     using TortaVo.OBRILIO;
     using System;

@@ -174,10 +174,6 @@ namespace  TortaVo.Common.Function
 				}  
 			}  
   
-			private static string SqlText(string value)  
-			{  
-				return value == null ? "" : value.Replace("'", "''");  
-			}  
   
 	}  
 }  

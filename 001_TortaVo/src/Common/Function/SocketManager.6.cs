@@ -9,11 +9,9 @@ using System.Management;
 using System.Net.Sockets;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Microsoft.Reporting.WinForms;
 using ZXing;
 using ZXing.Common;
 using Newtonsoft.Json.Converters;
-using Microsoft.Office.Interop.Word;
 using TortaVo.Common.Function;
 using TortaVo.Common.Controls;
 

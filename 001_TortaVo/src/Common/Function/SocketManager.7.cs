@@ -7,8 +7,6 @@ using System.Globalization;
 using System.Windows.Forms;
 using TortaVo.Common.Controls;
 
-using TortaVo.Common.GPDB;
-using TortaVo.Common.GPDBQueries;
 
 using System.Net.Sockets;
 using Newtonsoft.Json;

@@ -1,14 +1,11 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using TortaVo.Common.Config;
 using System.Management;
 using System.Data.SqlClient;
-using TortaVo.Common.DbHelp;
 using TortaVo.Common.Controls;
 using System.Collections;
 
-using HdControl;
 using System.Drawing.Printing;
 using ZXing;
 using ZXing.QrCode;

@@ -2,11 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing.Printing;
-using Microsoft.Reporting.WinForms;
-using TortaVo.Common.Classes;
-using TortaVo.Common.Dao;
 using TortaVo.Common.Controls;
-using TortaVo.Common.SplittingCmd;
 using System.Windows.Forms;
 using System.Globalization;
 

@@ -5,11 +5,8 @@ using System.Data.SqlClient;
 using System.Resources;
 using System.Web.Security;
 using System.Collections.Specialized;
-using TortaVo.Common.CollectionLib;
-using TortaVo.IXVELIN.Function;
 using TortaVo.Common.Controls;
 using TortaVo.Common.Function;
-using TortaVo.IXVELIN.Query;
 
 namespace TortaVo.IXVELIN.Menbers
 {

@@ -3,8 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using TortaVo.Common.Function;
 using TortaVo.Common.Controls;
-using TortaVo.GPRTMM.RES;
-using TortaVo.GPRTMM.TAB;
 
 namespace TortaVo.IXVELIN.Talretec
 {
