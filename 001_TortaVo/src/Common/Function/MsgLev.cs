@@ -1,0 +1,10 @@
+namespace TortaVo.Common.Function
+{
+    /// <summary>
+    /// 提示信息级别
+    /// </summary>
+    public enum MsgLev
+    {
+        Error
+    }
+}
