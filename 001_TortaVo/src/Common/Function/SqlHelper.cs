@@ -59,19 +59,19 @@ namespace TortaVo.Common.Function
             }
         }
 
-        public static object ExecuteScalar(string cmdText)
+        public static object ExecuteScalar(string cmdText, params GPParameter[] commandParameters)
         {
             using (DbConnection conn = OpenConnection())
             {
-                return PrepareCommand(conn, null, cmdText, null).ExecuteScalar();
+                return PrepareCommand(conn, null, cmdText, commandParameters).ExecuteScalar();
             }
         }
 
-        public static DataTable ExecuteTables(string cmdText)
+        public static DataTable ExecuteTables(string cmdText, params GPParameter[] commandParameters)
         {
             using (DbConnection conn = OpenConnection())
             {
-                return Fill(PrepareCommand(conn, null, cmdText, null));
+                return Fill(PrepareCommand(conn, null, cmdText, commandParameters));
             }
         }
 

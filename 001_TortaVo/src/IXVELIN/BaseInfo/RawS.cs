@@ -259,7 +259,7 @@ namespace TortaVo.IXVELIN.BaseInfo {
         ///     取得汉字拼音码的函数
         /// </summary>
         /// <param name="str">输入要进行转换的来源字符串，并返回转换后的拼音码字符串</param>
-        public string GetPYString(string str) {
+        public static string GetPYString(string str) {
             // Printable ASCII from '!' to '~' and the space are copied unchanged. Full-width
             // parentheses become ASCII ones, and each remaining character becomes one letter from
             // GetPYChar. For example "AB（1）" becomes "AB(1)". An empty input returns "".
@@ -278,7 +278,7 @@ namespace TortaVo.IXVELIN.BaseInfo {
                     else Result += p.ToString();
                 }
                 else {
-                    StrTemp = this.GetPYChar(p.ToString());
+                    StrTemp = GetPYChar(p.ToString());
                     Result  += StrTemp;
                 }
             }
@@ -290,16 +290,15 @@ namespace TortaVo.IXVELIN.BaseInfo {
         ///     取得汉字的拼音码的首字母
         /// </summary>
         /// <param name="c">输入单个汉字，并返回转换后的拼音码字符串</param>
-        public string GetPYChar(string c) {
-            // Builds a single upper-case letter from the two bytes the system default encoding
-            // gives for one character. The checks run in order, and every range test is an
+        public static string GetPYChar(string c) {
+            // Builds a single upper-case letter from the two GB2312 bytes of one character. The checks run in order, and every range test is an
             // exclusive upper bound that relies on all the earlier tests having failed, so
             // reordering them changes the results.
             byte[] ZW;
             ZW = new byte[2];
 
             //得到GB2312编码的字节数组
-            ZW = System.Text.Encoding.Default.GetBytes(c);
+            ZW = System.Text.Encoding.GetEncoding("GB2312").GetBytes(c);
 
             // Worked number: the bytes 0xB0 and 0xC5 give 0xB0 * 256 + 0xC5 = 0xB0C5. That value
             // is not below 0xB0C5, so it skips "A" and returns "B".
