@@ -478,64 +478,6 @@ namespace TortaVo.Common.Function
         }
 
 
-        /// <summary>
-        /// Builds the insert for TBEndConsumList and also leaves it in the shared strCom field. The
-        /// parameter names must match the 23 that QingTai supplies. UpState is always written as 0.
-        /// </summary>
-        protected string GetInsertTBEndConsumList()
-        {
-            strCom = "INSERT INTO TBEndConsumList ";
-            strCom += "(InputID,";
-            strCom += "OrderNo,";
-            strCom += "MenuID,";
-            strCom += "SPrice,";
-            strCom += "ZPrice,";
-            strCom += "CPrice,";
-            strCom += "MPrice,";
-            strCom += "Rate,";
-            strCom += "BuyTime,";
-            strCom += "BuyFlag,";
-            strCom += "TargetID,";
-            strCom += "BuyType,";
-            strCom += "Counts,";
-            strCom += "CountFlag,";
-            strCom += "InUser,";
-            strCom += "TerminalID,";
-            strCom += "Memos,";
-            strCom += "PlaceID,";
-            strCom += "MenuType,";
-            strCom += "UnitID,";
-            strCom += "ClassID,";
-            strCom += "SettleType,";
-            strCom += "MenuName,";
-            strCom += "UpState)";
-            strCom += "VALUES";
-            strCom += "(@InputID,";
-            strCom += "@OrderNo,";
-            strCom += "@MenuID,";
-            strCom += "@SPrice,";
-            strCom += "@ZPrice,";
-            strCom += "@CPrice,";
-            strCom += "@MPrice,";
-            strCom += "@Rate,";
-            strCom += "@BuyTime,";
-            strCom += "@BuyFlag,";
-            strCom += "@TargetID,";
-            strCom += "@BuyType,";
-            strCom += "@Counts,";
-            strCom += "@CountFlag,";
-            strCom += "@InUser,";
-            strCom += "@TerminalID,";
-            strCom += "@Memos,";
-            strCom += "@PlaceID,";
-            strCom += "@MenuType,";
-            strCom += "@UnitID,";
-            strCom += "@ClassID,";
-            strCom += "@SettleType,";
-            strCom += "@MenuName,";
-            strCom += "0)";
-            return strCom;
-        }
 
 
 	}
