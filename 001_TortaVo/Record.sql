@@ -505,6 +505,7 @@ LEFT JOIN TBMenuClass C ON C.ClassID = M.ClassID;
 INSERT INTO TBSystemConfig (ShopID, ShopName, Phone, Address, Guanggaoyu, SysVersion, ServerIP, IsRounding, Xiaoshuwei, IsPointSettle, IsUseTouch, IsDirectly, StockSale, PrintBack, PrintPage0, PrintPage1, PrintType1, CookPrintWidth, CounterPrintWidth, Login_Gubum)
 VALUES ('S0001', '我的餐厅', '', '', '谢谢惠顾，欢迎再次光临！', '1.0.7.7', '', '0', '2', '0', '0', '0', '0', '0', '1', '1', '0', '80', '80', 0);
 INSERT INTO TBUserInfo (UserID, UserName0, UserName1, PassWord, QueryID, BusinessRange, UseYN) VALUES ('0001', '管理员', '管理员', '', '', '', 0);
+INSERT INTO TBPlace (PlaceID, PlaceName0, PlaceName1, IsFront, IsStock, IsConsume, Print0, DeliveryID, OrderID, Print_tp, Paper_tp, Print_cnt) VALUES ('01', '前台', '前台', 1, 0, 1, '不打印', '0', 1, 0, 0, 1);
 INSERT INTO TBComboList (ListName, ItemValue, ItemText0, ItemText1, ItemSort) VALUES
 ('BuyFlag', '1', '点单', 'Order', 1),
 ('BuyFlag', '2', '退单', 'Return', 2),

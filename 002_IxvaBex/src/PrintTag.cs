@@ -3,6 +3,8 @@ using System.Data;
 using System.Drawing.Printing;
 using System.Drawing;
 using System.IO;
+using TortaVo.Common.Function;
+using Properties = TortaVo.Properties;
 
 namespace IxvaBex
 {
@@ -169,7 +171,7 @@ namespace IxvaBex
                 image = Properties.Resources.QR_WEIXIN;
             }
 
-            byte[] buffer = PrinterHelper.PrintConsumListTag(Form1.SHOP_NM, rp_, dtChk, image);
+            byte[] buffer = PrinterHelper.PrintConsumListTag(ParamInfo.SHOP_NM, rp_, dtChk, image);
             if (Print_tp == "1")
             {
                 ZebraPrintHelper.TcpIpAddress = printName_;

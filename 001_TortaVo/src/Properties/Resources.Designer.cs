@@ -149,6 +149,11 @@ namespace TortaVo.Properties
             get { return (System.Drawing.Bitmap)ResourceManager.GetObject("PRINT_TAGE_XCX", resourceCulture); }
         }
 
+        internal static System.Drawing.Bitmap QR_WEIXIN
+        {
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("QR_WEIXIN", resourceCulture); }
+        }
+
         internal static System.Drawing.Bitmap SongCan1
         {
             get { return (System.Drawing.Bitmap)ResourceManager.GetObject("SongCan1", resourceCulture); }

@@ -170,9 +170,9 @@ namespace TortaVo.Common.Function
         /// </summary>
         public static byte[] GetLRText(string leftText, string rightText)
         {
-            // Byte counts use the system default code page, and the output is encoded as GBK.
-            int lCount = Encoding.Default.GetByteCount(leftText);
-            int rCount = Encoding.Default.GetByteCount(rightText);
+            // Byte counts use GBK, the code page the output is encoded in.
+            int lCount = Encoding.GetEncoding("gbk").GetByteCount(leftText);
+            int rCount = Encoding.GetEncoding("gbk").GetByteCount(rightText);
             int fillCount = LINE_BYTE_SIZE - lCount - rCount;
             string text = leftText + GetFillText(' ', fillCount) + rightText;
             return Encoding.GetEncoding("gbk").GetBytes(text);
@@ -203,8 +203,8 @@ namespace TortaVo.Common.Function
             char fill = ' ';
             string priceText = price;
             string text = count + GetFillText(' ', 7 - priceText.Length) + priceText;
-            int n1 = Encoding.Default.GetByteCount(itemText);
-            int n2 = Encoding.Default.GetByteCount(text);
+            int n1 = Encoding.GetEncoding("gbk").GetByteCount(itemText);
+            int n2 = Encoding.GetEncoding("gbk").GetByteCount(text);
             int itemCount = 0;
             int lineCount = 0;
             while (true)
@@ -221,7 +221,7 @@ namespace TortaVo.Common.Function
             int bitSum = 0;
             foreach (char c in itemText)
             {
-                int strSize = Encoding.Default.GetByteCount(c.ToString());
+                int strSize = Encoding.GetEncoding("gbk").GetByteCount(c.ToString());
                 if (bitSum % LINE_BYTE_SIZE == LINE_BYTE_SIZE - 1 && strSize == 2)
                 {
                     zhCount++;
@@ -244,8 +244,8 @@ namespace TortaVo.Common.Function
             char fill = ' ';
             string priceText = price;
             string text = count +"元"+ GetFillText(' ', 12 - priceText.Length) + priceText;
-            int n1 = Encoding.Default.GetByteCount(itemText);
-            int n2 = Encoding.Default.GetByteCount(text);
+            int n1 = Encoding.GetEncoding("gbk").GetByteCount(itemText);
+            int n2 = Encoding.GetEncoding("gbk").GetByteCount(text);
             int itemCount = 0;
             int lineCount = 0;
             while (true)
@@ -262,7 +262,7 @@ namespace TortaVo.Common.Function
             int bitSum = 0;
             foreach (char c in itemText)
             {
-                int strSize = Encoding.Default.GetByteCount(c.ToString());
+                int strSize = Encoding.GetEncoding("gbk").GetByteCount(c.ToString());
                 if (bitSum % LINE_BYTE_SIZE == LINE_BYTE_SIZE - 1 && strSize == 2)
                 {
                     zhCount++;
@@ -286,8 +286,8 @@ namespace TortaVo.Common.Function
             char fill = (count == 1 ? ' ' : '-');
             string priceText = price.ToString("N2");
             string text = " x" + count + GetFillText(' ', 7 - priceText.Length) + priceText;
-            int n1 = Encoding.Default.GetByteCount(itemText);
-            int n2 = Encoding.Default.GetByteCount(text);
+            int n1 = Encoding.GetEncoding("gbk").GetByteCount(itemText);
+            int n2 = Encoding.GetEncoding("gbk").GetByteCount(text);
             int itemCount = 0;
             int lineCount = 0;
             while (true)
@@ -311,7 +311,7 @@ namespace TortaVo.Common.Function
             // one filler character is dropped for each.
             foreach (char c in itemText)
             {
-                int strSize = Encoding.Default.GetByteCount(c.ToString());
+                int strSize = Encoding.GetEncoding("gbk").GetByteCount(c.ToString());
                 if (bitSum % LINE_BYTE_SIZE == LINE_BYTE_SIZE - 1 && strSize == 2)
                 {
                     zhCount++;

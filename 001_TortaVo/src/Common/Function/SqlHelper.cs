@@ -67,11 +67,11 @@ namespace TortaVo.Common.Function
             }
         }
 
-        public static DataTable ExecuteTables(string cmdText)
+        public static DataTable ExecuteTables(string cmdText, params GPParameter[] commandParameters)
         {
             using (DbConnection conn = OpenConnection())
             {
-                return Fill(PrepareCommand(conn, null, cmdText, null));
+                return Fill(PrepareCommand(conn, null, cmdText, commandParameters));
             }
         }
 
