@@ -109,6 +109,35 @@ namespace TortaVo.Tests
         }
 
         [Fact]
+        public void CounterReceiptMergesDishesAndPrintsAtTheFrontDesk()
+        {
+            SqlHelper.ExecuteNonQuery("UPDATE TBPlace SET Print0=@Print0,Print_tp=1,Paper_tp=1 WHERE PlaceID='01'", new GPParameter("@Print0", "127.0.0.1"));
+            ParamInfo.ISDIRECTLY = "0";
+            ParamInfo.PRINTNUMTYPE = "1";
+            // the consumption rows as MainC hands them on
+            DataTable consum = new DataTable();
+            foreach (string column in new string[] { "MenuName", "SPrice", "Counts", "Price", "BuyFlag" })
+            {
+                consum.Columns.Add(column);
+            }
+            consum.Rows.Add("宫保鸡丁", "28", "1", "28", "1");
+            consum.Rows.Add("宫保鸡丁", "28", "1", "28", "1");
+            consum.Rows.Add("米饭", "2", "1", "2", "3");
+            using (NetPrinter printer = new NetPrinter())
+            using (BaseForm form = new BaseForm())
+            {
+                form.PrintCheckOutTagB(consum, "202401010007", "0", "58.0", 2m, "56.0", 0, false, "0", "56.0", "", "");
+
+                List<byte[]> jobs = printer.Jobs();
+                Assert.Single(jobs);
+                foreach (string line in new string[] { "账单号：202401010007", "取餐号：0007", "28×2", "56.0", "米饭(赠)", "优惠金额：2.0", "实收金额：56.0", "支付方式：现金" })
+                {
+                    Assert.True(Bytes.Contains(jobs[0], line), line);
+                }
+            }
+        }
+
+        [Fact]
         public void CashDrawerCommandReachesTheSpoolerByteForByte()
         {
             Spool spool = new Spool();
