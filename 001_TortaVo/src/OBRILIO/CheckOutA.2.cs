@@ -240,7 +240,7 @@ namespace TortaVo.OBRILIO
 				GlovalFunction gf = new GlovalFunction();
 				if (dt.Rows.Count == 0)
 				{
-					if (gf.getServerMemberInfoByCard(txtCardCC.Text) == 0)
+					if (gf.getServerMemberInfoByCard(txtCardCC.Text) == "0")
 					{
 						ShowMessge(1, "会员存储卡号不正确！");
 						lbMsgCC.Text = "会员存储卡号不正确！";

@@ -66,7 +66,7 @@ public partial class CheckOutAT : BaseForm
 
                 if (dt.Rows.Count == 0)//查询中无记录。表示不存在该会员
                 {
-                    if (gfun.getServerMemberInfoByCard(txtDisCount.Text) == 0)
+                    if (gfun.getServerMemberInfoByCard(txtDisCount.Text) == "0")
                     {
                         ShowMessge(MsgLev.Error, "会员卡号不正确！"); return;
                     }
@@ -446,7 +446,7 @@ public partial class CheckOutAT : BaseForm
                 GlovalFunction gfun = new GlovalFunction();
                 if (dt.Rows.Count == 0)//查询中无记录。表示不存在该会员
                 {
-                    if (gfun.getServerMemberInfoByCard(txtCardCC.Text) == 0)
+                    if (gfun.getServerMemberInfoByCard(txtCardCC.Text) == "0")
                     {
                         ShowMessge(MsgLev.Error, "会员存储卡号不正确！"); lbMsgCC.Text = "会员存储卡号不正确！";
                         txtCardCC.Focus();

@@ -8,9 +8,9 @@ using System.Net.Mail;
 using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
-using GPCY_Library.Enmu;
-using GPCY_Library.Organization;
-using GPCY_Library.Protocol;
+using DRAMEVAN_Library.Enmu;
+using DRAMEVAN_Library.Organization;
+using DRAMEVAN_Library.Protocol;
 using TortaVo.Common;
 using TortaVo.Common.Controls;
 using TortaVo.Common.Function;
@@ -481,7 +481,7 @@ namespace TortaVo.OBRILIO
         /// This method send the message to the server
         /// </summary>
         /// <param name="e">The message data</param>
-        public void SendMessageToServer(GPCY_Library.Protocol.Element e)
+        public void SendMessageToServer(DRAMEVAN_Library.Protocol.Element e)
         {
             // The message is stamped with the shop's UserID. When the client is null, disposed or
             // disconnected, the message is dropped without error.
@@ -499,7 +499,7 @@ namespace TortaVo.OBRILIO
             // This overload serialises any object to the XML protocol and, unlike the Element
             // overload, does not set a sender.
             if (tcpClient != null && !tcpClient.IsDisposed && tcpClient.IsConnected)
-                tcpClient.Write(GPCY_Library.Protocol.Factory.CreateXMLMsg(e));
+                tcpClient.Write(DRAMEVAN_Library.Protocol.Factory.CreateXMLMsg(e));
         }
 
         public void Close(bool IsCloseCon)
@@ -510,7 +510,7 @@ namespace TortaVo.OBRILIO
         {
             // Marks the card as a registered user before it is sent. The caller's card object is
             // changed in place.
-            card.type = GPCY_Library.Protocol.type.REGISTERED_USER;
+            card.type = DRAMEVAN_Library.Protocol.type.REGISTERED_USER;
             SendMessageToServer((object)card);
         }
 

@@ -492,7 +492,7 @@ namespace TortaVo.OBRILIO
                 try
                 {
                     Ping ping = new Ping();
-                    PingReply pingReply = ping.Send("www.baidu.com", 3000);
+                    PingReply pingReply = ping.Send(ParamInfo.PING_HOST, 3000);
                     if (pingReply.Status == IPStatus.Success)
                     {
                         ParamInfo.PING_YN = "1";

@@ -306,7 +306,7 @@ namespace TortaVo.OBRILIO
                 try
                 {
                     Ping ping = new Ping();
-                    PingReply pr = ping.Send("www.baidu.com", 3000);
+                    PingReply pr = ping.Send(ParamInfo.PING_HOST, 3000);
                     if (pr.Status == System.Net.NetworkInformation.IPStatus.Success)
                     {
                         ParamInfo.PING_YN = "1";

@@ -187,7 +187,7 @@ namespace TortaVo.OBRILIO
                     // ad1.jpg and ad2.jpg.
                     for (int ii2 = 0; ii2 < ad_lnk_lst.Length - 1; ii2++)
                     {
-                        Image imgA = Image.FromStream(WebRequest.Create("http://www.pos-vendor.example/CanyinXitong/ad" + (ii2 + 1) + ".jpg").GetResponse().GetResponseStream());
+                        Image imgA = Image.FromStream(WebRequest.Create(ParamInfo.HTTPS + ParamInfo.MSW_IP + "/CanyinXitong/ad" + (ii2 + 1) + ".jpg").GetResponse().GetResponseStream());
                         ad_img_lst[ii2 + 1] = imgA;
                     }
                 }

@@ -18,6 +18,8 @@ namespace TortaVo.Common.Function
         public static string VPN_ID = ConfigurationManager.AppSettings["VPN_ID"];
         public static string VPN_PW = ConfigurationManager.AppSettings["VPN_PW"];
         public static string SEVICE_TEL = ConfigurationManager.AppSettings["SEVICE_TEL"];
+        // 检查网络是否通畅时 ping 的主机
+        public static string PING_HOST = ConfigurationManager.AppSettings["PING_HOST"];
         public static string SEVICE_CON = ConfigurationManager.AppSettings["SEVICE_CON"];
         public static string ISUSEPOS = ConfigurationManager.AppSettings["ISUSEPOS"];
         // 客显、电子秤、钱箱、读卡器

@@ -67,6 +67,14 @@ namespace TortaVo.Common.Function
             }
         }
 
+        public static object ExecuteScalar(string cmdText, params GPParameter[] commandParameters)
+        {
+            using (DbConnection conn = OpenConnection())
+            {
+                return PrepareCommand(conn, null, cmdText, commandParameters).ExecuteScalar();
+            }
+        }
+
         public static DataTable ExecuteTables(string cmdText)
         {
             using (DbConnection conn = OpenConnection())

@@ -1,0 +1,129 @@
+using System;
+using System.Data;
+using System.Windows.Forms;
+using TortaVo.Common.Function;
+using TortaVo.IXVELIN.Menbers;
+using VendorCloud;
+using Xunit;
+using static TortaVo.Tests.BackOfficeTests;
+
+namespace TortaVo.Tests
+{
+    /// <summary>
+    /// Runs the cloud stand-in on the ports the program's settings name (APP_PORT, and port 80 of HTTPS + MSW_IP).
+    /// </summary>
+    public sealed class CloudFixture : IDisposable
+    {
+        public readonly CloudServer Server = new CloudServer(null);
+
+        public CloudFixture()
+        {
+            Server.Start(Convert.ToInt32(ParamInfo.APP_PORT), 80);
+        }
+
+        public DataRow Member(string id, string card, string phone, string password, string amount)
+        {
+            DataRow m = Server.Store.Members.NewRow();
+            m["Shop"] = ParamInfo.VPN_ID;
+            m["MenberID"] = id;
+            m["MenberName0"] = m["MenberName1"] = "张三";
+            m["CardID"] = card;
+            m["phone"] = phone;
+            m["PassWord"] = password;
+            m["MenberTypeID"] = "1";
+            m["Point"] = "10";
+            m["Amount"] = amount;
+            m["IsUse"] = "0";
+            m["EndDate"] = "00000000";
+            m["InDate"] = "2024-01-01 10:00:00";
+            Server.Store.Members.Rows.Add(m);
+            return m;
+        }
+
+        public void Dispose()
+        {
+            Server.Stop();
+        }
+    }
+
+    public class CloudMemberTests : IClassFixture<CloudFixture>
+    {
+        private readonly CloudFixture cloud;
+
+        public CloudMemberTests(CloudFixture cloud)
+        {
+            this.cloud = cloud;
+            cloud.Server.Store.Members.Clear();
+            TestDb.Create();
+            ParamInfo.PING_YN = "1";
+        }
+
+        private static PassWordM FindMember(string key)
+        {
+            PassWordM form = new PassWordM();
+            form.Show();
+            Field<TextBox>(form, "txtSeache").Text = key;
+            Click(form, "btnSeach_Click");
+            return form;
+        }
+
+        [Fact]
+        public void PassWordMChangesThePasswordAfterCheckingTheOldOne()
+        {
+            DataRow m = cloud.Member("10000001", "C001", "13900000001", "123456", "0");
+            using (Dialogs dialogs = new Dialogs())
+            using (PassWordM form = FindMember("13900000001"))
+            {
+                Field<TextBox>(form, "txtOldPW").Text = "111111";
+                Field<TextBox>(form, "txtNewPW").Text = "abc";
+                Field<TextBox>(form, "txtNewPW1").Text = "abc";
+                Click(form, "btnSave1_Click");
+                Assert.Equal("会员原密码不正确！", dialogs.Last);
+                Assert.Equal("123456", m["PassWord"]);
+
+                Field<TextBox>(form, "txtOldPW").Text = "123456";
+                Click(form, "btnSave1_Click");
+                Assert.Equal("会员密码修改成功！", dialogs.Last);
+            }
+            Assert.Equal("ABC", m["PassWord"]);
+        }
+
+        [Fact]
+        public void PassWordMResetsThePassword()
+        {
+            DataRow m = cloud.Member("10000002", "C002", "13900000002", "654321", "0");
+            using (Dialogs dialogs = new Dialogs(DialogResult.Yes))
+            using (PassWordM form = FindMember("C002"))
+            {
+                Click(form, "btnSave2_Click");
+                Assert.Equal("会员密码恢复成功！", dialogs.Last);
+            }
+            Assert.Equal("000000", m["PassWord"]);
+        }
+
+        [Fact]
+        public void MemberInfoUDownloadsTheMemberIntoTheLocalTable()
+        {
+            DataRow m = cloud.Member("10000003", "C003", "13900000003", "123456", "50");
+            using (Dialogs dialogs = new Dialogs())
+            using (MemberInfoU form = new MemberInfoU())
+            {
+                form.Show();
+                Field<RadioButton>(form, "rdoDown").Checked = true;
+                Field<TextBox>(form, "txtId").Text = "C003";
+                Click(form, "btnAdd_Click");
+                Assert.Equal("会员信息同步服务器成功！", dialogs.Last);
+                Assert.Equal("50", SqlHelper.ExecuteScalar("select Amount from TBMenberInfo where MenberID='10000003'").ToString());
+
+                // A second download replaces the local row with the cloud's new figures.
+                m["Amount"] = "80";
+                Click(form, "btnAdd_Click");
+                Assert.Equal("80", SqlHelper.ExecuteScalar("select Amount from TBMenberInfo where MenberID='10000003'").ToString());
+
+                Field<TextBox>(form, "txtId").Text = "C999";
+                Click(form, "btnAdd_Click");
+                Assert.Equal("输入的会员编号不正确！", dialogs.Last);
+            }
+        }
+    }
+}
