@@ -9,6 +9,9 @@ namespace TortaVo.Common.Controls
     /// </summary>
     public partial class BaseForm
     {
+        // 公共类
+        protected GlovalFunction gf = new GlovalFunction();
+
         /// <summary>
         /// 新建账单（TBCheckIn）
         /// </summary>
