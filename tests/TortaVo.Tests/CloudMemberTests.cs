@@ -125,5 +125,57 @@ namespace TortaVo.Tests
                 Assert.Equal("输入的会员编号不正确！", dialogs.Last);
             }
         }
+
+        [Fact]
+        public void CardMoneyMDepositPrintsASlipAndWithdrawalNeedsThePassword()
+        {
+            DataRow m = cloud.Member("10000004", "C004", "13900000004", "123456", "100");
+            SqlHelper.ExecuteNonQuery("UPDATE TBPlace SET Print0=@Print0,Print_tp=1,Paper_tp=0 WHERE PlaceID='01'", new GPParameter("@Print0", "127.0.0.1"));
+            ParamInfo.SHOP_NM = "我的餐厅";
+            using (NetPrinter printer = new NetPrinter())
+            using (Dialogs dialogs = new Dialogs())
+            using (CardMoneyM form = Open(new CardMoneyM()))
+            {
+                Set(form, "txtSeache", "C004");
+                Click(form, "btnSeach_Click");
+                Set(form, "txtMoney1", "100");
+                Set(form, "txtPW", "20");
+                Click(form, "btnCange_Click");
+                Assert.Equal("会员存款成功！", dialogs.Last);
+                Assert.Equal("220", m["Amount"].ToString());
+                byte[] slip = printer.Jobs()[0];
+                foreach (string line in new string[] { "会员存款凭证", "张三(C004)", "存款金额：100.0元", "赠送金额：20.0元", "发生总额：120.0元", "会员余额：220.0元", "商户名称：我的餐厅" })
+                {
+                    Assert.True(Bytes.Contains(slip, line), line);
+                }
+
+                Field<RadioButton>(form, "rdo2").Checked = true;
+                Set(form, "txtMoney1", "50");
+                Set(form, "txtPW", "111111");
+                Click(form, "btnCange_Click");
+                Assert.Equal("会员密码不正确！", dialogs.Last);
+                Set(form, "txtPW", "123456");
+                Click(form, "btnCange_Click");
+                Assert.Equal("会员取款成功！", dialogs.Last);
+                Assert.Equal("170", m["Amount"].ToString());
+            }
+        }
+
+        [Fact]
+        public void MenberTypeSSavesANamedTypeToTheCloud()
+        {
+            cloud.Server.Store.Types.Clear();
+            using (Dialogs dialogs = new Dialogs())
+            using (MenberTypeS form = Open(new MenberTypeS("")))
+            {
+                Click(form, "btnSave_Click");
+                Assert.Equal("请输入会员类型名称！", dialogs.Last);
+                Set(form, "txtName0", "金卡");
+                Set(form, "txtPoint", "0.1");
+                Click(form, "btnSave_Click");
+                Assert.Equal("会员类型信息保存成功！", dialogs.Last);
+            }
+            Assert.Single(cloud.Server.Store.Types.Select("Name='金卡'"));
+        }
     }
 }

@@ -76,48 +76,6 @@ namespace TortaVo.Tests
         }
     }
 
-    /// <summary>
-    /// The cloud's HTTP side for one test: answers each path with a fixed reply, on a free port of 127.0.0.1.
-    /// </summary>
-    sealed class CloudReplies : IDisposable
-    {
-        private readonly HttpListener listener = new HttpListener();
-        public readonly string Host;
-
-        public CloudReplies(Dictionary<string, string> replies)
-        {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            Host = "127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            listener.Prefixes.Add("http://" + Host + "/");
-            listener.Start();
-            new Thread(() =>
-            {
-                try
-                {
-                    while (true)
-                    {
-                        HttpListenerContext context = listener.GetContext();
-                        string reply;
-                        replies.TryGetValue(context.Request.Url.AbsolutePath, out reply);
-                        byte[] body = Encoding.UTF8.GetBytes(reply ?? "");
-                        context.Response.OutputStream.Write(body, 0, body.Length);
-                        context.Response.Close();
-                    }
-                }
-                catch (Exception)
-                {
-                }
-            }) { IsBackground = true }.Start();
-        }
-
-        public void Dispose()
-        {
-            listener.Close();
-        }
-    }
-
     static class Bytes
     {
         public static readonly Encoding Gbk = Encoding.GetEncoding("gbk");

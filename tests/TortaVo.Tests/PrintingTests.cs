@@ -184,44 +184,5 @@ namespace TortaVo.Tests
                 Assert.True(dark > 50);
             }
         }
-
-        [Fact]
-        public void MemberDepositSlipPrintsAtTheFrontDesk()
-        {
-            SqlHelper.ExecuteNonQuery("UPDATE TBPlace SET Print0=@Print0,Print_tp=1,Paper_tp=0 WHERE PlaceID='01'", new GPParameter("@Print0", "127.0.0.1"));
-            ParamInfo.SHOP_NM = "我的餐厅";
-            string host = ParamInfo.MSW_IP;
-            Dictionary<string, string> replies = new Dictionary<string, string>();
-            replies["/Shops/Haocanyin_V2/GetMenberInfoByCardMoney/0"] = "M001≌张三≌C001≌13800000000≌100.0";
-            replies["/Shops/Haocanyin_V2/SaveCardMoney/0"] = "OK|220.0";
-            using (CloudReplies cloud = new CloudReplies(replies))
-            using (NetPrinter printer = new NetPrinter())
-            using (Dialogs dialogs = new Dialogs())
-            using (CardMoneyM form = new CardMoneyM())
-            {
-                ParamInfo.MSW_IP = cloud.Host;
-                try
-                {
-                    form.Show();
-                    BackOfficeTests.Field<TextBox>(form, "txtSeache").Text = "C001";
-                    BackOfficeTests.Click(form, "btnSeach_Click");
-                    BackOfficeTests.Field<TextBox>(form, "txtMoney1").Text = "100";
-                    BackOfficeTests.Field<TextBox>(form, "txtPW").Text = "20";
-                    BackOfficeTests.Click(form, "btnCange_Click");
-                }
-                finally
-                {
-                    ParamInfo.MSW_IP = host;
-                }
-
-                Assert.Equal("会员存款成功！", dialogs.Last);
-                List<byte[]> jobs = printer.Jobs();
-                Assert.Single(jobs);
-                foreach (string line in new string[] { "会员存款凭证", "张三(C001)", "存款金额：100.0元", "赠送金额：20.0元", "发生总额：120.0元", "会员余额：220.0元", "商户名称：我的餐厅" })
-                {
-                    Assert.True(Bytes.Contains(jobs[0], line), line);
-                }
-            }
-        }
     }
 }
