@@ -177,5 +177,47 @@ namespace TortaVo.Tests
             }
             Assert.Single(cloud.Server.Store.Types.Select("Name='金卡'"));
         }
+
+        [Fact]
+        public void GetPointMGrantsPointsAndExchangesAGiftWithinItsLimit()
+        {
+            DataRow m = cloud.Member("10000005", "C005", "13900000005", "123456", "0");
+            SqlHelper.ExecuteNonQuery("insert into TBGetPoint (GoodsID,GoodsName0,MinusPoint,MaxNum) values (1,'水杯',30,1)");
+            using (Dialogs dialogs = new Dialogs())
+            using (GetPointM form = Open(new GetPointM()))
+            {
+                Set(form, "txtID", "C005");
+                Click(form, "btnFind_Click");
+                Set(form, "txtPoint", "50");
+                Click(form, "btnAddPoint_Click");
+                Assert.Equal("积分赠送成功！", dialogs.Last);
+                Assert.Equal("60", m["Point"].ToString());
+
+                Click(form, "btnAdd_Click");
+                Click(form, "btnAdd_Click");
+                Assert.Equal("赠送物品数量不能大于最大赠送数量！", dialogs.Last);
+                Click(form, "btnSave_Click");
+                Assert.Equal("兑分物品赠送成功！", dialogs.Last);
+                Assert.Equal("30", m["Point"].ToString());
+            }
+        }
+
+        [Fact]
+        public void MenberInfoSSavesAMemberWithANameToTheCloud()
+        {
+            ParamInfo.LOGIN_GUBUM = 1;
+            using (Dialogs dialogs = new Dialogs())
+            using (MenberInfoS form = Open(new MenberInfoS("")))
+            {
+                Click(form, "btnSave_Click");
+                Assert.Equal("请输入中文会员名称！", dialogs.Last);
+                Set(form, "txtName0", "李四");
+                Set(form, "txtphone", "13900000006");
+                Set(form, "txtCardID", "C006");
+                Click(form, "btnSave_Click");
+                Assert.Equal("会员信息保存成功！", dialogs.Last);
+            }
+            Assert.Single(cloud.Server.Store.Members.Select("CardID='C006' AND MenberName0='李四'"));
+        }
     }
 }
