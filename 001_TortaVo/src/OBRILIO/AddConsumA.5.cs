@@ -161,7 +161,8 @@ namespace TortaVo.OBRILIO
 										   new SQLiteParameter("@MenuType",dt.Rows[i]["MenuType"].ToString()),
 										   new SQLiteParameter("@UnitID",dt.Rows[i]["UnitID"].ToString()),
 										   new SQLiteParameter("@ClassID",dt.Rows[i]["ClassID"].ToString()),
-										   new SQLiteParameter("@SettleType","3")
+										   new SQLiteParameter("@SettleType","3"),
+										   new SQLiteParameter("@MenuName",dt.Rows[i]["MenuName"].ToString())
 										};
                         SqlHelper.ExecuteNonQuery(dbTrans, CommandType.Text, GetInsertTBEndConsumList(), SqlData);
                     }

@@ -8,6 +8,77 @@ namespace TortaVo.OBRILIO
 {
     public partial class AddConsumA : BaseForm
     {
+        //送单：新开一张账单（未结账），在同一事务中写入点的菜、减库存并打印厨房单
+        private void AddConsums()
+        {
+            pnlNum.Visible = false;
+            if (SHOW_FLAG == 1 || dtConsum.Rows.Count == 0)
+            {
+                ShowMessge(1, "未发现新增的菜品信息！");
+                return;
+            }
+            DateTime inTime = gf.GetServerTime();
+            // 账单号：当天日期 + 4 位流水号
+            string inputID = SqlHelper.ExecuteScalar("SELECT MAX(InputID) FROM TBCheckIn WHERE SUBSTR(InputID,1,8)=@Day", new GPParameter("@Day", inTime.ToString("yyyyMMdd"))).ToString();
+            inputID = inTime.ToString("yyyyMMdd") + (inputID == "" ? 1 : Convert.ToInt32(inputID.Substring(8, 4)) + 1).ToString("0000");
+            // 营业日期：早于最早班次开始时间算前一天；班次：开始时间不晚于现在的最后一个班次
+            string workTime = SqlHelper.ExecuteScalar("SELECT MIN(StartTime) FROM TBOrderList").ToString();
+            workTime = (workTime.Trim() != "" && Convert.ToInt32(inTime.ToString("HHmm")) < Convert.ToInt32(workTime) ? inTime.AddDays(-1) : inTime).ToString("yyyyMMdd");
+            DataTable dWork = SqlHelper.ExecuteTables("SELECT OrderID,StartTime FROM TBOrderList ORDER BY StartTime");
+            string orderID = dWork.Rows.Count == 1 ? dWork.Rows[0]["OrderID"].ToString() : "1";
+            foreach (DataRow dr in dWork.Rows)
+            {
+                if (string.CompareOrdinal(dr["StartTime"].ToString(), inTime.ToString("HHmm")) <= 0)
+                {
+                    orderID = dr["OrderID"].ToString();
+                }
+            }
+            decimal sumCost = 0;
+            foreach (DataRow dr in dtConsum.Rows)
+            {
+                sumCost += Convert.ToDecimal(dr["CPrice"]) * Convert.ToDecimal(dr["Counts"]);
+            }
+            GPParameter[] ps = {
+                new GPParameter("@InputID", inputID), new GPParameter("@CheckInFlag", "0"), new GPParameter("@TableID", id_),
+                new GPParameter("@GuestCount", txtMan.Text.Trim() == "" ? "1" : txtMan.Text), new GPParameter("@GuestName", ""),
+                new GPParameter("@StrTime", inTime.ToString("yyyy-MM-dd HH:mm:ss")), new GPParameter("@StrWorkTime", workTime),
+                new GPParameter("@StrUserID", ParamInfo.USER_ID), new GPParameter("@StrPlaceID", ParamInfo.PLACE_ID),
+                new GPParameter("@StrCounterID", ParamInfo.COUNTER_ID), new GPParameter("@StrOrderID", orderID), new GPParameter("@GroupID", ""),
+                new GPParameter("@ConsumPrice", txtPrice.Text), new GPParameter("@BaseConsume", "0"), new GPParameter("@Service", "0"),
+                new GPParameter("@Rate", "0"), new GPParameter("@SumShould", txtPrice.Text), new GPParameter("@CardDisCount", "0"),
+                new GPParameter("@DisCountType", ""), new GPParameter("@DisCountCard", ""), new GPParameter("@PointCard", ""),
+                new GPParameter("@PointNum", "0"), new GPParameter("@SuiyiDisCount", "0"), new GPParameter("@DJDisCount", "0"),
+                new GPParameter("@ReceivedCard", "0"), new GPParameter("@MenberID", ""), new GPParameter("@CardID", ""),
+                new GPParameter("@ReceivedTicket", "0"), new GPParameter("@ReceivedIC", "0"), new GPParameter("@ICCardNO", ""),
+                new GPParameter("@ReceivedCredit", "0"), new GPParameter("@CompanyID", ""), new GPParameter("@IsSettle", "0"),
+                new GPParameter("@SettleType", "0"), new GPParameter("@ReceivedCash", "0"), new GPParameter("@SumCost", sumCost),
+                new GPParameter("@MPrice", "0"), new GPParameter("@Memos", btnMemo.Tag.ToString()), new GPParameter("@EndTime", ""),
+                new GPParameter("@EndWorkTime", ""), new GPParameter("@EndUserID", ""), new GPParameter("@EndPlaceID", ""),
+                new GPParameter("@EndCounterID", ""), new GPParameter("@EndOrderID", ""), new GPParameter("@Invoice", "0"),
+                new GPParameter("@Deposit", "0"), new GPParameter("@FanDate", "1900-01-01"), new GPParameter("@InputIDP", inputID) };
+            using (GPConnection conn = new GPConnection())
+            using (GPTransaction tran = new GPTransaction(conn))
+            {
+                try
+                {
+                    SqlHelper.ExecuteNonQuery(tran, GetInserTBCheckInQuery(), ps);
+                    InsertNewMenu((System.Data.SQLite.SQLiteTransaction)tran.getTransaction(), inputID, 0, inTime);
+                    tran.Commit();
+                }
+                catch (Exception ex)
+                {
+                    tran.Rollback();
+                    MessageBox.Show(ex.Message);
+                    return;
+                }
+            }
+            btnMemo.Tag = "";
+            txtPrice.Text = "0.0";
+            GetConsumMain();
+            txtID.Focus();
+            txtID.Select(0, txtID.Text.Length);
+        }
+
         //点单
         private int InsertNewMenu(System.Data.SQLite.SQLiteTransaction dbTrans, string inputID, int orderNum, DateTime inTime)
         {

@@ -6,7 +6,6 @@ using System.Collections.Specialized;
 using TortaVo.Common.Function;
 using System.IO;
 using System.Net.Sockets;
-using RW = TortaVo.OBRILIO.ReportWinS;
 using BaseForm = TortaVo.Common.Controls.BaseForm;
 using TortaVo.Common.Controls;
 using Newtonsoft.Json;

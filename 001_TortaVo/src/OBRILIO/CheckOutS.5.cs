@@ -290,9 +290,9 @@ namespace TortaVo.OBRILIO
                                     // The amount due is the larger of the original price and the
                                     // minimum spend, plus the service charge. Example: price 180,
                                     // minimum 200, service 20 gives 220.
-                                    if (Convert.ToDecimal(this.txtPriceY.Text) > Convert.ToDecimal(Convert.ToDecimal(this.txtMin.Text)))
+                                    if (Convert.ToDecimal(this.txtPrice.Text) > Convert.ToDecimal(Convert.ToDecimal(this.txtMin.Text)))
                                     {
-                                        pasParameters[4] = new GPParameter("@SumShould", Convert.ToDecimal(this.txtPriceY.Text) + Convert.ToDecimal(this.txtService.Text));
+                                        pasParameters[4] = new GPParameter("@SumShould", Convert.ToDecimal(this.txtPrice.Text) + Convert.ToDecimal(this.txtService.Text));
                                     }
                                     else
                                     {

@@ -233,15 +233,16 @@ namespace TortaVo.OBRILIO
                 cmbDisCount.DisplayMember = "DiscountName";
                 cmbDisCount.ValueMember = "DiscountID";
                 // When several rows are flagged as default, the first one returned wins. With none
-                // flagged, ordinary consumption "0" is selected.
+                // flagged, ordinary consumption "0" is selected. The value is given in the column's
+                // own type: Mono's ComboBox matches it with Equals, so the text "0" finds no row.
                 DataRow[] foundRow = table.Select("IsDefault='1'");
                 if (foundRow.Length > 0)
                 {
-                    cmbDisCount.SelectedValue = foundRow[0]["DiscountID"].ToString();
+                    cmbDisCount.SelectedValue = foundRow[0]["DiscountID"];
                 }
                 else
                 {
-                    cmbDisCount.SelectedValue = "0";
+                    cmbDisCount.SelectedValue = table.Rows[0]["DiscountID"];
                 }
 
                 if (btnOK.Tag.ToString().Trim() == "")

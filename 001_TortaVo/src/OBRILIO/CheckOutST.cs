@@ -10,8 +10,6 @@ using TortaVo.Common.Function;
 using TortaVo.Common.Controls;
 
 using System.Drawing.Imaging;
-using RALROLIN.SDO;
-using static RALROLIN.SDO.WxSDO;
 using System.Web;
 
 namespace TortaVo.OBRILIO

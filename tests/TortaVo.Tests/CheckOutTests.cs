@@ -1,0 +1,175 @@
+using System;
+using System.Windows.Forms;
+using TortaVo.Common.Function;
+using TortaVo.OBRILIO;
+using Xunit;
+using static TortaVo.Tests.BackOfficeTests;
+using static TortaVo.Tests.OrderSeed;
+
+namespace TortaVo.Tests
+{
+    /// <summary>Checkout of one bill (CheckOutA) and of a table (CheckOutS).</summary>
+    public class CheckOutTests
+    {
+        public CheckOutTests()
+        {
+            TestDb.Create();
+        }
+
+        /// <summary>The menu and bill of A01; the kitchen does not print here (checkout reprints its tickets).</summary>
+        private static void Arrange(int isSettle = 0, decimal baseConsume = 0, decimal service = 0)
+        {
+            Menu(baseConsume, service);
+            Exec("UPDATE TBPlace SET Print0='不打印' WHERE PlaceID='02'");
+            OpenBill(isSettle);
+        }
+
+        private static string Text(Form form, string control)
+        {
+            return Field<Control>(form, control).Text;
+        }
+
+        [Fact]
+        public void CashSettlementGivesChangeAndRefusesAShortPayment()
+        {
+            Arrange();
+            using (Dialogs dialogs = new Dialogs())
+            using (CheckOutA form = Open(new CheckOutA(Bill)))
+            {
+                Assert.Equal("78.0", Text(form, "txtPriceY"));
+                Set(form, "txtPriceF", "50");
+                Click(form, "btnOK_Click");
+                Assert.Equal("付款金额不足，不能结帐！", dialogs.Last);
+                Assert.Equal("0", Scalar("SELECT IsSettle FROM TBCheckIn"));
+
+                Set(form, "txtPriceF", "100");
+                Assert.Equal("22.0", Text(form, "txtPriceL"));
+                Click(form, "btnOK_Click");
+                Assert.Equal(DialogResult.OK, form.DialogResult);
+            }
+            Assert.Equal("2|5|78.0|78.0", Scalar("SELECT IsSettle||'|'||SettleType||'|'||ROUND(SumShould,1)||'|'||ROUND(ReceivedCash,1) FROM TBCheckIn"));
+            Assert.Equal("78.0", Scalar("SELECT ROUND(Amount,1)||'' FROM TBTableList WHERE TableID='A01'"));
+        }
+
+        [Fact]
+        public void DiscountPlanAndRoundingDownLowerTheAmountDue()
+        {
+            Arrange();
+            Exec("INSERT INTO TBDiscountType (DiscountID,DiscountName0,DiscountFlag,UseYn) VALUES (1,'八五折',0,0)");
+            Exec("INSERT INTO TBDiscountRange (DiscountID,ClassID,DiscountValue) VALUES (1,3,0.85)");
+            ParamInfo.ISROUNDING = "2";
+            using (Dialogs dialogs = new Dialogs())
+            using (CheckOutA form = Open(new CheckOutA(Bill)))
+            {
+                Field<ComboBox>(form, "cmbDisCount").SelectedIndex = 1;
+                // 78 × 15% = 11.7 off; 66.3 is rounded down to 66
+                Assert.Equal("11.7", Text(form, "txtSale"));
+                Assert.Equal("66.0", Text(form, "txtPriceY"));
+                Set(form, "txtPriceF", "70");
+                Assert.Equal("4.0", Text(form, "txtPriceL"));
+                Click(form, "btnOK_Click");
+                Assert.Empty(dialogs.Texts);
+            }
+            Assert.Equal("1|11.7|0.3|66.0|78.0", Scalar("SELECT DisCountType||'|'||ROUND(CardDisCount,1)||'|'||ROUND(DJDisCount,1)||'|'||ROUND(ReceivedCash,1)||'|'||ROUND(SumShould,1) FROM TBCheckIn"));
+            Assert.Equal("23.8,18.7", Scalar("SELECT GROUP_CONCAT(ROUND(SPrice,1)) FROM (SELECT SPrice FROM TBConsumList ORDER BY OrderNo)"));
+        }
+
+        [Fact]
+        public void CreditCompanyTakesTheBillOnAccount()
+        {
+            Arrange();
+            Exec("INSERT INTO TBCreditCompany (CompanyID,CompanyName0,QueryID,Tel,Contact0,MaxMoney,CreditAmount,Amount) VALUES ('C01','宏达公司','HDGS','5550199','王经理',1000,100,100)");
+            using (Dialogs dialogs = new Dialogs())
+            using (CheckOutA form = Open(new CheckOutA(Bill)))
+            {
+                Field<CheckBox>(form, "chkGua").Checked = true;
+                Set(form, "txtCompanyGZ", "HDGS");
+                form.GetType().GetMethod("txtCompanyGZ_KeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(form, new object[] { form, new KeyEventArgs(Keys.Enter) });
+                Assert.Equal("宏达公司", Text(form, "txtCompanyGZ"));
+                Assert.Equal("78.0", Text(form, "txtZFGZ"));
+                Click(form, "btnOKGZ_Click");
+                Assert.Equal("0.0", Text(form, "txtPriceL"));
+                Click(form, "btnOK_Click");
+                Assert.Empty(dialogs.Texts);
+            }
+            Assert.Equal("C01|78.0|0.0", Scalar("SELECT CompanyID||'|'||ROUND(ReceivedCredit,1)||'|'||ROUND(ReceivedCash,1) FROM TBCheckIn"));
+            Assert.Equal("C01|78.0|78.0|178.0", Scalar("SELECT CompanyID||'|'||ROUND(Amount,1)||'|'||ROUND(CreditAmount,1)||'|'||ROUND(BalanceAmount,1) FROM TBCreditList WHERE InputID='" + Bill + "'"));
+            Assert.Equal("178.0|178.0", Scalar("SELECT ROUND(Amount,1)||'|'||ROUND(CreditAmount,1) FROM TBCreditCompany"));
+        }
+
+        [Theory]
+        [InlineData(typeof(CheckOutA))]
+        [InlineData(typeof(CheckOutAT))]
+        public void WeChatPayStaysShutInTheFreeEdition(Type form)
+        {
+            Arrange();
+            ParamInfo.LOGIN_GUBUM = 0;
+            using (Form checkout = Open((Form)Activator.CreateInstance(form, Bill)))
+            {
+                Dialogs dialogs = Run(checkout, "btnWx_Click");
+                Assert.Equal(new[] { "因未申请【好餐饮】网络认证，不能使用此功能！" }, dialogs.Texts);
+                Assert.False(Field<Panel>(checkout, "pnlWX").Visible);
+            }
+        }
+
+        [Fact]
+        public void TableCheckoutChargesServiceOnTheMinimumConsumption()
+        {
+            Arrange(0, 200, 0.1m);
+            Exec("UPDATE TBTableList SET TableState=2,InputID=@ID,Amount=78 WHERE TableID='A01'", "@ID", Bill);
+            using (Dialogs dialogs = new Dialogs())
+            using (CheckOutS form = Open(new CheckOutS("A01")))
+            {
+                Assert.Empty(dialogs.Texts);
+                Assert.Equal("78.0", Text(form, "txtPrice"));
+                Assert.Equal("200.0", Text(form, "txtMin"));
+                Assert.Equal("20.0", Text(form, "txtService"));
+                // the minimum consumption and its service charge are due
+                Assert.Equal("220.0", Text(form, "txtPriceY"));
+                Set(form, "txtPriceF", "300");
+                Assert.Equal("80.0", Text(form, "txtPriceL"));
+                Click(form, "btnOK_Click");
+                Assert.Empty(dialogs.Texts);
+            }
+            Assert.Equal("1|0|220.0|220.0|20.0|200.0", Scalar("SELECT IsSettle||'|'||SettleType||'|'||ROUND(SumShould,1)||'|'||ROUND(ReceivedCash,1)||'|'||ROUND(Service,1)||'|'||ROUND(BaseConsume,1) FROM TBCheckIn"));
+            Assert.Equal("0", Scalar("SELECT COUNT(*) FROM TBConsumList"));
+            Assert.Equal("宫保鸡丁,鱼香肉丝", Scalar("SELECT GROUP_CONCAT(MenuName) FROM (SELECT MenuName FROM TBEndConsumList ORDER BY OrderNo)"));
+            Assert.Equal("1|0", Scalar("SELECT TableState||'|'||Amount FROM TBTableList WHERE TableID='A01'"));
+        }
+    }
+
+    /// <summary>The member stored-value card tender asks the cloud for the card.</summary>
+    public class CheckOutCardTests : IClassFixture<CloudFixture>
+    {
+        private readonly CloudFixture cloud;
+
+        public CheckOutCardTests(CloudFixture cloud)
+        {
+            this.cloud = cloud;
+            cloud.Server.Store.Members.Clear();
+            TestDb.Create();
+            Menu();
+            OpenBill(0);
+        }
+
+        [Fact]
+        public void MemberCardRefusesAWrongPassword()
+        {
+            cloud.Member("10000009", "C009", "13900000009", "123456", "500");
+            using (Dialogs dialogs = new Dialogs())
+            using (CheckOutA form = Open(new CheckOutA(Bill)))
+            {
+                Field<CheckBox>(form, "chkCard").Checked = true;
+                Set(form, "txtCardCC", "C009");
+                Set(form, "txtPWCC", "111111");
+                Click(form, "btnCC_Click");
+                Assert.Equal("会员存储卡密码不正确！", dialogs.Last);
+                Assert.Equal("", Field<Label>(form, "txtNameCC").Text);
+                Click(form, "btnOKCC_Click");
+                Assert.Equal("请正确设定会员卡信息！", dialogs.Last);
+                Assert.Equal("0.0", Field<Label>(form, "txtCard").Text);
+            }
+        }
+    }
+}
