@@ -256,6 +256,23 @@ namespace TortaVo.Common.Controls
         }
         #endregion
 
+        #region 交款证、排队单、结账单查询（前台打印机）
+        public void PrintEndWorkTag(string[] rp)
+        {
+            PrintFrontBytes(() => PrinterHelper.PrintEndWorkTag(rp));
+        }
+
+        public void PrintPaiduiTag(string title, string[] rp, Image img)
+        {
+            PrintFrontBytes(() => PrinterHelper.PrintPaiduiTag(title, rp, img));
+        }
+
+        public void PrintCountListTag(DataTable dt, string[] rp)
+        {
+            PrintFrontBytes(() => PrinterHelper.PrintCountListTag(dt, rp));
+        }
+        #endregion
+
         #region 发送
         /// <summary>
         /// 按打印设置发送小票字节（同 PrintTag）："不打印" 不发送，"本地打印" 为默认打印机；
