@@ -295,7 +295,7 @@ namespace TortaVo.Common.Controls
 
         #region 结账单内容
         /// <summary>
-        /// 消费明细（MenuName、SPrice、Counts、Price、BuyFlag）转结账单打印表：退菜、转菜按 PRINTBACK（0、2）打印，赠送、外卖注明
+        /// 消费明细（MenuName、SPrice、Counts、Price 或 CountFlag、BuyFlag）转结账单打印表：退菜、转菜按 PRINTBACK（0、2）打印，赠送、外卖注明
         /// </summary>
         private DataTable GetCheckOutTable(DataTable dtConsum)
         {
@@ -304,7 +304,9 @@ namespace TortaVo.Common.Controls
             {
                 string flag = row["BuyFlag"].ToString().Trim();
                 string name = row["MenuName"].ToString();
-                string pc = Convert.ToDecimal(row["Price"]).ToString("0.0");
+                // 消费表（TBConsumList）的行没有金额列，按 单价×数量×计数 计
+                decimal price = dtConsum.Columns.Contains("Price") ? Convert.ToDecimal(row["Price"]) : Convert.ToDecimal(row["SPrice"]) * Convert.ToDecimal(row["Counts"]) * Convert.ToDecimal(row["CountFlag"]);
+                string pc = price.ToString("0.0");
                 if (flag == "2" || flag == "4")
                 {
                     if (ParamInfo.PRINTBACK != "0" && ParamInfo.PRINTBACK != "2")

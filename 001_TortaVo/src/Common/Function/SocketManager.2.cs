@@ -22,7 +22,20 @@ namespace TortaVo.Common.Function
             string strms = "";
             while (true)
             {
-                Socket service = this.serverSocket.Accept();
+                Socket service;
+                try
+                {
+                    service = this.serverSocket.Accept();
+                }
+                catch (SocketException)
+                {
+                    // 监听已关闭（Dispose）
+                    return;
+                }
+                catch (ObjectDisposedException)
+                {
+                    return;
+                }
                 NetworkStream stream = new NetworkStream(service);
                 StreamReader reader = new StreamReader(stream);
                 try
@@ -446,7 +459,7 @@ namespace TortaVo.Common.Function
                             }
                             else if (Infos[11] != "00000000")
                             {
-                                if (Convert.ToInt32(Infos[10]) < Convert.ToInt32(DateTime.Now.ToString("yyyyMMdd")))
+                                if (Convert.ToInt32(Infos[11]) < Convert.ToInt32(DateTime.Now.ToString("yyyyMMdd")))
                                 {
                                     strms = "2";
                                 }
@@ -1182,7 +1195,7 @@ namespace TortaVo.Common.Function
                         dtTemp = SqlHelper.ExecuteTables(strSQL2);
                         if (dtTemp.Rows.Count > 0)
                         {
-                            this.PrintMessageTag("厨房超时报表", Infos[0].Substring(0, 4) + "年" + Infos[0].Substring(4) + "月", strString + "\n\n\n\n", Infos[1], dtTemp.Rows[0]["Print_tp"].ToString(), dtTemp.Rows[0]["Paper_tp"].ToString());
+                            this.PrintMessageTag("厨房超时报表", Infos[0].Substring(0, 4) + "年" + Infos[0].Substring(4) + "月", strString + "\n\n\n\n", Infos[1], dtTemp.Rows[0]["Print_tp"].ToString(), dtTemp.Rows[0]["Paper_tp"].ToString(), dtTemp.Rows[0]["Print_cnt"].ToString());
                         }
                     }
                     else if (msg.Substring(0, 5) == "H0000")
