@@ -525,3 +525,22 @@ INSERT INTO TBComboList (ListName, ItemValue, ItemText0, ItemText1, ItemSort) VA
 ('Sex', '1', '女', 'Female', 2),
 ('InOutFlag', '1', '存款', 'Deposit', 1),
 ('InOutFlag', '2', '取款', 'Withdraw', 2);
+-- 其它支付的支付方式（主界面“其它”与会员卡结账的支付方式下拉框）
+INSERT INTO TBServiceRing (RingID, RingName0, RingName1) VALUES (1, '银行卡', 'Bank card');
+-- 系统菜单：MainC 顶部按钮按组打开（01 基本设置、02 考勤管理、03 会员管理、04 库存管理、06 查询统计、07 云端管理、08 系统维护），
+-- MenuPath 为 TortaVo.IXVELIN. 之后的窗体名；管理员（0001）有全部权限
+INSERT INTO TBProgram (MenuTire, MenuTitle0, MenuTitle1, MenuPath, Keys, SystemFlag, UseYn) VALUES
+('010100', '房台区域', 'Areas', 'BaseInfo.AreaM', '', 0, 0),
+('010200', '传菜部', 'Dispatch', 'BaseInfo.DeliveryM', '', 0, 0),
+('010300', '打折方案', 'Discounts', 'BaseInfo.DiscountM', '', 0, 0),
+('030100', '会员存取款', 'Deposits', 'Menbers.CardMoneyM', '', 0, 0),
+('030200', '积分兑换', 'Points', 'Menbers.GetPointM', '', 0, 0),
+('030300', '会员密码', 'Member password', 'Menbers.PassWordM', '', 0, 0),
+('030400', '会员同步', 'Member sync', 'Menbers.MemberInfoU', '', 0, 0),
+('040100', '原材料', 'Raw materials', 'BaseInfo.RawM', '', 0, 0),
+('040200', '消耗品', 'Consumables', 'BaseInfo.ConsumablesM', '', 0, 0),
+('060100', '会员消费查询', 'Member consumption', 'Menbers.MemberConsumM', '', 0, 0),
+('070100', '发布招聘', 'Jobs', 'Talretec.JopM', '', 0, 0),
+('070200', '购买短信', 'SMS', 'Systems.frmSMS', '', 0, 0),
+('080100', '密码管理', 'Password', 'Systems.frmPassword', '', 0, 0);
+INSERT INTO TBUserPower (UserID, MenuTire) SELECT '0001', MenuTire FROM TBProgram;

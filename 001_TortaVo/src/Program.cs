@@ -4,6 +4,7 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using TortaVo.Common.Function;
+using TortaVo.OBRILIO;
 
 namespace TortaVo
 {
@@ -21,6 +22,7 @@ namespace TortaVo
             }
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new MainC());
         }
 
         /// <summary>

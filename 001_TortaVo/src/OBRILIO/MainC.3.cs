@@ -190,12 +190,13 @@ namespace TortaVo.OBRILIO
                 #endregion
 
                 strFlag = 0;
-                // The server connection starts only when both VPN credentials are set and the auth
+                // The server connection starts only when both VPN credentials are set, the cloud has
+                // answered a login (none is sent when the start finds no network) and the auth
                 // state is neither type.Auth nor status "9". It runs on a background thread so it
                 // cannot hold the process open at exit.
                 if (ParamInfo.VPN_ID != "" && ParamInfo.VPN_PW != "")
                 {
-                    if (MyAuth.type == type.Auth || MyAuth.Status == "9")
+                    if (MyAuth == null || MyAuth.type == type.Auth || MyAuth.Status == "9")
                     {
 
                     }

@@ -62,6 +62,18 @@ namespace TortaVo.OBRILIO
         private decimal salePrice = 0;
         private string jdName = "";
         private int jdIndex = 0;
+        // 来电显示：按键信息与回调（回调存于字段，防止被回收）
+        private string CIDinfo = "";
+        private declareJD.JDOnKeyPress myOnKeyPress;
+        private declareJD.funcTelReadNo myTelReadNo;
+        // 来电打开的外卖单
+        private TakeAway frmTakeAway;
+        // 局域网终端服务与向终端发送文件的后台线程
+        private SocketManager socketManager;
+        private BackgroundWorker worker;
+        private string cip = "";
+        private string fileNames = "";
+        private string safeFileNames = "";
         // ---------------------------------
         /// <summary>
         /// 主构造函数
@@ -94,8 +106,8 @@ namespace TortaVo.OBRILIO
             if (fm.ShowDialog() == DialogResult.OK)
             {
                 // Both branches fall back to the free edition when PING_YN is not "1" or the VPN
-                // credentials are empty; the second branch shows the window only on that fallback,
-                // leaving WebLogin() without a show type to decide visibility.
+                // credentials are empty; the second branch shows the window only on that fallback and
+                // leaves it to the cloud login, whose 默认 reply shows the login and then the window.
                 if (gf.CheckJiamigou())
                 {
                     this.Visible = true;
@@ -131,7 +143,7 @@ namespace TortaVo.OBRILIO
                     {
                         if (ParamInfo.VPN_ID != "" && ParamInfo.VPN_PW != "")
                         {
-                            WebLogin();
+                            WebLogin(DRAMEVAN_Library.Enmu.ShowType.默认);
                         }
                         else
                         {

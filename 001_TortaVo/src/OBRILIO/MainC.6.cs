@@ -442,12 +442,13 @@ namespace TortaVo.OBRILIO
 
                 }
 
-                // An 18-character code starting with '9' carries a six-character MenuID in
-                // positions 1–6. For example, the code 9 + 000123 + 11 more characters looks up
-                // MenuID "000123". A missing row and a null IsSeason are both rejected.
+                // An 18-character code starting with '9' carries a six-character code in
+                // positions 1–6; with the trailing spec digit it is the MenuID, as AddConsumCZ reads it.
+                // For example, the code 9 + 000123 + 11 more characters looks up MenuID "0001231".
+                // A missing row and a null IsSeason are both rejected.
                 if (txtID.Text.Length == 18 && txtID.Text.Substring(0,1)=="9")
                 {
-                    object a = SqlHelper.ExecuteScalar("select IsSeason from TBMenuList where MenuID='" + txtID.Text.Substring(1, 6).Replace("'", "''") + "'");
+                    object a = SqlHelper.ExecuteScalar("select IsSeason from TBMenuList where MenuID='" + txtID.Text.Substring(1, 6).Replace("'", "''") + "1'");
                     if (a is DBNull || a == null)
                     {
                         bf.ShowMsg("条码有误，商品不存在！");

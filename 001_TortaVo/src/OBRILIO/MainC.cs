@@ -1948,8 +1948,8 @@ namespace TortaVo.OBRILIO
 
         #region 控件
         private PictureBox picLogo;
-        private Timer timer1;
-        private Timer timerLogin1;
+        private System.Windows.Forms.Timer timer1;
+        private System.Windows.Forms.Timer timerLogin1;
         private Panel pnlSystem;
         private Panel pnlSysMenu;
         private Panel panel1;

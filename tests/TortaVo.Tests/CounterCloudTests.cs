@@ -1,0 +1,121 @@
+using System;
+using System.Data;
+using System.Windows.Forms;
+using DRAMEVAN_Library.Protocol;
+using TortaVo.Common.Function;
+using TortaVo.GPSkin.Buttons;
+using TortaVo.OBRILIO;
+using Xunit;
+using static TortaVo.Tests.BackOfficeTests;
+using static TortaVo.Tests.Counter;
+
+namespace TortaVo.Tests
+{
+    /// <summary>
+    /// The counter window (MainC) with the cloud stand-in: the start's cloud login, member card payment, pushed orders.
+    /// </summary>
+    public class CounterCloudTests : IClassFixture<CloudFixture>
+    {
+        private readonly CloudFixture cloud;
+
+        public CounterCloudTests(CloudFixture cloud)
+        {
+            this.cloud = cloud;
+            cloud.Server.Store.Members.Clear();
+            cloud.Server.Store.Types.Clear();
+            TestDb.Create();
+        }
+
+        [Theory]
+        [InlineData(true, 2, "免费注册")]
+        [InlineData(false, 1, "升级版本")]
+        public void StartEndsAsTheFreeEdition(bool online, int logins, string link)
+        {
+            using (Dialogs dialogs = new Dialogs())
+            using (Modals modals = new Modals())
+            {
+                MainC form = Start(modals, online);
+                try
+                {
+                    Assert.True(form.Visible);
+                    Assert.Equal(0, ParamInfo.LOGIN_GUBUM);
+                    Assert.Equal(0, ParamInfo.REG_YN);
+                    Assert.Equal("当前版本是免费版！", Field<Label>(form, "label5").Text);
+                    Assert.Equal(link, Field<GPButton>(form, "linkLabel1").Text);
+                    // The cloud login answers after MainC_Load, and its reply asks for the staff login again.
+                    Assert.Equal(logins, modals.Count<Login>());
+                    Assert.Empty(dialogs.Texts);
+                }
+                finally
+                {
+                    Stop(form);
+                }
+            }
+        }
+
+        [Fact]
+        public void MemberCardPaysThroughTheCloud()
+        {
+            DataRow member = cloud.Member("10000001", "C001", "13900000001", "123456", "100");
+            DataRow type = cloud.Server.Store.Types.NewRow();
+            type["Shop"] = ParamInfo.VPN_ID;
+            type["TypeID"] = "1";
+            type["Name"] = "储值卡";
+            type["IsDeposit"] = "1";
+            cloud.Server.Store.Types.Rows.Add(type);
+            Menu("1001", "可乐", 5);
+            using (Dialogs dialogs = new Dialogs())
+            using (Modals modals = new Modals())
+            {
+                MainC form = Start(modals, true);
+                try
+                {
+                    Code(form, "100");
+                    Code(form, "100");
+                    Key(form, Keys.F8);
+                    Assert.True(Field<Panel>(form, "pnlCC").Visible);
+                    Field<TextBox>(form, "txtCardCC").Text = "C001";
+                    Field<TextBox>(form, "txtPWCC").Text = "111111";
+                    Call(form, "btnCC_Click", form, EventArgs.Empty);
+                    Assert.Equal("会员卡密码不正确！", dialogs.Last);
+
+                    Field<TextBox>(form, "txtPWCC").Text = "123456";
+                    Call(form, "btnCC_Click", form, EventArgs.Empty);
+                    Assert.Equal("100.0", Field<Label>(form, "txtMoneyCC").Text);
+                    Field<CheckBox>(form, "rdoCC").Checked = true;
+                    Call(form, "btnOKCC_Click", form, EventArgs.Empty);
+                    Assert.Equal("下单成功！", dialogs.Last);
+                }
+                finally
+                {
+                    Stop(form);
+                }
+            }
+            Assert.Equal(90m, Convert.ToDecimal(member["Amount"]));
+            Assert.Equal("10|10000001|C001", Scalar("SELECT ReceivedCard||'|'||MenberID||'|'||CardID FROM TBCheckIn"));
+        }
+
+        [Fact]
+        public void PushedScanOrderReachesWaimaiList()
+        {
+            using (Dialogs dialogs = new Dialogs())
+            using (Modals modals = new Modals())
+            {
+                MainC form = Start(modals, true);
+                try
+                {
+                    cloud.Server.Push(new Presence { from = "server", type = type.guke, id = "W001", Status = "W001≌张三≌20.0≌立即送达≌在线支付≌少辣≌1≌张三≌扫码≌13800000000≌人民路1号" });
+                    Form list = null;
+                    Pump(() => (list = Application.OpenForms["WaimaiList"]) != null && list.Visible);
+                    Assert.NotNull(list);
+                    list.Invoke(new MethodInvoker(list.Close));
+                }
+                finally
+                {
+                    Stop(form);
+                }
+            }
+            Assert.Equal("13800000000|人民路1号|0", Scalar("SELECT Tel||'|'||Adds||'|'||States FROM TBWaimaiList WHERE guid='W001'"));
+        }
+    }
+}
