@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
+using DRAMEVAN_Library.Enmu;
 using DRAMEVAN_Library.Protocol;
 using TortaVo.Common.Function;
 using TortaVo.GPSkin.Buttons;
@@ -116,6 +117,90 @@ namespace TortaVo.Tests
                 }
             }
             Assert.Equal("13800000000|人民路1号|0", Scalar("SELECT Tel||'|'||Adds||'|'||States FROM TBWaimaiList WHERE guid='W001'"));
+        }
+        [Theory]
+        [InlineData(type.guketuidan, "", "9")]
+        [InlineData(type.jieshuan, "", "7")]
+        [InlineData(type.guke_zt, "4", "4")]
+        [InlineData(type.tuikuan, "退款申请", "10")]
+        public void PushedOrderChangesAreRecorded(type change, string status, string states)
+        {
+            using (Dialogs dialogs = new Dialogs())
+            using (Modals modals = new Modals())
+            {
+                MainC form = Start(modals, true);
+                try
+                {
+                    cloud.Server.Push(new Presence { from = "server", type = type.guke, id = "W003", Status = "W003≌李四≌12.0≌立即送达≌在线支付≌≌1≌李四≌扫码≌13800000003≌解放路2号" });
+                    Form list = null;
+                    Pump(() => (list = Application.OpenForms["WaimaiList"]) != null && list.Visible);
+                    cloud.Server.Push(new Presence { from = "server", type = change, id = "W003", Status = status });
+                    Pump(() => Scalar("SELECT States FROM TBWaimaiList WHERE guid='W003'") == states);
+                    list.Invoke(new MethodInvoker(list.Close));
+                }
+                finally
+                {
+                    Stop(form);
+                }
+            }
+            Assert.Equal(states, Scalar("SELECT States FROM TBWaimaiList WHERE guid='W003'"));
+        }
+
+        [Fact]
+        public void CourierIsCalledThroughTheCloudAndItsAnswerRecorded()
+        {
+            SqlHelper.ExecuteNonQuery("INSERT INTO TBWaimaiList (guid,InputID,Tel,Adds,States,Memos,inDate,udate) VALUES ('W002','','电话：13900002222','中山路3号',8,'',@Now,@Now)",
+                new GPParameter("@Now", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
+            using (Dialogs dialogs = new Dialogs())
+            using (Modals modals = new Modals())
+            {
+                modals.On<Daijia>(f =>
+                {
+                    Click(f, "btnOK_Click");
+                    f.DialogResult = DialogResult.Cancel;
+                });
+                MainC form = Start(modals, true);
+                try
+                {
+                    Call(form, "btnLeft_Click", Field<GPButton>(form, "btn11"), EventArgs.Empty);
+                    Assert.Equal("已呼叫跑腿，请等待跑腿接单！", dialogs.Last);
+                    Assert.Equal("1", Scalar("SELECT States FROM TBWaimaiList WHERE guid='W002'"));
+
+                    cloud.Server.Push(new DRAMEVAN_Library.Protocol.Message { from = "server", MessageType = MessageType.Paotui, Content = "W002≌oid1≌13700000000" });
+                    Pump(() => Scalar("SELECT States FROM TBWaimaiList WHERE guid='W002'") == "2");
+                }
+                finally
+                {
+                    Stop(form);
+                }
+            }
+            Assert.Equal("2|13700000000|oid1", Scalar("SELECT States||'|'||paotuiTel||'|'||openID FROM TBWaimaiList WHERE guid='W002'"));
+        }
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void AdvertPictureTurnsEveryThirtyOneTicks(bool online)
+        {
+            using (Dialogs dialogs = new Dialogs())
+            using (Modals modals = new Modals())
+            {
+                MainC form = Start(modals, online);
+                try
+                {
+                    // Online the cloud's one advert is shown; offline there is none and the picture stays.
+                    System.Drawing.Image shown = Field<PictureBox>(form, "ad_img").Image;
+                    for (int i = 0; i < 32; i++)
+                    {
+                        Call(form, "timer1_Tick", form, EventArgs.Empty);
+                    }
+                    Assert.Same(shown, Field<PictureBox>(form, "ad_img").Image);
+                    Assert.Empty(dialogs.Texts);
+                }
+                finally
+                {
+                    Stop(form);
+                }
+            }
         }
     }
 }

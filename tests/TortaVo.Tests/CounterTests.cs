@@ -334,5 +334,86 @@ namespace TortaVo.Tests
                 }
             }
         }
+        [Fact]
+        public void TakeawayOrderIsSettledAndTheCallerIsKnownAgain()
+        {
+            Menu("1001", "可乐", 5, isStock: 1, stock: 10);
+            SqlHelper.ExecuteNonQuery("UPDATE TBPlace SET Print0='front' WHERE PlaceID='01'");
+            Spool spool = new Spool();
+            using (Dialogs dialogs = new Dialogs())
+            using (Modals modals = new Modals())
+            {
+                MainC form = Start(modals);
+                try
+                {
+                    ParamInfo.LOGIN_GUBUM = 1;
+                    Call(form, "btnLeft_Click", Field<GPButton>(form, "btn3"), EventArgs.Empty);
+                    TakeAway order = (TakeAway)Application.OpenForms["TakeAway"];
+                    Set(order, "txtTel", "13900001111");
+                    Set(order, "txtAdds", "人民路1号");
+                    Set(order, "txtID", "100");
+                    Set(order, "txtNum", "2");
+                    Click(order, "btnAdd_Click");
+                    Click(order, "btnOK_Click");
+                    Assert.Equal("下单成功！", dialogs.Last);
+                    Assert.True(order.IsDisposed);
+
+                    // The caller-ID box hands the next call's number to the window.
+                    form.GetCID("13900001111", "", "1");
+                    TakeAway again = (TakeAway)Application.OpenForms["TakeAway"];
+                    Assert.Equal("人民路1号", Field<TextBox>(again, "txtAdds").Text);
+                    Assert.Equal("老顾客：订餐1次，累计10.0元", Field<Label>(again, "lbInfo").Text);
+                    again.Close();
+                }
+                finally
+                {
+                    Stop(form);
+                }
+            }
+            Assert.Equal("外卖|10|1|4", Scalar("SELECT TableID||'|'||ReceivedCash||'|'||IsSettle||'|'||SettleType FROM TBCheckIn"));
+            Assert.Equal("8", Scalar("SELECT Stock FROM TBMenuList WHERE MenuID='1001'"));
+            Assert.Equal("电话：13900001111|人民路1号|8", Scalar("SELECT Tel||'|'||Adds||'|'||States FROM TBWaimaiList"));
+            List<byte[]> receipts = spool.Documents("front");
+            Assert.Single(receipts);
+            Assert.True(Bytes.Contains(receipts[0], "人民路1号"));
+        }
+
+        [Fact]
+        public void QueryListsTheDaysBillsAndPrintsTheSummary()
+        {
+            Menu("1001", "可乐", 5);
+            SqlHelper.ExecuteNonQuery("UPDATE TBPlace SET Print0='front' WHERE PlaceID='01'");
+            Spool spool = new Spool();
+            string total = null;
+            int bills = 0;
+            using (Dialogs dialogs = new Dialogs())
+            using (Modals modals = new Modals())
+            {
+                modals.On<ConsumListS>(f =>
+                {
+                    total = Field<Label>(f, "lbTotal").Text;
+                    bills = Field<DataGridView>(f, "gvCheckIn").Rows.Count;
+                    Click(f, "btnPrint_Click");
+                    f.DialogResult = DialogResult.Cancel;
+                });
+                MainC form = Start(modals);
+                try
+                {
+                    Code(form, "100");
+                    Key(form, Keys.Space);
+                    Code(form, "100");
+                    Code(form, "100");
+                    Key(form, Keys.Space);
+                    Call(form, "btnLeft_Click", Field<GPButton>(form, "btn6"), EventArgs.Empty);
+                }
+                finally
+                {
+                    Stop(form);
+                }
+            }
+            Assert.Equal(2, bills);
+            Assert.StartsWith("账单数：2   消费总额：15.0   现金：15.0", total);
+            Assert.Single(spool.Documents("front").FindAll(d => Bytes.Contains(d, "结帐单查询") && Bytes.Contains(d, "实收现金：15.0元")));
+        }
     }
 }

@@ -273,13 +273,16 @@ namespace TortaVo.OBRILIO
             {
                 m = 0;
                 ad_img_indx++;
-                // Wraps to the first image after the last; with an empty list the index also falls
-                // back to 0.
+                // Wraps to the first image after the last; with an empty list (no adverts were
+                // fetched) the index also falls back to 0 and the picture stays as it is.
                 if (ad_img_indx > ad_img_lst.Length - 1)
                 {
                     ad_img_indx = 0;
                 }
-                ad_img.Image = ad_img_lst[ad_img_indx];
+                if (ad_img_lst.Length > 0)
+                {
+                    ad_img.Image = ad_img_lst[ad_img_indx];
+                }
             }
             else
             {
