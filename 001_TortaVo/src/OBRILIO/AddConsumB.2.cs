@@ -534,7 +534,7 @@ namespace TortaVo.OBRILIO
                     ShowMsg("因当前会员卡已被停用，不能进行结帐！"); lbMsgCC.Text = "因当前会员卡已被停用，不能进行结帐！";
                     txtCardCC.Focus(); txtCardCC.Select(0, txtCardCC.Text.Length); LoadingHelper.CloseForm(); return;
                 }
-                if (arrMember[11] == "1")
+                if (arrMember[11] != "00000000")
                 {
                     if (Convert.ToInt32(arrMember[11]) < Convert.ToInt32(System.DateTime.Now.ToString("yyyyMMdd")))
                     {

@@ -376,7 +376,7 @@ namespace TortaVo.OBRILIO
                     }
                     else if (ParamInfo.FRM_CHECKOUT.Name == "CheckOutA")
                     {
-                        ((AddConsumBT)ParamInfo.FRM_CHECKOUT).WexinPayOK(msg.Content);
+                        ((CheckOutA)ParamInfo.FRM_CHECKOUT).WexinPayOK(msg.Content);
                     }
                 }
                 else

@@ -844,7 +844,7 @@ namespace TortaVo.OBRILIO
                 gp[20] = new GPParameter("@ClassID", dtCom.Rows[i]["ClassID"].ToString());
                 gp[21] = new GPParameter("@SettleType", "4");
                 gp[22] = new GPParameter("@MenuName", dtCom.Rows[i]["MenuName"].ToString());
-                SqlHelper.ExecuteNonQuery(GetInsertTBEndConsumList(), gp);
+                SqlHelper.ExecuteNonQuery(bf.GetInsertTBEndConsumList(), gp);
             }
             SqlHelper.ExecuteNonQuery("delete from TBConsumList");
             GetConsumMain();
