@@ -113,13 +113,18 @@ namespace TortaVo.Tests
             }
         }
 
-        [Fact]
-        public void TableCheckoutChargesServiceOnTheMinimumConsumption()
+        [Theory]
+        [InlineData(typeof(CheckOutS))]
+        [InlineData(typeof(CheckOutST))]
+        public void TableCheckoutChargesServiceOnTheMinimumConsumption(Type checkout)
         {
             Arrange(0, 200, 0.1m);
             Exec("UPDATE TBTableList SET TableState=2,InputID=@ID,Amount=78 WHERE TableID='A01'", "@ID", Bill);
+            // the front desk prints the receipt
+            Exec("UPDATE TBPlace SET Print0=@Print0,Print_tp=1 WHERE PlaceID='01'", "@Print0", "127.0.0.1");
+            using (NetPrinter printer = new NetPrinter())
             using (Dialogs dialogs = new Dialogs())
-            using (CheckOutS form = Open(new CheckOutS("A01")))
+            using (Form form = Open((Form)Activator.CreateInstance(checkout, "A01")))
             {
                 Assert.Empty(dialogs.Texts);
                 Assert.Equal("78.0", Text(form, "txtPrice"));
@@ -131,6 +136,9 @@ namespace TortaVo.Tests
                 Assert.Equal("80.0", Text(form, "txtPriceL"));
                 Click(form, "btnOK_Click");
                 Assert.Empty(dialogs.Texts);
+                // one receipt (PRINTPAGE0 is 1)
+                byte[] receipt = Assert.Single(printer.Jobs());
+                Assert.True(Bytes.Contains(receipt, "账单号：" + Bill));
             }
             Assert.Equal("1|0|220.0|220.0|20.0|200.0", Scalar("SELECT IsSettle||'|'||SettleType||'|'||ROUND(SumShould,1)||'|'||ROUND(ReceivedCash,1)||'|'||ROUND(Service,1)||'|'||ROUND(BaseConsume,1) FROM TBCheckIn"));
             Assert.Equal("0", Scalar("SELECT COUNT(*) FROM TBConsumList"));

@@ -251,9 +251,9 @@ namespace TortaVo.OBRILIO
                                         SqlHelper.ExecuteNonQuery(tran, strSQLTable, paramService);
                                     }
                                 }
-                                if (Convert.ToDecimal(txtPriceY.Text) > Convert.ToDecimal(Convert.ToDecimal(txtMin.Text)))
+                                if (Convert.ToDecimal(txtPrice.Text) > Convert.ToDecimal(Convert.ToDecimal(txtMin.Text)))
                                 {
-                                    param[4] = new GPParameter("@SumShould", Convert.ToDecimal(txtPriceY.Text) + Convert.ToDecimal(txtService.Text));
+                                    param[4] = new GPParameter("@SumShould", Convert.ToDecimal(txtPrice.Text) + Convert.ToDecimal(txtService.Text));
                                 }
                                 else
                                 {
@@ -805,21 +805,6 @@ namespace TortaVo.OBRILIO
                 }
             }
 
-            //结完账则可以打印账单
-            if (gvConsum.Rows.Count > 0)
-            {
-                string strTItmeWXZFX = "0.0";
-                if (Convert.ToDecimal(txtPriceL.Text) > 0 && type == "0")
-                {
-                    strTItmeWXZFX = Convert.ToDecimal(txtPriceL.Text).ToString("0.0");
-                }
-                string memoOut = txtMemo.Text;
-                if (type == "1" && memoOut == "")
-                {
-                    memoOut = txtMemoDJ.Text;
-                }
-                PrintCheckOutTagS("1", aryInfo,txtGuestCount.Text, paramLishi, (DataTable)gvConsum.DataSource, strTItmeWXZFX, memoOut, payTxt);
-            }
             //步骤七：调用启钱箱指令
             if (ParamInfo.QIANXIANG == "1")
             {
