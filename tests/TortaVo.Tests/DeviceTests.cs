@@ -11,8 +11,14 @@ using Xunit;
 
 namespace TortaVo.Tests
 {
-    public class DeviceTests
+    public class DeviceTests : IDisposable
     {
+        // The scale tests point CHENG_PORT at their own port; later tests get the shipped "none" back.
+        public void Dispose()
+        {
+            ParamInfo.CHENG_PORT = "0";
+        }
+
         /// <summary>
         /// Puts a key press in the application's message queue, as the keyboard (or a scanner that types like one)
         /// does under Mono's X11 driver; the message loop turns it into the character message.
@@ -70,10 +76,9 @@ namespace TortaVo.Tests
         [Fact]
         public void CustomerDisplayShowsTheTotalAndTheChangeOnItsPort()
         {
-            ParamInfo.KEXIAN = "97";
-            using (PseudoTerminal display = new PseudoTerminal(ParamInfo.KEXIAN))
+            using (PseudoTerminal display = new PseudoTerminal("97"))
             {
-                CustomerDisplay disliay = new CustomerDisplay("COM" + ParamInfo.KEXIAN, int.Parse("2400"), StopBits.One.ToString(), 8);
+                CustomerDisplay disliay = new CustomerDisplay("COM97", int.Parse("2400"), StopBits.One.ToString(), 8);
                 disliay.DispiayType = CustomerDispiayType.Total;
                 disliay.DisplayData("125.5");
                 Assert.Equal("\u001b@\u001bs2\u001bQA125.5\r", Encoding.ASCII.GetString(display.Received()));

@@ -34,8 +34,6 @@ namespace TortaVo.Tests
             ParamInfo.ISDIRECTLY = "1";
             ParamInfo.ISROUNDING = "0";
             ParamInfo.ISCHAIN = 0;
-            // no pole display (a device test may have left one set)
-            ParamInfo.KEXIAN = "0";
             Exec("INSERT INTO TBTableType (TypeID,TypeName0,BaseConsume,Service) VALUES (1,'包间',@Base,@Service)", "@Base", baseConsume, "@Service", service);
             Exec("INSERT INTO TBTableList (TableID,TableName0,TableType) VALUES ('A01','A01',1)");
             Exec("INSERT INTO TBPlace (PlaceID,PlaceName0,IsConsume,Print0,DeliveryID,Print_tp,Paper_tp,Print_cnt) VALUES ('02','厨房',1,@Print0,'0',1,0,1)", "@Print0", "127.0.0.1");
