@@ -21,13 +21,24 @@ namespace TortaVo.Tests
         /// <summary>Calls a form's private event handler as the designer's wiring would.</summary>
         internal static void Click(Form form, string handler)
         {
-            form.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
+            Member(form, t => t.GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 .Invoke(form, new object[] { form, EventArgs.Empty });
         }
 
         internal static T Field<T>(Form form, string name)
         {
-            return (T)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+            return (T)Member(form, t => t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)).GetValue(form);
+        }
+
+        /// <summary>A form's own member, or its base form's (private members are not inherited by reflection).</summary>
+        private static TMember Member<TMember>(Form form, Func<Type, TMember> find) where TMember : class
+        {
+            Type type = form.GetType();
+            while (find(type) == null)
+            {
+                type = type.BaseType;
+            }
+            return find(type);
         }
 
         internal static void Set(Form form, string control, string text)

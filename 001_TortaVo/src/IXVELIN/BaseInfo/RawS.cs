@@ -12,6 +12,9 @@ using TortaVo.OBRILIO;
 namespace TortaVo.IXVELIN.BaseInfo {
     public partial class RawS : BaseForm {
         private string      id_ = "";
+        // 原材料为 ClassID 3；消耗品（ConsumablesS）沿用此窗体，ClassID 1
+        protected string    classID  = "3";
+        protected string    itemName = "原材料";
 
         public RawS(string id) {
             InitializeComponent();
@@ -140,12 +143,12 @@ namespace TortaVo.IXVELIN.BaseInfo {
 
             try {
                 if (txtID.Text.Trim() == "") {
-                    ShowMsg("请输入原材料代码！");
+                    ShowMsg("请输入" + itemName + "代码！");
                     txtID.Focus();
                     return;
                 }
                 if (txtName0.Text.Trim() == "") {
-                    ShowMsg("请输入原材料名称！");
+                    ShowMsg("请输入" + itemName + "名称！");
                     txtName0.Focus();
                     return;
                 }
@@ -163,7 +166,7 @@ namespace TortaVo.IXVELIN.BaseInfo {
                         return;
                     }
                     else {
-                        // A raw material is stored as a TBMenuList row with ClassID 3, not for
+                        // A raw material is stored as a TBMenuList row with ClassID 3 (a consumable 1), not for
                         // sale and stock-tracked, with the other flags at zero. The lookup code is
                         // taken from the first name in upper case.
                         pValue    = new GPParameter[22];
@@ -171,7 +174,7 @@ namespace TortaVo.IXVELIN.BaseInfo {
                         pValue[1] = new GPParameter("@MenuName0", txtName0.Text);
                         pValue[2] = new GPParameter("@MenuName1", txtName1.Text);
                         pValue[3] = new GPParameter("@QueryID", GetPYString(txtName0.Text).ToUpper());
-                        pValue[4] = new GPParameter("@ClassID", "3");
+                        pValue[4] = new GPParameter("@ClassID", classID);
                         pValue[5] = new GPParameter("@UnitID", cmbUnitID.SelectedValue);
                         pValue[6] = new GPParameter("@Rate", "0");
                         pValue[7] = new GPParameter("@OrderID", "1");
@@ -212,7 +215,7 @@ namespace TortaVo.IXVELIN.BaseInfo {
                                  "VALUES(@MenuID,@SpeckID,@SpeckName,@SPrice,@CPrice,@MPrice,@Stock,@IsSale,@AlarmStock)";
                         SqlHelper.ExecuteNonQuery(strCom, pValue);
 
-                        ShowMsg("原材料信息新建成功！");
+                        ShowMsg(itemName + "信息新建成功！");
                         // id_ is still empty here, so the reload clears the form for the next new
                         // item and the form stays open.
                         GetRaw();
@@ -237,7 +240,7 @@ namespace TortaVo.IXVELIN.BaseInfo {
                     strCom = "update TBMenuSpeck set CPrice=@CPrice where MenuID=@MenuID and SpeckID=@SpeckID";
                     SqlHelper.ExecuteNonQuery(strCom, pValue);
 
-                    ShowMsg("原材料信息修改成功！");
+                    ShowMsg(itemName + "信息修改成功！");
                     // After an edit the form closes, unlike after a new item.
                     Close();
                 }
