@@ -219,7 +219,7 @@ namespace TortaVo.Tests
                 Set(form, "txtBaseConsume", "200");
                 Run(form, "btnSave_Click");
             }
-            Assert.Equal("大桌|200", Scalar("select TypeName0||'|'||BaseConsume from TBTableType"));
+            Assert.Equal("大桌|200.0", Scalar("select TypeName0||'|'||BaseConsume from TBTableType"));
         }
 
         [Fact]
@@ -266,7 +266,7 @@ namespace TortaVo.Tests
                 Assert.Equal("会员换卡成功！", Run(form, "btnSave_Click").Last);
             }
             Assert.Equal("C9", Scalar("select CardID from TBMenberInfo where MenberID='M1'"));
-            Assert.Equal("8|C1|C9|100", Scalar("select Flag||'|'||CardID||'|'||NewCardID||'|'||AmountBalance from TBCardBusiness where MenberID='M1'"));
+            Assert.Equal("8|C1|C9|100.0", Scalar("select Flag||'|'||CardID||'|'||NewCardID||'|'||AmountBalance from TBCardBusiness where MenberID='M1'"));
         }
 
         [Fact]
@@ -293,7 +293,7 @@ namespace TortaVo.Tests
                 Assert.Equal("存取款业务操作成功！", Run(form, "btnSave_Click").Last);
             }
             Assert.Equal("95", Scalar("select Amount from TBMenberInfo where MenberID='M1'"));
-            Assert.Equal("1:155,2:95,", Scalar("select group_concat(Flag||':'||AmountBalance||',','') from (select * from TBCardBusiness order by OrderID)"));
+            Assert.Equal("1:155.0,2:95.0,", Scalar("select group_concat(Flag||':'||AmountBalance||',','') from (select * from TBCardBusiness order by OrderID)"));
         }
 
         [Fact]
@@ -313,7 +313,7 @@ namespace TortaVo.Tests
                 Set(form, "txtInCardID", "C3");
                 Assert.Equal("会员卡金额转帐成功！", Run(form, "btnSave_Click").Last);
             }
-            Assert.Equal("70|40", Scalar("select (select Amount from TBMenberInfo where MenberID='M1')||'|'||(select Amount from TBMenberInfo where MenberID='M3')"));
+            Assert.Equal("70.0|40.0", Scalar("select (select Amount from TBMenberInfo where MenberID='M1')||'|'||(select Amount from TBMenberInfo where MenberID='M3')"));
             Assert.Equal("M1:6,M3:7,", Scalar("select group_concat(MenberID||':'||Flag||',','') from (select * from TBCardBusiness order by MenberID)"));
         }
 
@@ -329,7 +329,7 @@ namespace TortaVo.Tests
                 Assert.Equal("打折方案保存成功！", Run(form, "btnSave_Click").Last);
             }
             Assert.Equal("八折|1|0", Scalar("select DiscountName0||'|'||IsDefault||'|'||UseYn from TBDiscountType"));
-            Assert.Equal("1:0.8,2:1,", Scalar("select group_concat(ClassID||':'||DiscountValue||',','') from (select * from TBDiscountRange order by ClassID)"));
+            Assert.Equal("1:0.8,2:1.0,", Scalar("select group_concat(ClassID||':'||DiscountValue||',','') from (select * from TBDiscountRange order by ClassID)"));
         }
 
         [Fact]
@@ -349,7 +349,7 @@ namespace TortaVo.Tests
                 Set(form, "txtMinusPoint", "50");
                 Assert.Equal("此编号已经使用，请设定其它编号！", Run(form, "btnSave_Click").Last);
             }
-            Assert.Equal("水杯|100", Scalar("select GoodsName0||'|'||MinusPoint from TBGetPoint"));
+            Assert.Equal("水杯|100.0", Scalar("select GoodsName0||'|'||MinusPoint from TBGetPoint"));
         }
     }
 }

@@ -143,7 +143,7 @@ namespace TortaVo.Tests
             Assert.Equal("1|0|220.0|220.0|20.0|200.0", Scalar("SELECT IsSettle||'|'||SettleType||'|'||ROUND(SumShould,1)||'|'||ROUND(ReceivedCash,1)||'|'||ROUND(Service,1)||'|'||ROUND(BaseConsume,1) FROM TBCheckIn"));
             Assert.Equal("0", Scalar("SELECT COUNT(*) FROM TBConsumList"));
             Assert.Equal("宫保鸡丁,鱼香肉丝", Scalar("SELECT GROUP_CONCAT(MenuName) FROM (SELECT MenuName FROM TBEndConsumList ORDER BY OrderNo)"));
-            Assert.Equal("1|0", Scalar("SELECT TableState||'|'||Amount FROM TBTableList WHERE TableID='A01'"));
+            Assert.Equal("1|0.0", Scalar("SELECT TableState||'|'||Amount FROM TBTableList WHERE TableID='A01'"));
         }
     }
 

@@ -93,7 +93,7 @@ namespace TortaVo.Tests
                 }
             }
             Assert.Equal(90m, Convert.ToDecimal(member["Amount"]));
-            Assert.Equal("10|10000001|C001", Scalar("SELECT ReceivedCard||'|'||MenberID||'|'||CardID FROM TBCheckIn"));
+            Assert.Equal("10.0|10000001|C001", Scalar("SELECT ReceivedCard||'|'||MenberID||'|'||CardID FROM TBCheckIn"));
         }
 
         [Fact]

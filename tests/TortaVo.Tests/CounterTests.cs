@@ -139,7 +139,7 @@ namespace TortaVo.Tests
                     Stop(form);
                 }
             }
-            Assert.Equal("1|0|3|4|18|0001", Scalar("SELECT COUNT(*)||'|'||TableID||'|'||CheckInFlag||'|'||SettleType||'|'||ReceivedCash||'|'||EndUserID FROM TBCheckIn WHERE IsSettle=1"));
+            Assert.Equal("1|0|3|4|18.0|0001", Scalar("SELECT COUNT(*)||'|'||TableID||'|'||CheckInFlag||'|'||SettleType||'|'||ReceivedCash||'|'||EndUserID FROM TBCheckIn WHERE IsSettle=1"));
             Assert.Equal("3", Scalar("SELECT COUNT(*) FROM TBEndConsumList"));
             Assert.Equal("8", Scalar("SELECT Stock FROM TBMenuList WHERE MenuID='1001'"));
             List<byte[]> receipts = spool.Documents("front");
@@ -370,7 +370,7 @@ namespace TortaVo.Tests
                     Stop(form);
                 }
             }
-            Assert.Equal("外卖|10|1|4", Scalar("SELECT TableID||'|'||ReceivedCash||'|'||IsSettle||'|'||SettleType FROM TBCheckIn"));
+            Assert.Equal("外卖|10.0|1|4", Scalar("SELECT TableID||'|'||ReceivedCash||'|'||IsSettle||'|'||SettleType FROM TBCheckIn"));
             Assert.Equal("8", Scalar("SELECT Stock FROM TBMenuList WHERE MenuID='1001'"));
             Assert.Equal("电话：13900001111|人民路1号|8", Scalar("SELECT Tel||'|'||Adds||'|'||States FROM TBWaimaiList"));
             List<byte[]> receipts = spool.Documents("front");

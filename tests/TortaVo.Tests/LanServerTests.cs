@@ -110,6 +110,17 @@ namespace TortaVo.Tests
         }
 
         [Fact]
+        public void OrderOfAWholePricedAndADecimalPricedDishGoesOnTheBill()
+        {
+            SqlHelper.ExecuteNonQuery("INSERT INTO TBMenuList (MenuID,MenuName0,ClassID,UnitID,SPrice,CPrice,MPrice,PlaceID,IsSale) VALUES ('1002','可乐',5,1,3.5,1,3.5,'02',1)");
+            Terminal.Send("F0002A01↑2位↑0↑0001↑1");
+
+            Assert.Equal("OK", Terminal.Send("F0003A01|0001|1002︴2︴少冰︴1﹏1001︴1︴︴1﹏"));
+
+            Assert.Equal("25", Scalar("SELECT SUM(SPrice*Counts) FROM TBConsumList WHERE InputID='" + InputIDOf("A01") + "'"));
+        }
+
+        [Fact]
         public void ReturnedDishIsCountedOffTheBillAndTheKitchenIsTold()
         {
             Terminal.Send("F0002A01↑2位↑0↑0001↑1");

@@ -61,10 +61,10 @@ namespace TortaVo.Tests
             }
             string bill = Scalar("SELECT InputID FROM TBCheckIn");
             Assert.Equal(12, bill.Length);
-            Assert.Equal("A01|0|78", Scalar("SELECT TableID||'|'||IsSettle||'|'||ConsumPrice FROM TBCheckIn"));
+            Assert.Equal("A01|0|78.0", Scalar("SELECT TableID||'|'||IsSettle||'|'||ConsumPrice FROM TBCheckIn"));
             // the newest dish is on top of the list and is sent first
-            Assert.Equal("1002×1,1001×2", Scalar("SELECT GROUP_CONCAT(MenuID||'×'||Counts) FROM (SELECT * FROM TBConsumList WHERE InputID='" + bill + "' ORDER BY OrderNo)"));
-            Assert.Equal("8,9", Scalar("SELECT GROUP_CONCAT(Stock) FROM (SELECT Stock FROM TBPlaceGoods ORDER BY MenuID)"));
+            Assert.Equal("1002×1.0,1001×2.0", Scalar("SELECT GROUP_CONCAT(MenuID||'×'||Counts) FROM (SELECT * FROM TBConsumList WHERE InputID='" + bill + "' ORDER BY OrderNo)"));
+            Assert.Equal("8.0,9.0", Scalar("SELECT GROUP_CONCAT(Stock) FROM (SELECT Stock FROM TBPlaceGoods ORDER BY MenuID)"));
         }
 
         [Fact]
@@ -97,9 +97,9 @@ namespace TortaVo.Tests
                 Assert.True(Bytes.Contains(jobs[0], "1.0/份"));
             }
             // the line is kept as returned (12), cancelled by a return line, and one portion stays
-            Assert.Equal("1:12:2:1,2:1:1:1,3:2:2:-1,4:1:1:1", Scalar("SELECT GROUP_CONCAT(OrderNo||':'||BuyFlag||':'||Counts||':'||CountFlag) FROM (SELECT * FROM TBConsumList ORDER BY OrderNo)"));
+            Assert.Equal("1:12:2.0:1.0,2:1:1.0:1.0,3:2:2.0:-1.0,4:1:1.0:1.0", Scalar("SELECT GROUP_CONCAT(OrderNo||':'||BuyFlag||':'||Counts||':'||CountFlag) FROM (SELECT * FROM TBConsumList ORDER BY OrderNo)"));
             Assert.Equal("50", Scalar("SELECT SUM(SPrice*Counts*CountFlag) FROM TBConsumList"));
-            Assert.Equal("50|50|50", Scalar("SELECT ConsumPrice||'|'||SumShould||'|'||ReceivedCash FROM TBCheckIn"));
+            Assert.Equal("50.0|50.0|50.0", Scalar("SELECT ConsumPrice||'|'||SumShould||'|'||ReceivedCash FROM TBCheckIn"));
             Assert.Equal("50", Scalar("SELECT Amount FROM TBTableList WHERE TableID='A01'"));
             Assert.Equal("11", Scalar("SELECT Stock FROM TBPlaceGoods WHERE MenuID='1001'"));
         }
@@ -122,9 +122,9 @@ namespace TortaVo.Tests
             }
             Assert.Equal("0", Scalar("SELECT COUNT(*) FROM TBConsumList"));
             Assert.Equal("1001:宫保鸡丁:3,1002:鱼香肉丝:3", Scalar("SELECT GROUP_CONCAT(MenuID||':'||MenuName||':'||SettleType) FROM (SELECT * FROM TBEndConsumList ORDER BY OrderNo)"));
-            Assert.Equal("1|3|0", Scalar("SELECT IsSettle||'|'||SettleType||'|'||ReceivedCash FROM TBCheckIn"));
+            Assert.Equal("1|3|0.0", Scalar("SELECT IsSettle||'|'||SettleType||'|'||ReceivedCash FROM TBCheckIn"));
             Assert.Equal("0", Scalar("SELECT Amount FROM TBTableList WHERE TableID='A01'"));
-            Assert.Equal("12,11", Scalar("SELECT GROUP_CONCAT(Stock) FROM (SELECT Stock FROM TBPlaceGoods ORDER BY MenuID)"));
+            Assert.Equal("12.0,11.0", Scalar("SELECT GROUP_CONCAT(Stock) FROM (SELECT Stock FROM TBPlaceGoods ORDER BY MenuID)"));
         }
     }
 }
