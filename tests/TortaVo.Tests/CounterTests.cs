@@ -74,6 +74,10 @@ namespace TortaVo.Tests
                     Assert.Equal(18.0m, row["Price"]);
                     Assert.Equal(12.0m, row["SPrice"]);
                     Assert.Equal("18.0", Due(form));
+                    // the cart's 数量 and 金额 columns
+                    ListViewItem line = Field<ListView>(form, "gvConsum").Items[0];
+                    Assert.Equal("1.5", line.SubItems[3].Text);
+                    Assert.Equal("18.0", line.SubItems[4].Text);
                 }
                 finally
                 {

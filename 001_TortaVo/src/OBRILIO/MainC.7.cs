@@ -182,7 +182,7 @@ namespace TortaVo.OBRILIO
 
                 dtConsum.Rows.Add(drNew);
 
-                ListViewItem lvItem = new ListViewItem(new string[] { drNew["MenuName"].ToString(), strSPrice.ToString("0.0"), intNum.ToString("0.0"),strPrice.ToString("0.0"), intNum.ToString("0.0") });
+                ListViewItem lvItem = new ListViewItem(new string[] { drNew["MenuName"].ToString(), strSPrice.ToString("0.0"), strSPrice.ToString("0.0"), intNum.ToString("0.0"), strPrice.ToString("0.0") });
                 gvConsum.Items.Add(lvItem);
                 gvConsum.Items[gvConsum.Items.Count - 1].Selected = true;
                 CheckDisCountInfo();

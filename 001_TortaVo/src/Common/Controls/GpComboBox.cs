@@ -44,5 +44,28 @@ namespace TortaVo.Common.Controls
                 base.SelectedValue = value;
             }
         }
+
+        /// <summary>
+        /// 自绘（DrawMode 为 OwnerDrawFixed/OwnerDrawVariable）时每项的高度为设计器设定的 ItemHeight
+        /// </summary>
+        protected override void OnMeasureItem(MeasureItemEventArgs e)
+        {
+            e.ItemHeight = ItemHeight;
+            base.OnMeasureItem(e);
+        }
+
+        /// <summary>
+        /// 自绘时画出每项的文字（GetItemText），选中项高亮
+        /// </summary>
+        protected override void OnDrawItem(DrawItemEventArgs e)
+        {
+            e.DrawBackground();
+            if (e.Index >= 0 && e.Index < Items.Count)
+            {
+                TextRenderer.DrawText(e.Graphics, GetItemText(Items[e.Index]), e.Font, e.Bounds, e.ForeColor, TextFormatFlags.Left | TextFormatFlags.VerticalCenter);
+            }
+            e.DrawFocusRectangle();
+            base.OnDrawItem(e);
+        }
     }
 }
