@@ -75,6 +75,9 @@ namespace TortaVo.Tests
                     Code(form, "100");
                     Key(form, Keys.F8);
                     Assert.True(Field<Panel>(form, "pnlCC").Visible);
+                    // the card panel and 更多 stand above the bill grid, as the designer orders them
+                    Assert.True(XStacking.Above(Field<Panel>(form, "pnlCC"), Field<Panel>(form, "panel2")));
+                    Assert.True(XStacking.Above(Field<Control>(form, "btn12"), Field<Panel>(form, "panel2")));
                     Field<TextBox>(form, "txtCardCC").Text = "C001";
                     Field<TextBox>(form, "txtPWCC").Text = "111111";
                     Call(form, "btnCC_Click", form, EventArgs.Empty);

@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Specialized;
 using System.Net;
+using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using TortaVo.Common.Function;
@@ -13,6 +15,39 @@ namespace TortaVo.Common.Controls
     {
         // 当前拼接的 SQL 语句
         public string strCom = "";
+
+        // Mono 的 Control.UpdateChildrenZOrder（按 Controls 次序排列子窗口的层次，0 在最上）；.NET 没有，为 null
+        private static readonly MethodInfo updateChildrenZOrder = typeof(Control).GetMethod("UpdateChildrenZOrder", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        public BaseForm()
+        {
+            KeepZOrder(this);
+        }
+
+        /// <summary>
+        /// 控件层次按 Controls 次序（设计器的次序）：Mono (X11) 下后来才映射的子窗口（起初隐藏后来显示的面板、
+        /// 起初无文字的自动大小标签）留在 X 放它的位置，常被压在别的控件下面；
+        /// 所以其中每个控件显示或改变大小时，按 Controls 次序重排它和同级控件的层次
+        /// </summary>
+        internal static void KeepZOrder(Control control)
+        {
+            control.ControlAdded += (sender, e) => KeepZOrder(e.Control);
+            control.VisibleChanged += RestackSiblings;
+            control.SizeChanged += RestackSiblings;
+            foreach (Control child in control.Controls)
+            {
+                KeepZOrder(child);
+            }
+        }
+
+        private static void RestackSiblings(object sender, EventArgs e)
+        {
+            Control control = (Control)sender;
+            if (updateChildrenZOrder != null && control.Visible && control.Parent != null)
+            {
+                updateChildrenZOrder.Invoke(control.Parent, null);
+            }
+        }
 
         /// <summary>
         /// 提示信息

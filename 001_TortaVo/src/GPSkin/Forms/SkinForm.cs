@@ -19,6 +19,7 @@ namespace TortaVo.GPSkin.Forms
         public SkinForm()
         {
             this.DoubleBuffered = true;
+            BaseForm.KeepZOrder(this);
         }
 
         #region << 设置系统菜单 >>
