@@ -17,7 +17,7 @@ namespace VendorCloud
 {
     public class CloudRoutes
     {
-        // 空白图片（与程序的 Resources/blank.png 相同）
+        // 透明的空白图片
         private static readonly byte[] Blank = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAABAAAAAQCAYAAAAf8/9hAAAAEklEQVR4nGNgGAWjYBSMAggAAAQQAAFVN1rQAAAAAElFTkSuQmCC");
         private const string V2 = "/shops/haocanyin_v2/";
         private readonly CloudServer server;

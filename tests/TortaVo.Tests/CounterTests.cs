@@ -44,6 +44,9 @@ namespace TortaVo.Tests
                     Assert.Equal("可乐", Cart(form).Rows[0]["MenuName"]);
                     Assert.Equal("17.0", Due(form));
                     Assert.Equal(3, Field<ListView>(form, "gvConsum").Items.Count);
+                    // The bill grid starts below the top band's buttons.
+                    ListView grid = Field<ListView>(form, "gvConsum");
+                    Assert.True(form.PointToClient(grid.PointToScreen(System.Drawing.Point.Empty)).Y >= Field<Control>(form, "btn12").Bottom);
 
                     Code(form, "900");
                     Assert.Equal("条码有误，商品不存在！", dialogs.Last);

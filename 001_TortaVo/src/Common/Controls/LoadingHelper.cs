@@ -18,7 +18,6 @@ namespace TortaVo.Common.Controls
                 loading.FormBorderStyle = FormBorderStyle.None;
                 loading.StartPosition = FormStartPosition.CenterScreen;
                 loading.ShowInTaskbar = false;
-                loading.TopMost = true;
                 loading.Size = new Size(240, 60);
                 Label label = new Label();
                 label.Dock = DockStyle.Fill;

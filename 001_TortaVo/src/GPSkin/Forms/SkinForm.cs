@@ -19,7 +19,22 @@ namespace TortaVo.GPSkin.Forms
         public SkinForm()
         {
             this.DoubleBuffered = true;
+            this.Padding = new Padding(3, 60, 3, 3);
             BaseForm.KeepZOrder(this);
+        }
+
+        /// <summary>
+        /// 随字体缩放窗体时内边距也按比例缩放（.NET 的 ScaleControl 会缩放，Mono 的只缩放位置和大小）
+        /// </summary>
+        protected override void ScaleControl(SizeF factor, BoundsSpecified specified)
+        {
+            Padding before = this.Padding;
+            base.ScaleControl(factor, specified);
+            if (this.Padding == before)
+            {
+                this.Padding = new Padding((int)Math.Round(before.Left * factor.Width), (int)Math.Round(before.Top * factor.Height),
+                    (int)Math.Round(before.Right * factor.Width), (int)Math.Round(before.Bottom * factor.Height));
+            }
         }
 
         #region << 设置系统菜单 >>
