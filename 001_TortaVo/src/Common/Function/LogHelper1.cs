@@ -58,7 +58,7 @@ namespace TortaVo.Common.Function
         /// <param name="text">日志内容</param>
         public void Write(string logFile, string text)
         {
-            StreamWriter sw = new StreamWriter("logo\\" + System.DateTime.Now.ToString("yyyy-MM-dd") + ".txt", true, Encoding.UTF8);
+            StreamWriter sw = new StreamWriter(logFile, true, Encoding.UTF8);
 
             using (sw)
             {
@@ -114,7 +114,7 @@ namespace TortaVo.Common.Function
             {
                 List<string> list = new List<string>(File.ReadAllLines("logo.txt"));
                 list.RemoveAt(0);
-                File.WriteAllLines("文件名", list.ToArray());
+                File.WriteAllLines("logo.txt", list.ToArray());
             }
             text += "\r\n";
             StreamWriter sw = new StreamWriter(logFile, true, Encoding.UTF8);
