@@ -103,7 +103,7 @@ namespace TortaVo.Common.Function
             // The shop name is stretched 1.5 times vertically, so y=35 lands at about 52 pixels.
             matrix.Scale(1f, 1.5f);
             g.Transform = matrix;
-            g.DrawString(shopName, shopFont, fontBrush, new PointF(480-22, 35));
+            g.DrawString(shopName, shopFont, fontBrush, new PointF(LINE_BYTE_SIZE * 12 - g.MeasureString(shopName, shopFont).Width, 35));
             return PrinterCmdUtils.bmpToByte(bitmap);
 
         }
