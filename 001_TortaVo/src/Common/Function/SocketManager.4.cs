@@ -185,6 +185,11 @@ namespace TortaVo.Common.Function
             // An unknown MenuID changes nothing and still returns "OK".
             if (SPrice != null)
             {
+                object leftCounts = SqlHelper.ExecuteScalar("SELECT SUM(Counts) from TBConsumList where MenuID='" + EscapeSqlText(item[0]) + "' and CountFlag=1 and InputID in (select InputID from TBTableList where TableID='" + EscapeSqlText(Pra[0]) + "')");
+                if (leftCounts is DBNull || leftCounts == null || Convert.ToDouble(leftCounts) < chrAmount)
+                {
+                    return "菜品数量有误";
+                }
                 GPParameter[] pam = new GPParameter[2];
                 pam[0] = new GPParameter("@Amount", Convert.ToDouble(SPrice) * Convert.ToDouble(item[1]));
                 pam[1] = new GPParameter("@TableID", Pra[0]);
@@ -243,10 +248,9 @@ namespace TortaVo.Common.Function
                     // No row is equal to or larger than the request here, so the first row is
                     // flagged whole and its count is carried into the next pass. Example: rows of
                     // 2 and 2, request 3: the first row is flagged, 1 remains, and the next pass
-                    // splits the second row into 1 flagged and 1 counted. If the request exceeds
-                    // all matching rows, dtCon ends up empty and Rows[0] throws. By then the
-                    // Amount update and earlier flags are already written, because none of this
-                    // runs in a transaction.
+                    // splits the second row into 1 flagged and 1 counted. A request that exceeds
+                    // all matching rows is refused before any write, so dtCon is not empty here.
+                    // None of this runs in a transaction.
                     SqlHelper.ExecuteNonQuery("update TBConsumList set BuyFlag=3,CountFlag=0,UpState=0 where InputID='"
                          + dtCon.Rows[0]["InputID"].ToString() + "' and OrderNo=" + dtCon.Rows[0]["OrderNo"].ToString());
                     chrAmount -= Convert.ToDouble(dtCon.Rows[0]["Counts"]);
@@ -373,6 +377,7 @@ namespace TortaVo.Common.Function
                 }
 
                 douSPriceAndCounts += Convert.ToDecimal(dtMenu.Rows[0]["CPrice"]) * Convert.ToDecimal(dtMenu.Rows[0]["Counts"]);//计算本次点菜的总价
+                douSPrice -= Convert.ToDecimal(dtMenu.Rows[0]["Price"]);
 
                 if (dtAdd.Rows.Count == 0)
                 {
@@ -435,7 +440,7 @@ namespace TortaVo.Common.Function
                             // The package itself is stored as a dish row at the next OrderNo; its
                             // components are not stored.
                             OrderNo = OrderNo + 1;
-                            InsertConsum(dbTrans, dryMain[i], inputID, OrderNo, inTime, 1, Pra[1], 0);
+                            InsertConsum(dbTrans, dryMain[i], inputID, OrderNo, inTime, -1, Pra[1], 0);
 
                             strCom = "SELECT A.SubMenuID SubMenuID,A.Nums Nums,B.MenuName0 MenuName,B.PlaceID PlaceID,B.IsStock IsStock,B.UnitName0 UnitName FROM TBMenuCompose A INNER JOIN ViewMenuList AS B ON A.SubMenuID = B.MenuID WHERE A.MenuID='" + dryMain[i]["MenuID"].ToString() + "'";
                             dtPackSub = SqlHelper.ExecuteTables(strCom);
