@@ -45,12 +45,12 @@ namespace TortaVo.Common.Function
             {
                 for (int j = 0; j < dtPlace.Rows.Count; j++)
                 {
-                    Prntype0 = dtPlace.Rows[0]["Print_tp"].ToString();
-                    Prntype1 = dtPlace.Rows[0]["Print_tp1"].ToString();
-                    Tp_paper0 = dtPlace.Rows[0]["Paper_tp"].ToString();
-                    Tp_paper1 = dtPlace.Rows[0]["Paper_tp1"].ToString();
-                    Print_cnt0 = dtPlace.Rows[0]["Print_cnt"].ToString();
-                    Print_cnt1 = dtPlace.Rows[0]["Print_cnt1"].ToString();
+                    Prntype0 = dtPlace.Rows[j]["Print_tp"].ToString();
+                    Prntype1 = dtPlace.Rows[j]["Print_tp1"].ToString();
+                    Tp_paper0 = dtPlace.Rows[j]["Paper_tp"].ToString();
+                    Tp_paper1 = dtPlace.Rows[j]["Paper_tp1"].ToString();
+                    Print_cnt0 = dtPlace.Rows[j]["Print_cnt"].ToString();
+                    Print_cnt1 = dtPlace.Rows[j]["Print_cnt1"].ToString();
                     // Rebuilt for every station so that a runner ticket never carries items from
                     // the station before it.
                     dtDetail = CreatePrintTable(2);
