@@ -37,6 +37,7 @@ namespace TortaVo.Common.Function
             split0 = prm.Split(new char[1] { '|' });
             split1 = split0[22].Split(new char[1] { '﹏' });
             strInputID = "";
+            bool committed = false;
             BalanceInfo = new string[] { };
             try
             {
@@ -578,6 +579,7 @@ namespace TortaVo.Common.Function
                                 if (gf.addServerMemberConsum(strBalanceInfos) == "OK")
                                 {
                                     _dbTrans.Commit();
+                                    committed = true;
 
                                     if (ParamInfo.WRITECARDID == "2")
                                     {
@@ -597,7 +599,7 @@ namespace TortaVo.Common.Function
                             else
                             {
                                 _dbTrans.Commit();
-
+                                committed = true;
                             }
 
                             bool BC_Flag = false;
@@ -656,6 +658,8 @@ namespace TortaVo.Common.Function
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                if (!committed)
+                    return "点菜失败：" + ex.Message;
             }
             return "1" + strInputID;
 
