@@ -51,6 +51,7 @@ namespace TortaVo.Common.Function
                             r["Memos"] = dr2[k]["Memos"].ToString();
                             r["UnitName"] = dt3.Rows[i]["UnitName"].ToString();
                             r["MenuType"] = "1";
+                            r["inputID"] = dr2[k]["inputID"];
                             r["Counts"] = Convert.ToDecimal(dt3.Rows[i]["Nums"].ToString()) * Convert.ToDecimal(dr2[k]["Counts"].ToString());
                             dtConsum.Rows.Add(r);
                         }
@@ -129,12 +130,11 @@ namespace TortaVo.Common.Function
                     {
                         if (Convert.ToInt32(dtPlace2.Rows[i]["Print_cnt"]) > 0)
                         {
-                            printtp = dtPlace2.Rows[i]["Print_tp"].ToString();
-                            papertp = dtPlace2.Rows[i]["Paper_tp"].ToString().Trim();
-                            printcnt = dtPlace2.Rows[i]["Print_cnt"].ToString().Trim();
-
                             if (ckPortNM2 == dtPlace2.Rows[i]["Print0"].ToString().Trim() || ckPortNM2 == "")
                             {
+                                printtp = dtPlace2.Rows[i]["Print_tp"].ToString();
+                                papertp = dtPlace2.Rows[i]["Paper_tp"].ToString().Trim();
+                                printcnt = dtPlace2.Rows[i]["Print_cnt"].ToString().Trim();
                                 ckPortNM2 = dtPlace2.Rows[i]["Print0"].ToString().Trim();
                                 dr = dtConsum.Select("PlaceID='" + dtPlace2.Rows[i]["PlaceID"].ToString() + "'");
 
@@ -175,6 +175,9 @@ namespace TortaVo.Common.Function
                                 }
 
                                 dt2 = CreatePrintTable(2);
+                                printtp = dtPlace2.Rows[i]["Print_tp"].ToString();
+                                papertp = dtPlace2.Rows[i]["Paper_tp"].ToString().Trim();
+                                printcnt = dtPlace2.Rows[i]["Print_cnt"].ToString().Trim();
                                 ckPortNM2 = dtPlace2.Rows[i]["Print0"].ToString().Trim();
                                 dr = dtConsum.Select("PlaceID='" + dtPlace2.Rows[i]["PlaceID"].ToString() + "'");
 
@@ -199,10 +202,20 @@ namespace TortaVo.Common.Function
                     if (dt2.Rows.Count > 0)
                     {
                         //打印发往打印机
-                        if (ParamInfo.PRINTNUMTYPE == "0")
-                            PrintAddConsmumTagByPage("传菜单 (外卖)", "", "", ckPortNM2, printtp, papertp, printcnt, dt2, inputID);
+                        if (ParamInfo.PRINTTYPE2 == "0")
+                        {
+                            if (ParamInfo.PRINTNUMTYPE == "0")
+                                PrintAddConsmumTagByPage("传菜单 (外卖)", "", "", ckPortNM2, printtp, papertp, printcnt, dt2, inputID);
+                            else
+                                PrintAddConsmumTagByPage("传菜单 (外卖_" + dtConsum.Rows[0]["inputID"].ToString().Substring(8) + ")", "", "", ckPortNM2, printtp, papertp, printcnt, dt2, inputID);
+                        }
                         else
-                            PrintAddConsmumTagByPage("传菜单 (外卖_" + dtConsum.Rows[0]["inputID"].ToString().Substring(8) + ")", "", "", ckPortNM2, printtp, papertp, printcnt, dt2, inputID);
+                        {
+                            if (ParamInfo.PRINTNUMTYPE == "0")
+                                PrintAddConsmumTagByRow("传菜单 (外卖)", "", "", ckPortNM2, printtp, papertp, printcnt, dt2, inputID);
+                            else
+                                PrintAddConsmumTagByRow("传菜单 (外卖_" + dtConsum.Rows[0]["inputID"].ToString().Substring(8) + ")", "", "", ckPortNM2, printtp, papertp, printcnt, dt2, inputID);
+                        }
                     }
                 }
             }
@@ -223,6 +236,7 @@ namespace TortaVo.Common.Function
             {
                 try
                 {
+                    strid = "";
                     string result0 = ReceiveFileName();
                     if (result0.Length == 0)
                     {
@@ -471,7 +485,8 @@ namespace TortaVo.Common.Function
                 }
                 catch (Exception ex)
                 {
-                    SendString("9" + strid, System.Net.IPAddress.Parse(cip), 5177);
+                    if (strid != "")
+                        SendString("9" + strid, System.Net.IPAddress.Parse(cip), 5177);
                 }
             }
         }
@@ -520,11 +535,12 @@ namespace TortaVo.Common.Function
             {
                 fs = new FileStream(fileNames, FileMode.Open);
                 byte[] content = new byte[8192];
-                while (fs.Read(content, 0, 8192) != 0)
+                int len;
+                while ((len = fs.Read(content, 0, 8192)) != 0)
                 {
                     tcnt = 0;
                     t.Enabled = true;
-                    if (socket.Send(content, 0, 8192, SocketFlags.None) > 0) //fs.Read(content, 0, count),为实际长度，
+                    if (socket.Send(content, 0, len, SocketFlags.None) > 0) //fs.Read(content, 0, count),为实际长度，
                     {
                         t.Enabled = false;
                     }
@@ -574,11 +590,12 @@ namespace TortaVo.Common.Function
                 IPEndPoint point = new IPEndPoint(ip, port);
                 socket.Connect(point);
                 //发送文件数据
-                while (fs.Read(content, 0, count) != 0)
+                int len;
+                while ((len = fs.Read(content, 0, count)) != 0)
                 {
                     tcnt = 0;
                     t.Enabled = true;
-                    if (socket.Send(content, 0, count, SocketFlags.None) > 0) //fs.Read(content, 0, count),为实际长度，
+                    if (socket.Send(content, 0, len, SocketFlags.None) > 0) //fs.Read(content, 0, count),为实际长度，
                     {
                         t.Enabled = false;
                     }
