@@ -542,6 +542,7 @@ namespace TortaVo.Common.Function
             SQLiteConnection connR = null;
             SQLiteConnection conn = null;
             SQLiteCommand cmd = null;
+            SQLiteTransaction tran = null;
             try
             {
                 connR = new SQLiteConnection("data source=" + AppDomain.CurrentDomain.BaseDirectory + "\\record.db");
@@ -555,6 +556,7 @@ namespace TortaVo.Common.Function
 
                 // The target tables are emptied before copying, so running this again does not
                 // fail on duplicate keys and rows removed from the source do not remain.
+                tran = conn.BeginTransaction();
                 cmd = new SQLiteCommand("delete from tbMenuList;delete from TBMenuClass;delete from TBRemark;delete from TBUnit;delete from TBServiceRing;delete from TBTableList;", conn);
                 cmd.ExecuteNonQuery();
 
@@ -737,6 +739,7 @@ namespace TortaVo.Common.Function
 
                 // VACUUM runs after the delete-and-insert cycle so the file shrinks back after the
                 // pages freed by the deletes.
+                tran.Commit();
                 cmd = new SQLiteCommand("vacuum", conn);
                 cmd.ExecuteNonQuery();
             }
@@ -752,11 +755,17 @@ namespace TortaVo.Common.Function
                 // created. The flag is cleared in the same branch.
                 if (connR != null)
                 {
-                    cmd.Dispose();
+                    if (cmd != null)
+                        cmd.Dispose();
+                    if (tran != null)
+                        tran.Dispose();
                     connR.Close();
                     connR.Dispose();
-                    conn.Close();
-                    conn.Dispose();
+                    if (conn != null)
+                    {
+                        conn.Close();
+                        conn.Dispose();
+                    }
                     moveDBFlg = 0;
 
                 }
