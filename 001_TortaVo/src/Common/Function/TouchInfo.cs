@@ -401,21 +401,22 @@ namespace TortaVo.Common.Function
                     }
                 }
                 string userIDTemp = ParamInfo.USER_ID;
+                string buyType = dtMenu.Rows.Count > 0 ? dtMenu.Rows[0]["BuyType"].ToString() : "0";
                 if (dtTable.Rows[0]["TableState"].ToString() == "1")
                 {
                     //可用
-                    AddConsum(1, inputID, tableNo, "1", dtMenu, iSysDateTime, "0");
+                    AddConsum(1, inputID, tableNo, "1", dtMenu, iSysDateTime, buyType);
                 }
                 else if (dtTable.Rows[0]["TableState"].ToString() == "2")
                 {
                     if (dtTable.Rows[0]["OpenType"].ToString() == "0")
                     {
-                        AddConsum(0, inputID, tableNo, "1", dtMenu, iSysDateTime, "0");
+                        AddConsum(0, inputID, tableNo, "1", dtMenu, iSysDateTime, buyType);
                     }
                     else
                     {
                         //使用中
-                        AddConsum(1, inputID, tableNo, "1", dtMenu, iSysDateTime, "0");
+                        AddConsum(1, inputID, tableNo, "1", dtMenu, iSysDateTime, buyType);
                     }
                 }
                 else if (dtTable.Rows[0]["TableState"].ToString() == "3" || dtTable.Rows[0]["TableState"].ToString() == "4")
@@ -893,7 +894,7 @@ namespace TortaVo.Common.Function
                         }
                         else
                         {
-                            strCom = "SELECT RemarkName0 FROM TBRemark WHERE RemarkID=" + tempRows[j]["Memos"].ToString();
+                            strCom = "SELECT RemarkName0 FROM TBRemark WHERE RemarkID='" + EscapeSql(tempRows[j]["Memos"].ToString()) + "'";
                             object objR = SqlHelper.ExecuteScalar( strCom);
                             if (objR != null)
                             {
@@ -1008,7 +1009,7 @@ namespace TortaVo.Common.Function
                                     }
                                     else
                                     {
-                                        strCom = "SELECT RemarkName0 FROM TBRemark WHERE RemarkID=" + tempRows[j]["Memos"].ToString();
+                                        strCom = "SELECT RemarkName0 FROM TBRemark WHERE RemarkID='" + EscapeSql(tempRows[j]["Memos"].ToString()) + "'";
                                         object objR = SqlHelper.ExecuteScalar( strCom);
                                         if (objR != null)
                                         {
@@ -1056,7 +1057,7 @@ namespace TortaVo.Common.Function
                                     }
                                     else
                                     {
-                                        strCom = "SELECT RemarkName0 FROM TBRemark WHERE RemarkID=" + tempRows[j]["Memos"].ToString();
+                                        strCom = "SELECT RemarkName0 FROM TBRemark WHERE RemarkID='" + EscapeSql(tempRows[j]["Memos"].ToString()) + "'";
                                         object objR = SqlHelper.ExecuteScalar( strCom);
                                         if (objR != null)
                                         {
@@ -1147,7 +1148,7 @@ namespace TortaVo.Common.Function
                 paras[7] = new GPParameter("@BuyTime", inTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 paras[8] = new GPParameter("@BuyFlag", "1");
                 paras[9] = new GPParameter("@TargetID", "");
-                paras[10] = new GPParameter("@BuyType", buyType);
+                paras[10] = new GPParameter("@BuyType", dr.Table.Columns.Contains("BuyType") && dr["BuyType"] != DBNull.Value ? dr["BuyType"].ToString() : buyType);
                 paras[11] = new GPParameter("@Counts", dr["Counts"].ToString());
                 paras[12] = new GPParameter("@CountFlag", "1");
                 paras[13] = new GPParameter("@States", "1");
