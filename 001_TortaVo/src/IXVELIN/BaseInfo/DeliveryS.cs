@@ -219,7 +219,7 @@ namespace TortaVo.IXVELIN.BaseInfo
 
                     sqlParams[0] = new GPParameter("DeliveryID", txtID.Text);
                     sqlParams[1] = new GPParameter("Name0", txtName0.Text);
-                    sqlParams[2] = new GPParameter("Name1", txtName0.Text);
+                    sqlParams[2] = new GPParameter("Name1", txtName1.Text);
                     // Index 0 is a driver printer, so the name comes from the combo; otherwise it
                     // is the IP text box. The same rule applies in the update branch.
                     if (cmbPrint_tp.SelectedIndex == 0)
@@ -248,7 +248,7 @@ namespace TortaVo.IXVELIN.BaseInfo
                 {
                     sqlParams[0] = new GPParameter("DeliveryID", txtID.Text);
                     sqlParams[1] = new GPParameter("Name0", txtName0.Text);
-                    sqlParams[2] = new GPParameter("Name1", txtName0.Text);
+                    sqlParams[2] = new GPParameter("Name1", txtName1.Text);
                     if (cmbPrint_tp.SelectedIndex == 0)
                     {
                         sqlParams[3] = new GPParameter("Prints", cmbPrint0.Text);
