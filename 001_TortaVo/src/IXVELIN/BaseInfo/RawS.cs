@@ -152,6 +152,12 @@ namespace TortaVo.IXVELIN.BaseInfo {
                     txtName0.Focus();
                     return;
                 }
+                decimal cPrice;
+                if (!decimal.TryParse(txtCPrice.Text.Trim(), out cPrice)) {
+                    ShowMsg("请输入正确的进价！");
+                    txtCPrice.Focus();
+                    return;
+                }
                 // A blank second name falls back to the first name before either insert or update.
                 if (txtName1.Text.Trim() == "") {
                     txtName1.Text = txtName0.Text;
