@@ -384,7 +384,7 @@ namespace TortaVo.IXVELIN.Menbers
 								                       new SQLiteParameter("@OrderID",orderID_), // 业务单编号
 								                       new SQLiteParameter("@CardID",txtCardID0.Text), // 会员卡号
 								                       new SQLiteParameter("@ShopName", shopName), //店铺名
-                                                       new SQLiteParameter("@Flag", "7"), // 业务种类flag
+                                                       new SQLiteParameter("@Flag", "8"), // 业务种类flag
 								                       new SQLiteParameter("@AmountInOut", "0"), // 充值金额
 								                       new SQLiteParameter("@AmountService", "0"), // 充值奖励金额
 								                       new SQLiteParameter("@InputID", ""), // 乔装器充值解卡时的 操作ID
