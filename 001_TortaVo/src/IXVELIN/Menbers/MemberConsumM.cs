@@ -155,17 +155,17 @@ namespace TortaVo.IXVELIN.Menbers
             }
             else if (lb.Name == "lbMonth2")
             {
-                // This month's range starts at 01:00 on the 1st, not at midnight.
-                dtDate1.Value = Convert.ToDateTime(DateTime.Now.ToString("yyyy-MM-01 01:00:00"));
+                // This month's range starts at midnight on the 1st.
+                dtDate1.Value = Convert.ToDateTime(DateTime.Now.ToString("yyyy-MM-01 00:00:00"));
                 dtDate2.Value = Convert.ToDateTime(DateTime.Now.ToString("yyyy-MM-dd 23:00:00"));
 
                 GetConsumMain();
             }
             else if (lb.Name == "lbMonth3")
             {
-                dtDate1.Value = Convert.ToDateTime(DateTime.Now.AddMonths(-1).ToString("yyyy-MM-01 01:00:00"));
+                dtDate1.Value = Convert.ToDateTime(DateTime.Now.AddMonths(-1).ToString("yyyy-MM-01 00:00:00"));
                 // The 1st of this month at 23:00 minus one day gives the last day of last month at
-                // 23:00. On 15 March this yields 1 Feb 01:00 to 28 or 29 Feb 23:00, so month
+                // 23:00. On 15 March this yields 1 Feb 00:00 to 28 or 29 Feb 23:00, so month
                 // length and leap years need no handling.
                 dtDate2.Value = Convert.ToDateTime(Convert.ToDateTime(DateTime.Now.ToString("yyyy-MM-01 23:00:00")).AddDays(-1));
 
