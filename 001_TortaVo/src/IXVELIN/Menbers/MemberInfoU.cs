@@ -101,7 +101,7 @@ namespace TortaVo.IXVELIN.Menbers
                     MessageBox.Show("请输入要上传的会员编号或卡号或手机号！");
                     return;
                 }
-                DataTable dtMenberInfo = SqlHelper.ExecuteTables(CommandType.Text, "select * from TBMenberInfo where MenberID='" + SqlText(txtId.Text) + "'");
+                DataTable dtMenberInfo = SqlHelper.ExecuteTables(CommandType.Text, "select * from TBMenberInfo where MenberID='" + SqlText(txtId.Text) + "' or CardID='" + SqlText(txtId.Text) + "' or phone='" + SqlText(txtId.Text) + "'");
                 if (dtMenberInfo.Rows.Count == 0)
                 {
                     MessageBox.Show("输入的会员编号不正确！");
