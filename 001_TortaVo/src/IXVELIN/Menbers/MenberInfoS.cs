@@ -38,8 +38,14 @@ namespace TortaVo.IXVELIN.Menbers
             }
 
             //获取会员信息
-            sRemoteInfo = LoadingYun(para, ParamInfo.HTTPS + ParamInfo.MSW_IP + "/Shops/Haocanyin_V2/GetMenberInfo/0");
-            LoadingHelper.CloseForm();
+            try
+            {
+                sRemoteInfo = LoadingYun(para, ParamInfo.HTTPS + ParamInfo.MSW_IP + "/Shops/Haocanyin_V2/GetMenberInfo/0");
+            }
+            finally
+            {
+                LoadingHelper.CloseForm();
+            }
         }
 
         private void MenberInfoS_Load(object sender, EventArgs e)
@@ -291,7 +297,7 @@ namespace TortaVo.IXVELIN.Menbers
                 }
                 else
                 {
-                    SaveMenberInfo();
+                    btnSave_Click(sender, e);
                 }
             }
         }
@@ -300,7 +306,7 @@ namespace TortaVo.IXVELIN.Menbers
         {
             if (e.KeyChar == '\r')
             {
-                SaveMenberInfo();
+                btnSave_Click(sender, e);
             }
         }
         #endregion
