@@ -104,6 +104,7 @@ namespace TortaVo.IXVELIN.Menbers
                 {
                     // 种别名称
                     this.txtName0.Text = "";
+                    fanwei = "";
                     // 消费本人积分比率
                     this.txtPoint.Text = "0";
                     this.YijiFenxiao.Text = "0";
@@ -121,8 +122,8 @@ namespace TortaVo.IXVELIN.Menbers
                     // 种别名称
                     this.txtName0.Text = sRemoteInfo[1];
                     // fanwei is static, so the range is shared by every open copy of this form and
-                    // outlives it. Save sends whatever value it holds, which for a new category
-                    // may be left over from an earlier edit.
+                    // outlives it. Save sends whatever value it holds; a new category starts with
+                    // it cleared.
                     fanwei = sRemoteInfo[2];
                     // 消费本人积分比率
                     this.txtPoint.Text = sRemoteInfo[3];
@@ -133,14 +134,17 @@ namespace TortaVo.IXVELIN.Menbers
                     // 二级三级分销返利比率
                     this.ErjiFenxiao.Text = sRemoteInfo[9];
                     // 打折类型
-                    if (cmbIsDiscount.Items.Count > Convert.ToInt32(sRemoteInfo[5]))
+                    int discountIndex = 0;
+                    DataTable discountTable = (DataTable)this.cmbIsDiscount.DataSource;
+                    for (int i = 0; i < discountTable.Rows.Count; i++)
                     {
-                        this.cmbIsDiscount.SelectedIndex = Convert.ToInt32(sRemoteInfo[5]);
+                        if (discountTable.Rows[i]["DiscountID"].ToString() == sRemoteInfo[5].Trim())
+                        {
+                            discountIndex = i;
+                            break;
+                        }
                     }
-                    else
-                    {
-                        this.cmbIsDiscount.SelectedIndex = 0;
-                    }
+                    this.cmbIsDiscount.SelectedIndex = discountIndex;
                     // 是否默认类型1=默认
                     if (sRemoteInfo[7] == "0")
                     {
