@@ -107,6 +107,7 @@ namespace TortaVo.IXVELIN.Menbers{
                 {
                     LogHelper1.WriteLine("PasswordM/btnSave1_Click:" + exception.Message);
                     MessageBox.Show("服务器连接失败，请与开发商联系， 电话：" + ParamInfo.SEVICE_TEL);
+                    return;
                 }
                 this.ShowMsg("会员密码修改成功！");
             }
@@ -150,6 +151,7 @@ namespace TortaVo.IXVELIN.Menbers{
                     {
                         LogHelper1.WriteLine("PassWrodM/btnSave2_Click:" + exception.Message);
                         MessageBox.Show("服务器连接失败，请与开发商联系， 电话：" + ParamInfo.SEVICE_TEL);
+                        return;
                     }
                     this.ShowMsg("会员密码恢复成功！");
                 }
