@@ -380,7 +380,10 @@ namespace TortaVo.OBRILIO
             this.pnlNum.Visible = false;
             // A click updates the shown name but returns focus to the search box, so typing
             // continues the search.
-            this.txtMenu.Text = this.gvList.CurrentRow.Cells["MenuName0"].Value.ToString();
+            if (this.gvList.CurrentRow != null)
+            {
+                this.txtMenu.Text = this.gvList.CurrentRow.Cells["MenuName0"].Value.ToString();
+            }
             this.txtID.Focus();
             this.txtID.Select(0, this.txtID.Text.Length);
         }
@@ -417,7 +420,7 @@ namespace TortaVo.OBRILIO
                 {
                     // Down moves the grid selection and sends focus back to the search box. Up
                     // only moves focus back.
-                    if (this.gvList.Rows.Count > this.gvList.SelectedRows[0].Index + 1)
+                    if (this.gvList.SelectedRows.Count > 0 && this.gvList.Rows.Count > this.gvList.SelectedRows[0].Index + 1)
                     {
                         this.gvList.Rows[this.gvList.SelectedRows[0].Index + 1].Selected = true;
                         this.txtMenu.Text = this.gvList.SelectedRows[0].Cells["MenuName0"].Value.ToString();
@@ -451,9 +454,9 @@ namespace TortaVo.OBRILIO
                         this.txtNum.Select(0, this.txtNum.Text.Length);
                         return;
                     }
-                    // Convert.ToDecimal throws FormatException for text that is not a number in
-                    // the current culture.
-                    if (Convert.ToDecimal(this.txtNum.Text) <= 0)
+                    // decimal.TryParse rejects text that is not a number in the current culture.
+                    decimal num;
+                    if (!decimal.TryParse(this.txtNum.Text, out num) || num <= 0)
                     {
                         this.ShowMessge(1, "请正确输入要增加的商品数量！");
                         this.txtNum.Focus();
@@ -510,7 +513,8 @@ namespace TortaVo.OBRILIO
                         this.txtNum.Select(0, this.txtNum.Text.Length);
                         return;
                     }
-                    if (Convert.ToDecimal(this.txtNum.Text) <= 0)
+                    decimal num;
+                    if (!decimal.TryParse(this.txtNum.Text, out num) || num <= 0)
                     {
                         this.ShowMessge(1, "请正确输入要增加的商品数量！");
                         this.txtNum.Focus();
@@ -537,7 +541,8 @@ namespace TortaVo.OBRILIO
                     this.txtNumP.Select(0, this.txtNumP.Text.Length);
                     return;
                 }
-                if (Convert.ToDecimal(this.txtNumP.Text) <= 0)
+                decimal numP;
+                if (!decimal.TryParse(this.txtNumP.Text, out numP) || numP <= 0)
                 {
                     this.ShowMessge(1, "请正确输入要增加的商品数量！");
                     this.txtNumP.Focus();
