@@ -91,7 +91,7 @@ namespace TortaVo.OBRILIO
 
                                         tabletmp.Rows.RemoveAt(0);
                                     }
-                                    else
+                                    if (tabletmp.Rows.Count > 0)
                                     {
                                         DataTable dtPlace = CreatePrintTable(2);
                                         DataTable dd = CreatePrintTable(2);
@@ -356,6 +356,7 @@ namespace TortaVo.OBRILIO
 
         private void gvConsum_RowContextMenuStripNeeded(object sender, DataGridViewRowContextMenuStripNeededEventArgs e)
         {
+            gvConsum.CurrentCell = gvConsum.Rows[e.RowIndex].Cells[gvConsum.CurrentCell != null ? gvConsum.CurrentCell.ColumnIndex : gvConsum.FirstDisplayedScrollingColumnIndex];
             gvConsum.Rows[e.RowIndex].Selected = true;
         }
         private void gvConsum_MouseMove(object sender, MouseEventArgs e)
