@@ -330,9 +330,9 @@ namespace TortaVo.OBRILIO
                     if (state == dtPlace.Rows[n]["Print0"].ToString().Trim() || state == "")
                     {
                         state = dtPlace.Rows[n]["Print0"].ToString().Trim();
-                        // This select does not filter on InFlag, so the delivery ticket takes
-                        // every row of the place from the copy.
-                        drs = dt_copy.Select("PlaceID='" + dtPlace.Rows[n]["PlaceID"].ToString() + "'");
+                        // This select keeps only rows still waiting to be sent (InFlag=1), so the
+                        // delivery ticket lists just the new rows of the place from the copy.
+                        drs = dt_copy.Select("PlaceID='" + dtPlace.Rows[n]["PlaceID"].ToString() + "' AND InFlag=1");
                         for (int m = 0; m < drs.Length; m++)
                         {
                             dtNew = dtPrt.NewRow();
@@ -381,7 +381,7 @@ namespace TortaVo.OBRILIO
                         dtPrt = CreatePrintTable(2);
 
                         state = dtPlace.Rows[n]["Print0"].ToString().Trim();
-                        drs = dt_copy.Select("PlaceID='" + dtPlace.Rows[n]["PlaceID"].ToString() + "'");
+                        drs = dt_copy.Select("PlaceID='" + dtPlace.Rows[n]["PlaceID"].ToString() + "' AND InFlag=1");
                         for (int i = 0; i < drs.Length; i++)
                         {
                             dtNew = dtPrt.NewRow();
@@ -493,6 +493,10 @@ namespace TortaVo.OBRILIO
                 //入库
                 for (int m = 0; m < dt_copy.Rows.Count; m++)
                 {
+                    if (dt_copy.Rows[m]["InFlag"].ToString().Trim() != "1")
+                    {
+                        continue;
+                    }
                     if (dt_copy.Rows[m]["MenuType"].ToString().Trim() == "0")
                     {
                         //插入消费表
