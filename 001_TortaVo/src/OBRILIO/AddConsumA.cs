@@ -136,8 +136,8 @@ namespace TortaVo.OBRILIO
                 strCom = "SELECT TableName" + ParamInfo.LANGUAGE_FLAG + " TableName FROM TBTableList WHERE TableID=@ID";
                 txtTable.Text = ExecuteScalarById(strCom, id_).ToString();
                 // strFlag = 1 during loading stops tabMenu_SelectedIndexChanged from reloading the
-                // menu while the controls are being filled. It is set back to 0 only if loading
-                // succeeds.
+                // menu while the controls are being filled. It is set back to 0 when loading
+                // ends, whether or not it succeeds.
                 strFlag = 1;
                 btnMemo.Tag = "";
                 
@@ -163,6 +163,7 @@ namespace TortaVo.OBRILIO
             }
             catch (Exception x)
             {
+                strFlag = 0;
                 MessageBox.Show(x.Message);
             }
         }
@@ -202,7 +203,7 @@ namespace TortaVo.OBRILIO
 
         private void gvMain_CellMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
-            if (e.RowIndex < 0)
+            if (e.RowIndex < 0 || e.ColumnIndex < 0)
             {
                 return;
             }
