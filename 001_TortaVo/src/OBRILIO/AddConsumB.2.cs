@@ -363,6 +363,7 @@ namespace TortaVo.OBRILIO
                         //打折后的单价计算
                         strCom = "SELECT DiscountID,DiscountName" + ParamInfo.LANGUAGE_FLAG + " DiscountName,DiscountFlag,Monday,Tuesday,Wednesday,Thursday,Friday,Saturday,Sunday,StrDate,EndDate,IsDefault FROM TBDiscountType WHERE UseYn=0 AND DiscountID=" + Convert.ToInt64(cmbDisCount.SelectedValue).ToString();
                         DataTable Disc = SqlHelper.ExecuteTables(strCom);
+                        bool discValid = true;
                         if (Disc.Rows.Count > 0)
                         {
                             if (Disc.Rows[0]["DiscountFlag"].ToString() == "0")
@@ -374,7 +375,7 @@ namespace TortaVo.OBRILIO
                                 //星期设定
                                 if (Disc.Rows[0][System.DateTime.Now.DayOfWeek.ToString()].ToString() == "0")
                                 {
-                                    return;
+                                    discValid = false;
                                 }
                             }
                             else if (Disc.Rows[0]["DiscountFlag"].ToString() == "2")
@@ -382,16 +383,16 @@ namespace TortaVo.OBRILIO
                                 //日期
                                 if (Convert.ToInt32(System.DateTime.Now.ToString("MMdd")) < Convert.ToInt32(Disc.Rows[0]["StrDate"].ToString()) || Convert.ToInt32(System.DateTime.Now.ToString("MMdd")) > Convert.ToInt32(Disc.Rows[0]["EndDate"].ToString()))
                                 {
-                                    return;
+                                    discValid = false;
                                 }
                             }
                             else
                             {
-                                return;
+                                discValid = false;
                             }
                             strCom = "SELECT ClassID,DiscountValue FROM TBDiscountRange WHERE DiscountID=" + Convert.ToInt64(cmbDisCount.SelectedValue).ToString();
                             DataTable DiscRange = SqlHelper.ExecuteTables(strCom);
-                            for (int i = 0; i < gvConsum.Rows.Count; i++)//重新计算金额
+                            for (int i = 0; discValid && i < gvConsum.Rows.Count; i++)//重新计算金额
                             {
                                 if (gvConsum.Rows[i].Cells["IsDiscount"].Value.ToString() == "1")
                                 {
