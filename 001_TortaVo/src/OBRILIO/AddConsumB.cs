@@ -60,6 +60,7 @@ namespace TortaVo.OBRILIO
                     {
                         using (GPTransaction tran = new GPTransaction(tcon))
                         {
+                            bool committed = false;
                             try
                             {
                                 decimal menoyM = 0;
@@ -134,8 +135,9 @@ namespace TortaVo.OBRILIO
                                     {
                                         if (j == dWork.Rows.Count - 1)
                                         {
-                                            if (Convert.ToDateTime(_TimeServer.ToString("yyyy-MM-dd ") + dWork.Rows[j]["StartTime"].ToString().Substring(0, 2) + ":" + dWork.Rows[j]["StartTime"].ToString().Substring(2, 2) + ":00") <= _TimeServer &&
-                                                _TimeServer < Convert.ToDateTime(_TimeServer.AddDays(1).ToString("yyyy-MM-dd ") + dWork.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dWork.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
+                                            if ((Convert.ToDateTime(_TimeServer.ToString("yyyy-MM-dd ") + dWork.Rows[j]["StartTime"].ToString().Substring(0, 2) + ":" + dWork.Rows[j]["StartTime"].ToString().Substring(2, 2) + ":00") <= _TimeServer &&
+                                                _TimeServer < Convert.ToDateTime(_TimeServer.AddDays(1).ToString("yyyy-MM-dd ") + dWork.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dWork.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00")) ||
+                                                _TimeServer < Convert.ToDateTime(_TimeServer.ToString("yyyy-MM-dd ") + dWork.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dWork.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
                                             {
                                                 ps[10] = new TortaVo.Common.Function.GPParameter("@StrOrderID", dWork.Rows[j]["OrderID"].ToString());
                                             }
@@ -419,6 +421,7 @@ namespace TortaVo.OBRILIO
                                     if (gf.addServerMemberConsum(vipinfo) == "OK")
                                     {
                                         tran.Commit();
+                                        committed = true;
                                         if (TortaVo.Common.Function.ParamInfo.WRITECARDID == "2")
                                         {
                                             M1Card obj = new M1Card();
@@ -435,6 +438,7 @@ namespace TortaVo.OBRILIO
                                 else
                                 {
                                     tran.Commit();
+                                    committed = true;
                                 }
                                 #region 后台打印
                                 if (dtConsum.Rows.Count > 0)
@@ -466,8 +470,11 @@ namespace TortaVo.OBRILIO
                             catch (Exception e)
                             {
                                 ShowMsg("发生错误：" + e.Message);
-                                tran.Rollback();
-                                return;
+                                if (!committed)
+                                {
+                                    tran.Rollback();
+                                    return;
+                                }
                             }
                         }
                     }
