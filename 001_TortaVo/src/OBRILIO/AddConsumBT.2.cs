@@ -57,19 +57,19 @@ namespace TortaVo.OBRILIO
                                 {
                                     if (dataTable.Rows[0][DateTime.Now.DayOfWeek.ToString()].ToString() == "0")
                                     {
-                                        return;
+                                        break;
                                     }
                                 }
                                 else if (dataTable.Rows[0]["DiscountFlag"].ToString() == "2")
                                 {
                                     if ((Convert.ToInt32(DateTime.Now.ToString("MMdd")) < Convert.ToInt32(dataTable.Rows[0]["StrDate"].ToString())) || (Convert.ToInt32(DateTime.Now.ToString("MMdd")) > Convert.ToInt32(dataTable.Rows[0]["EndDate"].ToString())))
                                     {
-                                        return;
+                                        break;
                                     }
                                 }
                                 else if (dataTable.Rows[0]["DiscountFlag"].ToString() != "0")
                                 {
-                                    return;
+                                    break;
                                 }
                                 this.strCom = "SELECT ClassID,DiscountValue FROM TBDiscountRange WHERE DiscountID=" + discountId.ToString();
                                 DataTable rangeTable = SqlHelper.ExecuteTables(this.strCom);
@@ -462,13 +462,14 @@ namespace TortaVo.OBRILIO
 
         private void txtDJ_TextChanged(object sender, EventArgs e)
         {
-            if (txtDJ.Text.Trim() == "")
+            decimal dj;
+            if (txtDJ.Text.Trim() == "" || !decimal.TryParse(txtDJ.Text, out dj))
             {
                 xjDJ.Text = txtYSDJ.Text;
             }
             else
             {
-                xjDJ.Text = (Convert.ToDecimal(txtYSDJ.Text) - Convert.ToDecimal(txtDJ.Text)).ToString("0.0");
+                xjDJ.Text = (Convert.ToDecimal(txtYSDJ.Text) - dj).ToString("0.0");
             }
         }
 
