@@ -49,6 +49,7 @@ namespace TortaVo.OBRILIO
                 {
                     using (GPTransaction trans = new GPTransaction(conn))
                     {
+                        bool committed = false;
                         try
                         {
                             decimal sui_disCount = 0;
@@ -399,6 +400,7 @@ namespace TortaVo.OBRILIO
                                 if (gf.addServerMemberConsum(memberMS) == "OK")
                                 {
                                     trans.Commit();
+                                    committed = true;
                                     if (ParamInfo.WRITECARDID == "2")
                                     {
                                         M1Card m1 = new M1Card();
@@ -416,6 +418,7 @@ namespace TortaVo.OBRILIO
                             else
                             {
                                 trans.Commit();
+                                committed = true;
                             }
 
 
@@ -454,8 +457,11 @@ namespace TortaVo.OBRILIO
                         catch (Exception ex)
                         {
                             ShowMsg("发生错误：" + ex.Message);
-                            trans.Rollback();
-                            return;
+                            if (!committed)
+                            {
+                                trans.Rollback();
+                                return;
+                            }
                         }
                     }
                 }
