@@ -694,7 +694,7 @@ namespace TortaVo.OBRILIO
 				payType = "已支付";
 			}
 
-			if (ord.IndexOf('~') > 0)
+			if (oid.IndexOf('~') > 0)
 			{ 
 				oid = oid.Split(new char[] { '~' })[0];
 			}
