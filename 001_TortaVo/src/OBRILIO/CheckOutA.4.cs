@@ -319,10 +319,15 @@ namespace TortaVo.OBRILIO
                                     parm[16] = new SQLiteParameter("@AmountMobile", "0");
                                     noc += "0≡";
                                     sCom = "SELECT Point,Amount FROM TBMenberInfo WHERE MenberID=@MenberID";
-                                    // This balance read also runs on a separate connection, so
-                                    // AmountBalance and PointBalance may reflect the values before
-                                    // the deduction made above in the same transaction.
-                                    dt = QueryTable(sCom, new SQLiteParameter("@MenberID", txtCard.Tag.ToString()));
+                                    // This balance read runs inside sqlTran, so AmountBalance and
+                                    // PointBalance reflect the deduction made above.
+                                    using (SQLiteCommand balCmd = new SQLiteCommand(sCom, conn, sqlTran))
+                                    using (SQLiteDataAdapter balAdapter = new SQLiteDataAdapter(balCmd))
+                                    {
+                                        balCmd.Parameters.Add(new SQLiteParameter("@MenberID", txtCard.Tag.ToString()));
+                                        dt = new DataTable();
+                                        balAdapter.Fill(dt);
+                                    }
                                     if (dt.Rows.Count == 0)
                                     {
                                         parm[17] = new SQLiteParameter("@AmountBalance", "0");
@@ -482,14 +487,15 @@ namespace TortaVo.OBRILIO
                                     }
                                     else
                                     {
+                                        parmIn[31] = new SQLiteParameter("@EndOrderID", dt.Rows[dt.Rows.Count - 1]["OrderID"].ToString());
                                         for (int i = 0; i < dt.Rows.Count; ++i)
                                         {
                                             if (i == dt.Rows.Count - 1)
                                             {
                                                 // The last shift runs from its start today until the
                                                 // first shift's start tomorrow, so it covers the
-                                                // overnight wrap. Before the first shift's start, no
-                                                // branch matches and parmIn[31] is never set.
+                                                // overnight wrap. Before the first shift's start, the
+                                                // last shift set before the loop is kept.
                                                 if (Convert.ToDateTime(sTime.ToString("yyyy-MM-dd ") + dt.Rows[i]["StartTime"].ToString().Substring(0, 2) + ":" + dt.Rows[i]["StartTime"].ToString().Substring(2, 2) + ":00") <= sTime && sTime < Convert.ToDateTime(sTime.AddDays(1).ToString("yyyy-MM-dd ") + dt.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dt.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
                                                 {
                                                     parmIn[31] = new SQLiteParameter("@EndOrderID", dt.Rows[i]["OrderID"].ToString());
@@ -517,16 +523,20 @@ namespace TortaVo.OBRILIO
                                 SqlHelper.ExecuteNonQuery(sqlTran, CommandType.Text, GetUpdateTBCheckInQuery(), parmIn);
                                 if (MenberID_ != "")
                                 {
-                                    // QueryTable opens its own connection outside sqlTran, so it
-                                    // may not see the point or amount changes made above in this
-                                    // still uncommitted transaction.
-                                    dt = QueryTable("select Point,Amount from TBMenberInfo where MenberID=@MenberID", new SQLiteParameter("@MenberID", MenberID_));
+                                    // This read runs inside sqlTran, so it sees the point and
+                                    // amount changes made above.
+                                    using (SQLiteCommand balCmd = new SQLiteCommand("select Point,Amount from TBMenberInfo where MenberID=@MenberID", conn, sqlTran))
+                                    using (SQLiteDataAdapter balAdapter = new SQLiteDataAdapter(balCmd))
+                                    {
+                                        balCmd.Parameters.Add(new SQLiteParameter("@MenberID", MenberID_));
+                                        dt = new DataTable();
+                                        balAdapter.Fill(dt);
+                                    }
                                     // Assumes the member row still exists; with no row, Rows[0]
                                     // throws inside the transaction and the whole settlement is
                                     // rolled back. The header prepended before "≌" carries the
                                     // member's balances after this transaction's own updates.
                                     noc =ParamInfo.VPN_ID + "≡" + MenberID_ + "≡" + dt.Rows[0]["Point"].ToString() + "≡" + dt.Rows[0]["Amount"].ToString() + "≌" + noc;
-                                    gf.addServerMemberConsum(noc);
                                 }
                                 parm = new SQLiteParameter[3];
                                 parm[0] = new SQLiteParameter("@Amount", txtPrice.Text);
@@ -688,6 +698,10 @@ namespace TortaVo.OBRILIO
                                 throw exp;
                             }
                         }
+                    }
+                    if (MenberID_ != "")
+                    {
+                        gf.addServerMemberConsum(noc);
                     }
                     // The kitchen tag and form close run only after a successful commit. An
                     // exception propagates before this point and leaves the form open.
