@@ -267,8 +267,9 @@ namespace TortaVo.OBRILIO
                                         // 0's StartTime. StartTime must hold at least four
                                         // characters, or Substring throws and the transaction
                                         // rolls back.
-                                        if (Convert.ToDateTime(dtime.ToString("yyyy-MM-dd ") + dt.Rows[i]["StartTime"].ToString().Substring(0, 2) + ":" + dt.Rows[i]["StartTime"].ToString().Substring(2, 2) + ":00") <= dtime &&
-                                            dtime < Convert.ToDateTime(dtime.AddDays(1).ToString("yyyy-MM-dd ") + dt.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dt.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
+                                        if ((Convert.ToDateTime(dtime.ToString("yyyy-MM-dd ") + dt.Rows[i]["StartTime"].ToString().Substring(0, 2) + ":" + dt.Rows[i]["StartTime"].ToString().Substring(2, 2) + ":00") <= dtime &&
+                                            dtime < Convert.ToDateTime(dtime.AddDays(1).ToString("yyyy-MM-dd ") + dt.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dt.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00")) ||
+                                            dtime < Convert.ToDateTime(dtime.ToString("yyyy-MM-dd ") + dt.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dt.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
                                         {
                                             para[31] = new SQLiteParameter("@EndOrderID", dt.Rows[i]["OrderID"].ToString());
                                         }
