@@ -277,7 +277,12 @@ namespace TortaVo.OBRILIO
                                     vpnupstr = vpnupstr + "0≡";
 
                                     sql = "SELECT Point,Amount FROM TBMenberInfo WHERE MenberID='" + txtCard.Tag.ToString() + "'";
-                                    DT = SqlHelper.ExecuteTables(CommandType.Text, sql);
+                                    DT = new DataTable();
+                                    using (SQLiteCommand cmdBal = new SQLiteCommand(sql, connection, tran))
+                                    using (SQLiteDataAdapter daBal = new SQLiteDataAdapter(cmdBal))
+                                    {
+                                        daBal.Fill(DT);
+                                    }
                                     if (DT.Rows.Count == 0)
                                     {
                                         param[17] = new SQLiteParameter("@AmountBalance", "0");
@@ -415,8 +420,9 @@ namespace TortaVo.OBRILIO
                                 {
                                     if (TB == DT.Rows.Count - 1)
                                     {
-                                        if (Convert.ToDateTime(dtNow.ToString("yyyy-MM-dd ") + DT.Rows[TB]["StartTime"].ToString().Substring(0, 2) + ":" + DT.Rows[TB]["StartTime"].ToString().Substring(2, 2) + ":00") <= dtNow
+                                        if ((Convert.ToDateTime(dtNow.ToString("yyyy-MM-dd ") + DT.Rows[TB]["StartTime"].ToString().Substring(0, 2) + ":" + DT.Rows[TB]["StartTime"].ToString().Substring(2, 2) + ":00") <= dtNow
                                             && dtNow < Convert.ToDateTime(dtNow.AddDays(1).ToString("yyyy-MM-dd ") + DT.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + DT.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
+                                            || dtNow < Convert.ToDateTime(dtNow.ToString("yyyy-MM-dd ") + DT.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + DT.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
                                         {
                                             paramTBCheckIn[31] = new SQLiteParameter("@EndOrderID", DT.Rows[TB]["OrderID"].ToString());
                                         }
@@ -437,7 +443,12 @@ namespace TortaVo.OBRILIO
                             SqlHelper.ExecuteNonQuery(tran, CommandType.Text, GetUpdateTBCheckInQuery(), paramTBCheckIn);//保存账单
                             if (vipmemberid != "")
                             {
-                                DataTable tbmv = SqlHelper.ExecuteTables(CommandType.Text, "select Point,Amount from TBMenberInfo where MenberID='" + vipmemberid + "'");
+                                DataTable tbmv = new DataTable();
+                                using (SQLiteCommand cmdMv = new SQLiteCommand("select Point,Amount from TBMenberInfo where MenberID='" + vipmemberid + "'", connection, tran))
+                                using (SQLiteDataAdapter daMv = new SQLiteDataAdapter(cmdMv))
+                                {
+                                    daMv.Fill(tbmv);
+                                }
                                 vpnupstr = ParamInfo.VPN_ID + "≡" + vipmemberid + "≡" + tbmv.Rows[0]["Point"].ToString() + "≡" + tbmv.Rows[0]["Amount"].ToString() + "≌" + vpnupstr;
                                 gf.addServerMemberConsum(vpnupstr);
                             }
