@@ -449,7 +449,7 @@ namespace TortaVo.OBRILIO
                             strCom = "SELECT Point,Amount FROM TBMenberInfo WHERE MenberID=@MenberID";
                             // The balance read here goes onto the card record as the balance after
                             // this sale.
-                            DataTable tbCard = QueryTable(strCom, new SQLiteParameter("@MenberID", txtCard.Tag.ToString()));
+                            DataTable tbCard = QueryTableInTran(tran, strCom, new SQLiteParameter("@MenberID", txtCard.Tag.ToString()));
 
                             if (tbCard.Rows.Count == 0)
                             {
@@ -682,8 +682,9 @@ namespace TortaVo.OBRILIO
                                     // StartTime must be at least 4 characters of HHmm, because
                                     // Substring(0,2) and Substring(2,2) rebuild it as HH:mm:00 on
                                     // today's date.
-                                    if (Convert.ToDateTime(dt.ToString("yyyy-MM-dd ") + tbOrder.Rows[i]["StartTime"].ToString().Substring(0, 2) + ":" + tbOrder.Rows[i]["StartTime"].ToString().Substring(2, 2) + ":00") <= dt &&  //服务器时间
-                                       dt < Convert.ToDateTime(dt.AddDays(1).ToString("yyyy-MM-dd ") + tbOrder.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + tbOrder.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))  //服务器时间
+                                    if ((Convert.ToDateTime(dt.ToString("yyyy-MM-dd ") + tbOrder.Rows[i]["StartTime"].ToString().Substring(0, 2) + ":" + tbOrder.Rows[i]["StartTime"].ToString().Substring(2, 2) + ":00") <= dt &&  //服务器时间
+                                       dt < Convert.ToDateTime(dt.AddDays(1).ToString("yyyy-MM-dd ") + tbOrder.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + tbOrder.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00")) ||  //服务器时间
+                                       dt < Convert.ToDateTime(dt.ToString("yyyy-MM-dd ") + tbOrder.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + tbOrder.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))  //服务器时间
                                     {
                                         arrSqlPara[31] = new SQLiteParameter("@EndOrderID", tbOrder.Rows[i]["OrderID"].ToString());
                                     }
@@ -711,7 +712,7 @@ namespace TortaVo.OBRILIO
                         if (strMenber != "")
                         {
                             // Rows[0] assumes the member row exists. It was just updated by ID.
-                            DataTable dtMMobile = QueryTable("select Point,Amount from TBMenberInfo where MenberID=@MenberID", new SQLiteParameter("@MenberID", strMenber));
+                            DataTable dtMMobile = QueryTableInTran(tran, "select Point,Amount from TBMenberInfo where MenberID=@MenberID", new SQLiteParameter("@MenberID", strMenber));
                             string ComMobile = ParamInfo.VPN_ID + "≡" + strMenber + "≡" + dtMMobile.Rows[0]["Point"].ToString() + "≡" + dtMMobile.Rows[0]["Amount"].ToString() + "≌" + mobileMess;
                             gf.addServerMemberConsum(ComMobile);
                         }
@@ -951,6 +952,22 @@ namespace TortaVo.OBRILIO
         {
             using (SQLiteConnection c = SqlHelper.GetConnection())
             using (SQLiteCommand cmd = new SQLiteCommand(sql, c))
+            using (SQLiteDataAdapter da = new SQLiteDataAdapter(cmd))
+            {
+                cmd.Parameters.AddRange(prms);
+                DataTable t = new DataTable();
+                da.Fill(t);
+                return t;
+            }
+        }
+
+        /// <summary>
+        /// Reads through the given transaction's connection, so uncommitted writes of that
+        /// transaction are visible. The connection stays open.
+        /// </summary>
+        private DataTable QueryTableInTran(SQLiteTransaction tran, string sql, params SQLiteParameter[] prms)
+        {
+            using (SQLiteCommand cmd = new SQLiteCommand(sql, (SQLiteConnection)tran.Connection, tran))
             using (SQLiteDataAdapter da = new SQLiteDataAdapter(cmd))
             {
                 cmd.Parameters.AddRange(prms);
