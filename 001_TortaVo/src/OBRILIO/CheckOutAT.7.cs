@@ -266,7 +266,8 @@ namespace TortaVo.OBRILIO
                                 {
                                     if (i == dtIn.Rows.Count - 1)
                                     {
-                                        if (Convert.ToDateTime(tempDate.ToString("yyyy-MM-dd ") + dtIn.Rows[i]["StartTime"].ToString().Substring(0, 2) + ":" + dtIn.Rows[i]["StartTime"].ToString().Substring(2, 2) + ":00") <= tempDate && tempDate < Convert.ToDateTime(tempDate.AddDays(1).ToString("yyyy-MM-dd ") + dtIn.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dtIn.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
+                                        if ((Convert.ToDateTime(tempDate.ToString("yyyy-MM-dd ") + dtIn.Rows[i]["StartTime"].ToString().Substring(0, 2) + ":" + dtIn.Rows[i]["StartTime"].ToString().Substring(2, 2) + ":00") <= tempDate && tempDate < Convert.ToDateTime(tempDate.AddDays(1).ToString("yyyy-MM-dd ") + dtIn.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dtIn.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
+                                            || tempDate < Convert.ToDateTime(tempDate.ToString("yyyy-MM-dd ") + dtIn.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dtIn.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
                                         {
                                             prams[31] = (new SQLiteParameter("@EndOrderID", dtIn.Rows[i]["OrderID"].ToString()));
                                         }
