@@ -73,6 +73,7 @@ namespace TortaVo.OBRILIO
             string OrderID = "";
             string MenberID = "";
             string Business = "";
+            string memberConsum = "";
             DateTime serverTime;
             try
             {
@@ -343,10 +344,10 @@ namespace TortaVo.OBRILIO
                                     arry[0x10] = new SQLiteParameter("@AmountMobile", "0");
                                     Business = Business + "0≡";
                                     cmdText = "SELECT Point,Amount FROM TBMenberInfo WHERE MenberID=@MenberID";
-                                    // The balance is read after the debit UPDATE, but through a
-                                    // separate connection outside the transaction. No member row
+                                    // The balance is read after the debit UPDATE, inside the
+                                    // transaction. No member row
                                     // records zero balances.
-                                    table = ExecuteCheckOutTable(cmdText, new SQLiteParameter("@MenberID", this.txtCard.Tag.ToString()));
+                                    table = ExecuteCheckOutTable(trans, cmdText, new SQLiteParameter("@MenberID", this.txtCard.Tag.ToString()));
                                     if (table.Rows.Count == 0)
                                     {
                                         arry[0x11] = new SQLiteParameter("@AmountBalance", "0");
@@ -478,11 +479,11 @@ namespace TortaVo.OBRILIO
                                 {
                                     for (int j = 0; j < table.Rows.Count; j++)
                                     {
-                                        // The final shift's window is measured from today's date,
-                                        // so after midnight the time falls before its start and it
-                                        // does not match here. If no window matches, slot 31 stays
-                                        // null.
-                                        if ((j == (table.Rows.Count - 1)) && ((((Convert.ToDateTime(serverTime.ToString("yyyy-MM-dd ") + table.Rows[j]["StartTime"].ToString().Substring(0, 2) + ":" + table.Rows[j]["StartTime"].ToString().Substring(2, 2) + ":00") <= serverTime) && (serverTime < Convert.ToDateTime(serverTime.AddDays(1.0).ToString("yyyy-MM-dd ") + table.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + table.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))) || false) || false))
+                                        // The final shift's window runs from its start today to
+                                        // the first shift's start tomorrow, and also covers the
+                                        // time before today's first shift start. If no window
+                                        // matches, slot 31 stays null.
+                                        if ((j == (table.Rows.Count - 1)) && ((((Convert.ToDateTime(serverTime.ToString("yyyy-MM-dd ") + table.Rows[j]["StartTime"].ToString().Substring(0, 2) + ":" + table.Rows[j]["StartTime"].ToString().Substring(2, 2) + ":00") <= serverTime) && (serverTime < Convert.ToDateTime(serverTime.AddDays(1.0).ToString("yyyy-MM-dd ") + table.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + table.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))) || (serverTime < Convert.ToDateTime(serverTime.ToString("yyyy-MM-dd ") + table.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + table.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))) || false))
                                         {
                                             parameterValues[0x1f] = new SQLiteParameter("@EndOrderID", table.Rows[j]["OrderID"].ToString());
                                             continue;
@@ -502,9 +503,9 @@ namespace TortaVo.OBRILIO
                                     // balances joined by "≡", then "≌", then the card business
                                     // fields. Business stays empty when only a discount or points
                                     // card was used.
-                                    DataTable memberTable = ExecuteCheckOutTable("select Point,Amount from TBMenberInfo where MenberID=@MenberID", new SQLiteParameter("@MenberID", MenberID));
+                                    DataTable memberTable = ExecuteCheckOutTable(trans, "select Point,Amount from TBMenberInfo where MenberID=@MenberID", new SQLiteParameter("@MenberID", MenberID));
                                     cmdText = ParamInfo.VPN_ID + "≡" + MenberID + "≡" + memberTable.Rows[0]["Point"].ToString() + "≡" + memberTable.Rows[0]["Amount"].ToString() + "≌" + Business;
-                                    this.gf.addServerMemberConsum(cmdText);
+                                    memberConsum = cmdText;
                                 }
                                 // The table's running amount grows by the consumption, and its
                                 // deposit shrinks by the cash figure in slot 22.
@@ -530,6 +531,10 @@ namespace TortaVo.OBRILIO
                                 throw exception;
                             }
                         }
+                    }
+                    if (memberConsum != "")
+                    {
+                        this.gf.addServerMemberConsum(memberConsum);
                     }
                     // Printing happens only after commit, so a print failure leaves the settlement
                     // saved. PRINTPAGE0 is the copy count, and "0" prints nothing.
@@ -701,6 +706,22 @@ namespace TortaVo.OBRILIO
         {
             using (SQLiteConnection connection = SqlHelper.GetConnection())
             using (SQLiteCommand command = new SQLiteCommand(cmdText, connection))
+            using (SQLiteDataAdapter adapter = new SQLiteDataAdapter(command))
+            {
+                command.Parameters.AddRange(parameters);
+                DataTable result = new DataTable();
+                adapter.Fill(result);
+                return result;
+            }
+        }
+
+        /// <summary>
+        /// Runs the query on the connection of the given transaction, so it sees its uncommitted
+        /// writes.
+        /// </summary>
+        private static DataTable ExecuteCheckOutTable(SQLiteTransaction trans, string cmdText, params SQLiteParameter[] parameters)
+        {
+            using (SQLiteCommand command = new SQLiteCommand(cmdText, trans.Connection, trans))
             using (SQLiteDataAdapter adapter = new SQLiteDataAdapter(command))
             {
                 command.Parameters.AddRange(parameters);
