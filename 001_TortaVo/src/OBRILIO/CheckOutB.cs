@@ -644,6 +644,7 @@ namespace TortaVo.OBRILIO
                         para[41] = new GPParameter("@EndPlaceID", ParamInfo.PLACE_ID); //结帐门店
                         para[42] = new GPParameter("@EndCounterID", ParamInfo.COUNTER_ID); //结帐机号
 
+                        para[43] = new GPParameter("@EndOrderID", "1");
                         strSql = "SELECT OrderID,StartTime,EndTime FROM TBOrderList ORDER BY StartTime";
                         dt = SqlHelper.ExecuteTables(strSql);
                         if (dt.Rows.Count == 0)
@@ -773,9 +774,10 @@ namespace TortaVo.OBRILIO
                     }
                     catch (Exception ex)
                     {
-                        // Any failure rolls back the whole bill and returns quietly. Printing and
-                        // closing the form are skipped.
+                        // Any failure rolls back the whole bill, shows the error and returns.
+                        // Printing and closing the form are skipped.
                         dbCon.Rollback();
+                        this.ShowMsg(ex.Message);
                         return;
                     }
                 }
