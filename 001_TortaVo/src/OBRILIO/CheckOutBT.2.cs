@@ -393,7 +393,7 @@ namespace TortaVo.OBRILIO
                                                 // appears in md. For example, md "2|5|" matches
                                                 // class 5. An empty md makes the whole original
                                                 // price eligible.
-                                                if (md.IndexOf(gvConsum.Rows[vt].Cells["ClassID"].Value.ToString() + "|") > -1)
+                                                if (("|" + md).IndexOf("|" + gvConsum.Rows[vt].Cells["ClassID"].Value.ToString() + "|") > -1)
                                                 {
                                                     jcucc += Convert.ToDecimal(gvConsum.Rows[vt].Cells["Price"].Value);
                                                 }
@@ -439,13 +439,17 @@ namespace TortaVo.OBRILIO
                                         for (int vt = 0; vt < gvConsum.Rows.Count; vt++)
                                         {
 
-                                            if (md.IndexOf(gvConsum.Rows[vt].Cells["ClassID"].Value.ToString() + "|") > -1)
+                                            if (("|" + md).IndexOf("|" + gvConsum.Rows[vt].Cells["ClassID"].Value.ToString() + "|") > -1)
                                             {
                                                 jcucc += Convert.ToDecimal(gvConsum.Rows[vt].Cells["Price"].Value);
                                             }
                                         }
                                     }
                                     jcucc = (jcucc - Convert.ToDecimal(txtCoupon.Text) - Convert.ToDecimal(txtSy.Text) - moling) * Convert.ToDecimal(txtPoint.Tag.ToString());
+                                    if (jcucc < 0)
+                                    {
+                                        jcucc = 0;
+                                    }
                                     card_hge += jcucc;
                                     strSubject = txtName.Tag.ToString();
                                     param[20] = new GPParameter("@PointCard", txtName.Tag.ToString().Trim());
@@ -534,7 +538,7 @@ namespace TortaVo.OBRILIO
                                 // Credit order ID is SHOP_ID + yyMM + a 4-digit sequence, counted
                                 // per company, per shop and per month. The shop prefix is compared
                                 // in upper case, which is why the new code is upper-cased below.
-                                strCom = "SELECT MAX(OrderID) OrderID FROM TBCreditList WHERE CompanyID='" + EscapeSqlString(txtGua.Tag.ToString()) + "' AND UPPER(SUBSTR(OrderID,1," + ParamInfo.SHOP_ID.Length + "))='" + EscapeSqlString(ParamInfo.SHOP_ID) + "' AND SUBSTR(OrderID," + (ParamInfo.SHOP_ID.Length + 1) + ",4)='" + serverTime.ToString("yyMM") + "'";
+                                strCom = "SELECT MAX(OrderID) OrderID FROM TBCreditList WHERE CompanyID='" + EscapeSqlString(txtGua.Tag.ToString()) + "' AND UPPER(SUBSTR(OrderID,1," + ParamInfo.SHOP_ID.Length + "))='" + EscapeSqlString(ParamInfo.SHOP_ID.ToUpper()) + "' AND SUBSTR(OrderID," + (ParamInfo.SHOP_ID.Length + 1) + ",4)='" + serverTime.ToString("yyMM") + "'";
                                 newCode = SqlHelper.ExecuteScalar(strCom).ToString();
                                 if (newCode.Trim() == "")
                                 {
