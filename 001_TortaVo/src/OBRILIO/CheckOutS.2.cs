@@ -80,6 +80,7 @@ namespace TortaVo.OBRILIO
                             + "Thursday,Friday,Saturday,Sunday,StrDate,EndDate,IsDefault FROM TBDiscountType WHERE UseYn=0 AND DiscountID="
                             + cmbDisCount.SelectedValue.ToString();
                         DataTable xxlb = SqlHelper.ExecuteTables(strCom);
+                        bool useDis = true;
                         if (xxlb.Rows.Count > 0)
                         {
                             if (xxlb.Rows[0]["DiscountFlag"].ToString() == "0")//全日折扣
@@ -89,24 +90,24 @@ namespace TortaVo.OBRILIO
                             {
                                 if (xxlb.Rows[0][System.DateTime.Now.DayOfWeek.ToString()].ToString() == "0")
                                 {
-                                    return;//不参加此折扣
+                                    useDis = false;//不参加此折扣
                                 }
                             }
                             else if (xxlb.Rows[0]["DiscountFlag"].ToString() == "2")//按时间折扣
                             {
                                 if (Convert.ToInt32(System.DateTime.Now.ToString("MMdd")) < Convert.ToInt32(xxlb.Rows[0]["StrDate"].ToString()) ||Convert.ToInt32(System.DateTime.Now.ToString("MMdd")) > Convert.ToInt32(xxlb.Rows[0]["EndDate"].ToString()))
                                 {
-                                    return;//不参加此折扣
+                                    useDis = false;//不参加此折扣
                                 }
                             }
                             else//不能出现的情况
                             {
-                                return;
+                                useDis = false;
                             }
                             strCom = "SELECT ClassID,DiscountValue FROM TBDiscountRange WHERE DiscountID="
                                  + cmbDisCount.SelectedValue.ToString();
                             xx = SqlHelper.ExecuteTables(strCom);
-                            for (int i = 0; i < this.gvConsum.Rows.Count; i++)//计算折扣
+                            for (int i = 0; useDis && i < this.gvConsum.Rows.Count; i++)//计算折扣
                             {
                                 if (this.gvConsum.Rows[i].Cells["IsDiscount"].Value.ToString() == "1")
                                 {
