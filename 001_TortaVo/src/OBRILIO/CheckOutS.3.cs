@@ -810,6 +810,20 @@ namespace TortaVo.OBRILIO
                             mytable.Rows.Add(dr);
                             continue;
                         }
+                        bool seenMenu = false;
+                        for (int k = 0; k < i; k++)
+                        {
+                            if (gvConsum.Rows[k].Cells["BuyFlag"].Value.ToString() != "3"
+                                && gvConsum.Rows[k].Cells["MenuID"].Value.ToString() == gvConsum.Rows[i].Cells["MenuID"].Value.ToString())
+                            {
+                                seenMenu = true;
+                                break;
+                            }
+                        }
+                        if (seenMenu)
+                        {
+                            continue;
+                        }
                         dr["NM"] = gvConsum.Rows[i].Cells["MenuName"].Value.ToString();
                         dr["NUM"] = "0";
                         for (int j = 0; j < dtCopy.Rows.Count; j++)
