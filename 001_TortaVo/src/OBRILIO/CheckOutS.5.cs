@@ -547,7 +547,7 @@ namespace TortaVo.OBRILIO
                                             // the current highest number ends in 0012, the next
                                             // one ends in 0013. The first of the month ends in
                                             // 0001.
-                                            lsCom = "SELECT MAX(OrderID) OrderID FROM TBCreditList WHERE CompanyID='" + EscapeSqlLiteral(this.txtGua.Tag.ToString()) + "' AND UPPER(SUBSTR(OrderID,1," + ParamInfo.SHOP_ID.Length + "))='" + EscapeSqlLiteral(ParamInfo.SHOP_ID) + "' AND SUBSTR(OrderID," + (ParamInfo.SHOP_ID.Length + 1) + ",4)='" + dt1.ToString("yyMM") + "'";
+                                            lsCom = "SELECT MAX(OrderID) OrderID FROM TBCreditList WHERE CompanyID='" + EscapeSqlLiteral(this.txtGua.Tag.ToString()) + "' AND UPPER(SUBSTR(OrderID,1," + ParamInfo.SHOP_ID.Length + "))='" + EscapeSqlLiteral(ParamInfo.SHOP_ID.ToUpper()) + "' AND SUBSTR(OrderID," + (ParamInfo.SHOP_ID.Length + 1) + ",4)='" + dt1.ToString("yyMM") + "'";
                                             lsOrderID = SqlHelper.ExecuteScalar(lsCom).ToString();
                                             if (lsOrderID.Trim() == "")
                                             {
@@ -881,6 +881,7 @@ namespace TortaVo.OBRILIO
                                 {
                                     this.ShowMsg("服务器会员信息保存失败！");
                                     tr.Rollback();
+                                    return;
                                 }
                             }
                             else
