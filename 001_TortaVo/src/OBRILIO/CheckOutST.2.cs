@@ -402,7 +402,7 @@ namespace TortaVo.OBRILIO
                                 // names.
                                 if (dtbDisCountType.Rows[0][DateTime.Now.DayOfWeek.ToString()].ToString() == "0")
                                 {
-                                    return;
+                                    goto ApplyTotals;
                                 }
                             }
                             else if (dtbDisCountType.Rows[0]["DiscountFlag"].ToString() == "2")
@@ -412,12 +412,12 @@ namespace TortaVo.OBRILIO
                                 // EndDate matches no day.
                                 if (Convert.ToInt32(DateTime.Now.ToString("MMdd")) < Convert.ToInt32(dtbDisCountType.Rows[0]["StrDate"].ToString()) || Convert.ToInt32(DateTime.Now.ToString("MMdd")) > Convert.ToInt32(dtbDisCountType.Rows[0]["EndDate"].ToString()))
                                 {
-                                    return;
+                                    goto ApplyTotals;
                                 }
                             }
                             else
                             {
-                                return;
+                                goto ApplyTotals;
                             }
                             //验证当前用户折扣卡信息是否在折扣期限内，折扣类型不是无效的情况下才允许继续优惠
                             //读取折扣信息
@@ -449,7 +449,9 @@ namespace TortaVo.OBRILIO
                     }
                     
                 }
+            ApplyTotals:
                 txtSale.Text = dSale.ToString("0.0");
+                roundSale = null;
                 memPrice = dMeage.ToString("0.0");
                 // Due is the larger of bill total and minimum charge, plus service, minus
                 // discount. Example: bill 80, minimum 100, service 10, discount 5 gives 105.0; a
@@ -477,6 +479,10 @@ namespace TortaVo.OBRILIO
         #endregion
 
         #region 计算找零信息
+        // Rounding adjustment last added to txtSale, and the txtSale text it produced.
+        private decimal roundAdj = 0;
+        private string roundSale = null;
+
         /// <summary>
         /// Works out change from everything tendered and folds any rounding remainder into the
         /// discount, so due plus change equals the amount tendered. Example: due 100.4, cash 200,
@@ -485,6 +491,11 @@ namespace TortaVo.OBRILIO
         /// </summary>
         private void ZhaoLing()
         {
+            if (roundSale != null && txtSale.Text == roundSale)
+            {
+                txtSale.Text = (Convert.ToDecimal(txtSale.Text) - roundAdj).ToString("0.0");
+                txtPriceY.Text = (Convert.ToDecimal(txtPriceY.Text) + roundAdj).ToString("0.0");
+            }
             decimal dSY = 0;
             if (txtPriceF.Text.Trim() != "")
             {
@@ -517,9 +528,11 @@ namespace TortaVo.OBRILIO
             sswrL = sswrL - Convert.ToDecimal(txtPriceL.Text);
 
             txtPriceL.Text = (Convert.ToDecimal(txtPriceL.Text) * -1).ToString("0.0");
-            // Due is recomputed below from the adjusted discount. The adjustment stays in txtSale,
-            // so a later call rounds against the already rounded due.
+            // Due is recomputed below from the adjusted discount. The adjustment stays in txtSale
+            // until the next call takes it back out before rounding again.
             txtSale.Text = Convert.ToDecimal(Convert.ToDecimal(txtSale.Text) + sswrL).ToString("0.0");
+            roundAdj = sswrL;
+            roundSale = txtSale.Text;
 
             if (Convert.ToDecimal(txtPrice.Text) > Convert.ToDecimal(Convert.ToDecimal(txtMin.Text)))
             {
