@@ -210,11 +210,12 @@ namespace TortaVo.OBRILIO
                         {
                             row["NM"] = this.gvConsum.Rows[num2].Cells["MenuName"].Value.ToString();
                             row["NUM"] = "0";
-                            for (int i = 0; i < table.Rows.Count; i++)
+                            for (int i = table.Rows.Count - 1; i >= 0; i--)
                             {
                                 if (this.gvConsum.Rows[num2].Cells["MenuID"].Value.ToString() == table.Rows[i]["MenuID"].ToString())
                                 {
                                     row["NUM"] = (Convert.ToDecimal(row["NUM"]) + (Convert.ToDecimal(table.Rows[i]["CountFlag"]) * Convert.ToDecimal(table.Rows[i]["Counts"]))).ToString("0.0");
+                                    table.Rows.RemoveAt(i);
                                 }
                             }
                             if (Convert.ToDecimal(row["NUM"]) <= 0m)
