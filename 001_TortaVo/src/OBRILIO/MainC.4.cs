@@ -789,7 +789,8 @@ namespace TortaVo.OBRILIO
                                                                new GPParameter("@SPrice",rec[4]),
                                                                new GPParameter("@CPrice",rec[5]),
                                                                new GPParameter("@WPrice",rec[6]),
-                                                               new GPParameter("@MPrice",rec[7])
+                                                               new GPParameter("@MPrice",rec[7]),
+                                                               new GPParameter("@AlarmStock",rec[9])
                                           };
                                             strSql = "update TBMenuSpeck set SpeckName=@SpeckName,SPrice=@SPrice,CPrice=@CPrice,WPrice=@WPrice,MPrice=@MPrice,AlarmStock=@AlarmStock where MenuID=@MenuID and SpeckID=@SpeckID";
                                             SqlHelper.ExecuteNonQuery(strSql, GPParam);
