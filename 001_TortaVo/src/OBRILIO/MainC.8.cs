@@ -70,6 +70,7 @@ namespace TortaVo.OBRILIO
                 string submitStr = "";
                 decimal MemberJF = 0;
                 decimal MemberUse = 0;
+                bool committed = false;
                 if (dtConsum.Rows.Count == 0)
                 {
                     bf.ShowMsg("未发现新增的菜品信息！");
@@ -327,7 +328,8 @@ namespace TortaVo.OBRILIO
                                 submitStr += ParamInfo.USER_ID + "≡";
                                 submitStr += ParamInfo.USER_NAME + "≡";
                             }
-                            p[27] = new GPParameter("@ReceivedTicket", "0");
+                            if (!(arrMember.Length > 0 && flg == 1 && rdoJF.Checked))
+                                p[27] = new GPParameter("@ReceivedTicket", "0");
                             if (flg == 5)
                             {
                                 p[28] = new GPParameter("@ReceivedIC", txtDJ.Text);
@@ -387,7 +389,7 @@ namespace TortaVo.OBRILIO
                             else if (flg == 4)
                             {
                                 p[33] = new GPParameter("@SettleType", "7");
-                                salflg = "6";
+                                salflg = "7";
                                 p[34] = new GPParameter("@ReceivedCash", WXZF.Text);
                                 p[37] = new GPParameter("@Memos", "支付宝支付");
                             }
@@ -479,6 +481,7 @@ namespace TortaVo.OBRILIO
                                     {
                                         //vpn提交成功提交数据库
                                         dbTrans.Commit();
+                                        committed = true;
                                         if (ParamInfo.WRITECARDID == "2")
                                         {
                                             M1Card MCard = new M1Card();
@@ -496,6 +499,7 @@ namespace TortaVo.OBRILIO
                             else
                             {
                                 dbTrans.Commit();
+                                committed = true;
                             }
 
                             if (dtConsum.Rows.Count > 0)
@@ -515,8 +519,11 @@ namespace TortaVo.OBRILIO
                         catch (Exception ex)
                         {
                             bf.ShowMsg("发生错误：" + ex.Message);
-                            dbTrans.Rollback();
-                            return;
+                            if (!committed)
+                            {
+                                dbTrans.Rollback();
+                                return;
+                            }
                         }
                     }
                 }
