@@ -220,7 +220,11 @@ namespace TortaVo.OBRILIO
             }
             else
             {
-                xjDJ.Text = Convert.ToDecimal(Convert.ToDecimal(txtYSDJ.Text) - Convert.ToDecimal(txtDJ.Text)).ToString("0.0");
+                decimal dj;
+                if (decimal.TryParse(txtDJ.Text, out dj))
+                {
+                    xjDJ.Text = Convert.ToDecimal(Convert.ToDecimal(txtYSDJ.Text) - dj).ToString("0.0");
+                }
             }
         }
 
