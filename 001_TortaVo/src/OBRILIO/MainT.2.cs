@@ -63,6 +63,7 @@ namespace TortaVo.OBRILIO
                 {
                     using (GPTransaction tran = new GPTransaction(myConnection))
                     {
+                        bool committed = false;
                         try
                         {
                             decimal SPrice = 0;
@@ -138,7 +139,7 @@ namespace TortaVo.OBRILIO
                                 {
                                     if (i == dtOder.Rows.Count - 1)
                                     {
-                                        if (Convert.ToDateTime(strNowTime.ToString("yyyy-MM-dd ") + dtOder.Rows[i]["StartTime"].ToString().Substring(0, 2) + ":" + dtOder.Rows[i]["StartTime"].ToString().Substring(2, 2) + ":00") <= strNowTime && strNowTime < Convert.ToDateTime(strNowTime.AddDays(1).ToString("yyyy-MM-dd ") + dtOder.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dtOder.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
+                                        if (Convert.ToDateTime(strNowTime.ToString("yyyy-MM-dd ") + dtOder.Rows[i]["StartTime"].ToString().Substring(0, 2) + ":" + dtOder.Rows[i]["StartTime"].ToString().Substring(2, 2) + ":00") <= strNowTime && strNowTime < Convert.ToDateTime(strNowTime.AddDays(1).ToString("yyyy-MM-dd ") + dtOder.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dtOder.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00") || strNowTime < Convert.ToDateTime(strNowTime.ToString("yyyy-MM-dd ") + dtOder.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dtOder.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
                                         {
                                             param[10] = new GPParameter("@StrOrderID", dtOder.Rows[i]["OrderID"].ToString());
                                         }
@@ -425,6 +426,7 @@ namespace TortaVo.OBRILIO
                                 if (gf.addServerMemberConsum(arrMemberStr) == "OK")
                                 {
                                     tran.Commit();
+                                    committed = true;
                                     if (ParamInfo.WRITECARDID == "2")
                                     {
                                         M1Card m1 = new M1Card();
@@ -441,6 +443,7 @@ namespace TortaVo.OBRILIO
                             else
                             {
                                 tran.Commit();
+                                committed = true;
                             }
                             if (dtConsum.Rows.Count > 0)
                                 bf.PrintCheckOutTagB(dtConsum, InputID, this.txtTable.Text, this.txtPrice.Text, SPrice + sswrY+salePrice+payAmount, PayAmountTemp, flg, rdoJF.Checked || rdoCC.Checked, txtDJ.Text, xjDJ.Text, payTxt, arrMemberStr);
@@ -454,8 +457,11 @@ namespace TortaVo.OBRILIO
                         catch (Exception ex)
                         {
                             bf.ShowMsg("发生错误：" + ex.Message);
-                            tran.Rollback();
-                            return;
+                            if (!committed)
+                            {
+                                tran.Rollback();
+                                return;
+                            }
                         }
                     }
                 }
