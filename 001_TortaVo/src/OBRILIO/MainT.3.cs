@@ -83,6 +83,7 @@ namespace TortaVo.OBRILIO
                               + discountId;
 
                         DataTable dtDis = SqlHelper.ExecuteTables(strCom);
+                        bool disValid = true;
 
                         if (dtDis.Rows.Count > 0)
                         {
@@ -94,7 +95,7 @@ namespace TortaVo.OBRILIO
                             {
                                 if (dtDis.Rows[0][DateTime.Now.DayOfWeek.ToString()].ToString() == "0")
                                 {
-                                    return;
+                                    disValid = false;
                                 }
                             }
                             else if (dtDis.Rows[0]["DiscountFlag"].ToString() == "2")
@@ -102,12 +103,12 @@ namespace TortaVo.OBRILIO
                                 if (Convert.ToInt32(DateTime.Now.ToString("MMdd")) < Convert.ToInt32(dtDis.Rows[0]["StrDate"].ToString())
                                     || Convert.ToInt32(DateTime.Now.ToString("MMdd")) > Convert.ToInt32(dtDis.Rows[0]["EndDate"].ToString()))
                                 {
-                                    return;
+                                    disValid = false;
                                 }
                             }
                             else
                             {
-                                return;
+                                disValid = false;
                             }
 
 
@@ -116,7 +117,7 @@ namespace TortaVo.OBRILIO
                                 + discountId;
 
                             DataTable dtDisR = SqlHelper.ExecuteTables(strCom);
-                            for (int i = 0; i < gvConsum.Rows.Count; i++)
+                            for (int i = 0; disValid && i < gvConsum.Rows.Count; i++)
                             {
 
                                 if (gvConsum.Rows[i].Cells["IsDiscount"].Value.ToString() == "1")
@@ -579,7 +580,11 @@ namespace TortaVo.OBRILIO
             }
             else
             {
-                xjDJ.Text = Convert.ToDecimal(Convert.ToDecimal(txtYSDJ.Text) - Convert.ToDecimal(txtDJ.Text)).ToString("0.0");
+                decimal djPrice;
+                if (decimal.TryParse(txtDJ.Text, out djPrice))
+                {
+                    xjDJ.Text = Convert.ToDecimal(Convert.ToDecimal(txtYSDJ.Text) - djPrice).ToString("0.0");
+                }
             }
         }
         #endregion
