@@ -550,9 +550,11 @@ namespace TortaVo.OBRILIO
 
         }
 
+        private readonly object menuSendLock = new object();
+
         /// <summary>
-        /// The DownMenuInfo handler reuses the shared worker. A second menu request while a send is
-        /// still running makes RunWorkerAsync throw.
+        /// The DownMenuInfo handler reuses the shared worker. A second menu request waits until
+        /// the send before it has finished.
         /// </summary>
         private void Touch_Load()
         {
@@ -560,13 +562,17 @@ namespace TortaVo.OBRILIO
             socketManager.SetState += new SocketManager.SetStateEventHandler(SetState);
             socketManager.DownMenuInfo += (_cip) =>
             {
-                msg = "4";
-                cip = _cip;
-                // The file is sent under the name "4MenuData.db". The leading "4" matches msg "4",
-                // which worker_DoWork uses to choose a file send over a string send.
-                fileNames = Application.StartupPath + "\\MenuData.db";
-                safeFileNames = "4MenuData.db";
-                worker.RunWorkerAsync();
+                lock (menuSendLock)
+                {
+                    SpinWait.SpinUntil(() => !worker.IsBusy);
+                    msg = "4";
+                    cip = _cip;
+                    // The file is sent under the name "4MenuData.db". The leading "4" matches msg "4",
+                    // which worker_DoWork uses to choose a file send over a string send.
+                    fileNames = Application.StartupPath + "\\MenuData.db";
+                    safeFileNames = "4MenuData.db";
+                    worker.RunWorkerAsync();
+                }
             };
             int returnValue = socketManager.CreateServerSocket();
             if (returnValue > 0)
@@ -609,7 +615,7 @@ namespace TortaVo.OBRILIO
         /// <param name="e"></param>
         private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if ((bool)e.Result)
+            if (e.Error == null && (bool)e.Result)
             {
             }
         }
