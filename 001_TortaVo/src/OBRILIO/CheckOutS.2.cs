@@ -125,6 +125,7 @@ namespace TortaVo.OBRILIO
                 }
 
                 this.txtSale.Text = fxj.ToString("0.0"); ;//赋值折扣金额
+                roundSale = null;
                 memPrice = xj.ToString("0.0");
 
                 if (Convert.ToDecimal(this.txtPrice.Text) > Convert.ToDecimal(Convert.ToDecimal(this.txtMin.Text)))
@@ -147,6 +148,10 @@ namespace TortaVo.OBRILIO
             }
         }
 
+        // Rounding adjustment last added to txtSale, and the txtSale text it produced.
+        private decimal roundAdj = 0;
+        private string roundSale = null;
+
         /********************************************************************
         方法名：ZhaoLing
         功  能：计算找零
@@ -156,6 +161,11 @@ namespace TortaVo.OBRILIO
         *********************************************************************/
         private void ZhaoLing()
         {
+            if (roundSale != null && this.txtSale.Text == roundSale)
+            {
+                this.txtSale.Text = (Convert.ToDecimal(this.txtSale.Text) - roundAdj).ToString("0.0");
+                this.txtPriceY.Text = (Convert.ToDecimal(this.txtPriceY.Text) + roundAdj).ToString("0.0");
+            }
             decimal decPriceF = 0;
             if (this.txtPriceF.Text.Trim() != "")//付款
             {
@@ -183,6 +193,8 @@ namespace TortaVo.OBRILIO
             this.txtPriceL.Text = Convert.ToDecimal(Convert.ToDecimal(this.txtPriceL.Text) * (-1)).ToString("0.0");
 
             this.txtSale.Text = Convert.ToDecimal(Convert.ToDecimal(this.txtSale.Text) + sswrL).ToString("0.0");//赋值折扣金额
+            roundAdj = sswrL;
+            roundSale = this.txtSale.Text;
 
             if (Convert.ToDecimal(this.txtPrice.Text) > Convert.ToDecimal(Convert.ToDecimal(this.txtMin.Text)))
             {
