@@ -108,11 +108,15 @@ namespace TortaVo.OBRILIO
             socketManager.SetState += new SocketManager.SetStateEventHandler(this.SetState);
             socketManager.DownMenuInfo += (_cip) =>
             {
-                msg = "4";
-                cip = _cip;
-                fileNames = System.Windows.Forms.Application.StartupPath + "\\MenuData.db";
-                safeFileNames = "4MenuData.db";
-                worker.RunWorkerAsync();
+                lock (menuSendLock)
+                {
+                    System.Threading.SpinWait.SpinUntil(() => !worker.IsBusy);
+                    msg = "4";
+                    cip = _cip;
+                    fileNames = System.Windows.Forms.Application.StartupPath + "\\MenuData.db";
+                    safeFileNames = "4MenuData.db";
+                    worker.RunWorkerAsync();
+                }
             };
 
             // 创建服务器端SOCKET
@@ -140,6 +144,8 @@ namespace TortaVo.OBRILIO
                 e.Result = socketManager.SendString(msg, ip, port);
             }
         }
+
+        private readonly object menuSendLock = new object();
 
         void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {

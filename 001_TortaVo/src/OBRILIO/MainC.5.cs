@@ -724,13 +724,16 @@ namespace TortaVo.OBRILIO
             // terminal; msg "4" tells worker_DoWork to send a file instead of a string.
             socketManager.DownMenuInfo += (_cip) =>
             {
-                msg = "4";
-                cip = _cip;
-                fileNames = System.Windows.Forms.Application.StartupPath + "\\MenuData.db";
-                safeFileNames = "4MenuData.db";
-                // RunWorkerAsync throws if the worker is still busy, so a second request during a
-                // transfer is not queued.
-                worker.RunWorkerAsync();
+                // A second request waits until the transfer before it has finished.
+                lock (menuSendLock)
+                {
+                    System.Threading.SpinWait.SpinUntil(() => !worker.IsBusy);
+                    msg = "4";
+                    cip = _cip;
+                    fileNames = System.Windows.Forms.Application.StartupPath + "\\MenuData.db";
+                    safeFileNames = "4MenuData.db";
+                    worker.RunWorkerAsync();
+                }
             };
 
             // 创建服务器端SOCKET
@@ -761,6 +764,8 @@ namespace TortaVo.OBRILIO
                 e.Result = socketManager.SendString(msg, ip, port);
             }
         }
+
+        private readonly object menuSendLock = new object();
 
         void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
