@@ -69,9 +69,16 @@ namespace TortaVo.IXVELIN.Menbers
             // The reply is split on '≌' into positions read by GetMemberType: 0 SMS count, 1 name,
             // 2 range, 3 spend ratio, 4 joining points, 5 discount index, 7 default flag, 8 and 9
             // referral ratios, 10 SMS flag. A missing field makes the index throw.
-            string info = LoadingYun(parm, ParamInfo.HTTPS + ParamInfo.MSW_IP + "/Shops/Haocanyin_V2/GetMenberType/0");
+            string info;
+            try
+            {
+                info = LoadingYun(parm, ParamInfo.HTTPS + ParamInfo.MSW_IP + "/Shops/Haocanyin_V2/GetMenberType/0");
+            }
+            finally
+            {
+                LoadingHelper.CloseForm();
+            }
             this.sRemoteInfo = info.Split('≌');
-            LoadingHelper.CloseForm();
         }
 
 
