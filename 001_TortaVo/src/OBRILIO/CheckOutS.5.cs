@@ -195,6 +195,7 @@ namespace TortaVo.OBRILIO
                 {
                     using (GPTransaction tr = new GPTransaction(cn))
                     {
+                        bool committed = false;
                         try
                         {
                             if (chkZanshi.Checked == false)
@@ -348,8 +349,8 @@ namespace TortaVo.OBRILIO
                                                     pasParameters[13] = new GPParameter("@MenberID", txtName.Tag);
                                                     // With no class list from the server, the whole
                                                     // original price earns points. Otherwise only grid
-                                                    // rows whose ClassID, followed by '|', appears in
-                                                    // lsRanks count.
+                                                    // rows whose ClassID is a whole '|'-separated entry
+                                                    // of lsRanks count.
                                                     if (lsRanks == "")
                                                     {
                                                         ldcPoint = Convert.ToDecimal(txtPriceY.Text);
@@ -358,7 +359,7 @@ namespace TortaVo.OBRILIO
                                                     {
                                                         for (int my = 0; my < gvConsum.Rows.Count; my++)
                                                         {
-                                                            if (lsRanks.IndexOf(gvConsum.Rows[my].Cells["ClassID"].Value.ToString() + "|") > -1)
+                                                            if (("|" + lsRanks).IndexOf("|" + gvConsum.Rows[my].Cells["ClassID"].Value.ToString() + "|") > -1)
                                                             {
                                                                 ldcPoint += Convert.ToDecimal(gvConsum.Rows[my].Cells["Price"].Value);
                                                             }
@@ -406,7 +407,7 @@ namespace TortaVo.OBRILIO
                                                 {
                                                     for (int my = 0; my < gvConsum.Rows.Count; my++)
                                                     {
-                                                        if (lsRanks.IndexOf(gvConsum.Rows[my].Cells["ClassID"].Value.ToString() + "|") > -1)
+                                                        if (("|" + lsRanks).IndexOf("|" + gvConsum.Rows[my].Cells["ClassID"].Value.ToString() + "|") > -1)
                                                         {
                                                             ldcPoint += Convert.ToDecimal(gvConsum.Rows[my].Cells["Price"].Value);
                                                         }
@@ -657,7 +658,7 @@ namespace TortaVo.OBRILIO
                                             {
                                                 if (n == (lDtab.Rows.Count - 1))
                                                 {
-                                                    if (Convert.ToDateTime(dt1.ToString("yyyy-MM-dd ") + lDtab.Rows[n]["StartTime"].ToString().Substring(0, 2) + ":" + lDtab.Rows[n]["StartTime"].ToString().Substring(2, 2) + ":00") <= dt1 && dt1 < Convert.ToDateTime(dt1.AddDays(1).ToString("yyyy-MM-dd ") + lDtab.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + lDtab.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
+                                                    if ((Convert.ToDateTime(dt1.ToString("yyyy-MM-dd ") + lDtab.Rows[n]["StartTime"].ToString().Substring(0, 2) + ":" + lDtab.Rows[n]["StartTime"].ToString().Substring(2, 2) + ":00") <= dt1 && dt1 < Convert.ToDateTime(dt1.AddDays(1).ToString("yyyy-MM-dd ") + lDtab.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + lDtab.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00")) || dt1 < Convert.ToDateTime(dt1.ToString("yyyy-MM-dd ") + lDtab.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + lDtab.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
                                                     {
                                                         pasParameters[31] = new GPParameter("@EndOrderID", lDtab.Rows[n]["OrderID"].ToString());
                                                     }
@@ -754,7 +755,7 @@ namespace TortaVo.OBRILIO
                                             {
                                                 if (n == (lDtab.Rows.Count - 1))
                                                 {
-                                                    if (Convert.ToDateTime(dt1.ToString("yyyy-MM-dd ") + lDtab.Rows[n]["StartTime"].ToString().Substring(0, 2) + ":" + lDtab.Rows[n]["StartTime"].ToString().Substring(2, 2) + ":00") <= dt1 && dt1 < Convert.ToDateTime(dt1.AddDays(1).ToString("yyyy-MM-dd ") + lDtab.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + lDtab.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
+                                                    if ((Convert.ToDateTime(dt1.ToString("yyyy-MM-dd ") + lDtab.Rows[n]["StartTime"].ToString().Substring(0, 2) + ":" + lDtab.Rows[n]["StartTime"].ToString().Substring(2, 2) + ":00") <= dt1 && dt1 < Convert.ToDateTime(dt1.AddDays(1).ToString("yyyy-MM-dd ") + lDtab.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + lDtab.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00")) || dt1 < Convert.ToDateTime(dt1.ToString("yyyy-MM-dd ") + lDtab.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + lDtab.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
                                                     {
                                                         pasParameters[31] = new GPParameter("@EndOrderID", lDtab.Rows[n]["OrderID"].ToString());
                                                     }
@@ -846,6 +847,7 @@ namespace TortaVo.OBRILIO
                                 if (gf.addServerMemberConsum(lsAggreement) == "OK")
                                 {
                                     tr.Commit();
+                                    committed = true;
                                     // With WRITECARDID "2", the new balances are also written to
                                     // the physical card. This happens only after the commit, so
                                     // the card never shows a balance that was rolled back.
@@ -887,6 +889,7 @@ namespace TortaVo.OBRILIO
                             else
                             {
                                 tr.Commit();
+                                committed = true;
                                 if (gvConsum.Rows.Count > 0)
                                 {
 
@@ -916,8 +919,12 @@ namespace TortaVo.OBRILIO
                         }
                         catch (Exception ex)
                         {
-                            tr.Rollback();
-                            throw ex;
+                            if (!committed)
+                            {
+                                tr.Rollback();
+                                throw ex;
+                            }
+                            this.ShowMsg("发生错误：" + ex.Message);
                         }
                     }
                 }
