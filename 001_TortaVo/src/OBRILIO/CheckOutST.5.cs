@@ -171,6 +171,7 @@ namespace TortaVo.OBRILIO
             {
                 using (GPTransaction tran = new GPTransaction(conn))
                 {
+                    bool committed = false;
                     try
                     {
                         if (!chkZanshi.Checked)
@@ -309,7 +310,7 @@ namespace TortaVo.OBRILIO
                                                 {
                                                     for (int k = 0; k < gvConsum.Rows.Count; k++)
                                                     {
-                                                        if (llInput.IndexOf(gvConsum.Rows[k].Cells["ClassID"].Value.ToString() + "|") > -1)
+                                                        if (("|" + llInput).IndexOf("|" + gvConsum.Rows[k].Cells["ClassID"].Value.ToString() + "|") > -1)
                                                         {
                                                             sumDis += Convert.ToDecimal(gvConsum.Rows[k].Cells["Price"].Value);
                                                         }
@@ -348,7 +349,7 @@ namespace TortaVo.OBRILIO
                                             {
                                                 for (int k = 0; k < gvConsum.Rows.Count; k++)
                                                 {
-                                                    if (llInput.IndexOf(gvConsum.Rows[k].Cells["ClassID"].Value.ToString() + "|") > -1)
+                                                    if (("|" + llInput).IndexOf("|" + gvConsum.Rows[k].Cells["ClassID"].Value.ToString() + "|") > -1)
                                                     {
                                                         sumDis += Convert.ToDecimal(gvConsum.Rows[k].Cells["Price"].Value);
                                                     }
@@ -475,7 +476,7 @@ namespace TortaVo.OBRILIO
                                     {
                                         strSQLTable = "SELECT CreditAmount FROM TBCreditCompany WHERE CompanyID='" + txtGua.Tag.ToString().Trim() + "'";
                                         decimal oldAmount = Convert.ToDecimal(SqlHelper.ExecuteScalar(strSQLTable));
-                                        strSQLTable = "SELECT MAX(OrderID) OrderID FROM TBCreditList WHERE CompanyID='" + txtGua.Tag.ToString() + "' AND UPPER(SUBSTR(OrderID,1," + ParamInfo.SHOP_ID.Length + "))='" + ParamInfo.SHOP_ID + "' AND SUBSTR(OrderID," + (ParamInfo.SHOP_ID.Length + 1) + ",4)='" + dtimeGP.ToString("yyMM") + "'";
+                                        strSQLTable = "SELECT MAX(OrderID) OrderID FROM TBCreditList WHERE CompanyID='" + txtGua.Tag.ToString() + "' AND UPPER(SUBSTR(OrderID,1," + ParamInfo.SHOP_ID.Length + "))='" + ParamInfo.SHOP_ID.ToUpper() + "' AND SUBSTR(OrderID," + (ParamInfo.SHOP_ID.Length + 1) + ",4)='" + dtimeGP.ToString("yyMM") + "'";
                                         nextID = SqlHelper.ExecuteScalar(strSQLTable).ToString();
                                         if (nextID.Trim() == "")
                                         {
@@ -570,7 +571,7 @@ namespace TortaVo.OBRILIO
                                     {
                                         if (k == dtTable1.Rows.Count - 1)
                                         {
-                                            if (Convert.ToDateTime(dtimeGP.ToString("yyyy-MM-dd ") + dtTable1.Rows[k]["StartTime"].ToString().Substring(0, 2) + ":" + dtTable1.Rows[k]["StartTime"].ToString().Substring(2, 2) + ":00") <= dtimeGP && dtimeGP < Convert.ToDateTime(dtimeGP.AddDays(1).ToString("yyyy-MM-dd ") + dtTable1.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dtTable1.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
+                                            if ((Convert.ToDateTime(dtimeGP.ToString("yyyy-MM-dd ") + dtTable1.Rows[k]["StartTime"].ToString().Substring(0, 2) + ":" + dtTable1.Rows[k]["StartTime"].ToString().Substring(2, 2) + ":00") <= dtimeGP && dtimeGP < Convert.ToDateTime(dtimeGP.AddDays(1).ToString("yyyy-MM-dd ") + dtTable1.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dtTable1.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00")) || dtimeGP < Convert.ToDateTime(dtimeGP.ToString("yyyy-MM-dd ") + dtTable1.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dtTable1.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
                                             {
                                                 param[31] = new GPParameter("@EndOrderID", dtTable1.Rows[k]["OrderID"].ToString());
                                             }
@@ -663,7 +664,7 @@ namespace TortaVo.OBRILIO
                                     {
                                         if (k == dtTable1.Rows.Count - 1)
                                         {
-                                            if (Convert.ToDateTime(dtimeGP.ToString("yyyy-MM-dd ") + dtTable1.Rows[k]["StartTime"].ToString().Substring(0, 2) + ":" + dtTable1.Rows[k]["StartTime"].ToString().Substring(2, 2) + ":00") <= dtimeGP && dtimeGP < Convert.ToDateTime(dtimeGP.AddDays(1).ToString("yyyy-MM-dd ") + dtTable1.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dtTable1.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
+                                            if ((Convert.ToDateTime(dtimeGP.ToString("yyyy-MM-dd ") + dtTable1.Rows[k]["StartTime"].ToString().Substring(0, 2) + ":" + dtTable1.Rows[k]["StartTime"].ToString().Substring(2, 2) + ":00") <= dtimeGP && dtimeGP < Convert.ToDateTime(dtimeGP.AddDays(1).ToString("yyyy-MM-dd ") + dtTable1.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dtTable1.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00")) || dtimeGP < Convert.ToDateTime(dtimeGP.ToString("yyyy-MM-dd ") + dtTable1.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dtTable1.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
                                             {
                                                 param[31] = new GPParameter("@EndOrderID", dtTable1.Rows[k]["OrderID"].ToString());
                                             }
@@ -741,6 +742,7 @@ namespace TortaVo.OBRILIO
                             if (gf.addServerMemberConsum(strRegInfo) == "OK")
                             {
                                 tran.Commit();
+                                committed = true;
                                 if (ParamInfo.WRITECARDID == "2")
                                 {
                                     M1Card m1Card = new M1Card();
@@ -769,11 +771,13 @@ namespace TortaVo.OBRILIO
                             {
                                 ShowMsg("服务器会员信息保存失败！");
                                 tran.Rollback();
+                                return;
                             }
                         }
                         else
                         {
                             tran.Commit();
+                            committed = true;
                             if (gvConsum.Rows.Count > 0)
                             {
                                 string strTItmeWXZFX = "0.0";
@@ -799,8 +803,12 @@ namespace TortaVo.OBRILIO
                     }
                     catch (Exception ex)
                     {
-                        tran.Rollback();
-                        throw ex;
+                        if (!committed)
+                        {
+                            tran.Rollback();
+                            throw ex;
+                        }
+                        ShowMsg("发生错误：" + ex.Message);
                     }
                 }
             }
