@@ -248,7 +248,7 @@ namespace TortaVo.OBRILIO
                                     // can read the same maximum and build the same OrderID.
                                     OrderID = QueryScalar(strCom,
                                         new SQLiteParameter("@MenberID", txtCard.Tag.ToString()),
-                                        new SQLiteParameter("@ShopID", ParamInfo.SHOP_ID),
+                                        new SQLiteParameter("@ShopID", ParamInfo.SHOP_ID.ToUpper()),
                                         new SQLiteParameter("@Month", sTime.ToString("yyyyMM"))).ToString();
                                     if (OrderID.Trim() == "")
                                     {
@@ -378,7 +378,7 @@ namespace TortaVo.OBRILIO
                                     sCom = "SELECT MAX(OrderID) OrderID FROM TBCreditList WHERE CompanyID=@CompanyID AND UPPER(SUBSTR(OrderID,1," + ParamInfo.SHOP_ID.Length + "))=@ShopID AND SUBSTR(OrderID," + (ParamInfo.SHOP_ID.Length + 1) + ",6)=@Month";
                                     OrderID = QueryScalar(sCom,
                                         new SQLiteParameter("@CompanyID", txtGua.Tag.ToString()),
-                                        new SQLiteParameter("@ShopID", ParamInfo.SHOP_ID),
+                                        new SQLiteParameter("@ShopID", ParamInfo.SHOP_ID.ToUpper()),
                                         new SQLiteParameter("@Month", sTime.ToString("yyyyMM"))).ToString();
                                     if (OrderID.Trim() == "")
                                     {

@@ -277,7 +277,7 @@ namespace TortaVo.OBRILIO
                                     // then a four-digit counter. The SELECT finds this shop's
                                     // highest ID for the member in the current month.
                                     this.strCom = "SELECT MAX(OrderID) OrderID FROM TBCardBusiness WHERE MenberID=@MenberID AND UPPER(SUBSTR(OrderID,1," + ParamInfo.SHOP_ID.Length + "))=@ShopID AND SUBSTR(OrderID," + (ParamInfo.SHOP_ID.Length + 1) + ",6)=@Month";
-                                    OrderID = ExecuteCheckOutScalar(this.strCom, new SQLiteParameter("@MenberID", this.txtCard.Tag.ToString()), new SQLiteParameter("@ShopID", ParamInfo.SHOP_ID), new SQLiteParameter("@Month", serverTime.ToString("yyyyMM"))).ToString();
+                                    OrderID = ExecuteCheckOutScalar(this.strCom, new SQLiteParameter("@MenberID", this.txtCard.Tag.ToString()), new SQLiteParameter("@ShopID", ParamInfo.SHOP_ID.ToUpper()), new SQLiteParameter("@Month", serverTime.ToString("yyyyMM"))).ToString();
                                     if (OrderID.Trim() == "")
                                     {
                                         OrderID = ParamInfo.SHOP_ID + serverTime.ToString("yyyyMM") + "0001";
@@ -385,7 +385,7 @@ namespace TortaVo.OBRILIO
                                 if (this.txtGua.Tag.ToString().Trim() != "")
                                 {
                                     cmdText = "SELECT MAX(OrderID) OrderID FROM TBCreditList WHERE CompanyID=@CompanyID AND UPPER(SUBSTR(OrderID,1," + ParamInfo.SHOP_ID.Length + "))=@ShopID AND SUBSTR(OrderID," + (ParamInfo.SHOP_ID.Length + 1) + ",6)=@Month";
-                                    OrderID = ExecuteCheckOutScalar(cmdText, new SQLiteParameter("@CompanyID", this.txtGua.Tag.ToString()), new SQLiteParameter("@ShopID", ParamInfo.SHOP_ID), new SQLiteParameter("@Month", serverTime.ToString("yyyyMM"))).ToString();
+                                    OrderID = ExecuteCheckOutScalar(cmdText, new SQLiteParameter("@CompanyID", this.txtGua.Tag.ToString()), new SQLiteParameter("@ShopID", ParamInfo.SHOP_ID.ToUpper()), new SQLiteParameter("@Month", serverTime.ToString("yyyyMM"))).ToString();
                                     if (OrderID.Trim() == "")
                                     {
                                         OrderID = ParamInfo.SHOP_ID + serverTime.ToString("yyyyMM") + "0001";
