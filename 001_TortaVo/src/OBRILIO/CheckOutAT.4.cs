@@ -213,7 +213,7 @@ namespace TortaVo.OBRILIO
                                     this.strCom = "SELECT MAX(OrderID) OrderID "
                                         + "FROM TBCardBusiness "
                                         + "WHERE MenberID='" + txtCard.Tag.ToString() + "' "
-                                        + "AND UPPER(SUBSTR(OrderID,1," + ParamInfo.SHOP_ID.Length + "))='" + ParamInfo.SHOP_ID + "' "
+                                        + "AND UPPER(SUBSTR(OrderID,1," + ParamInfo.SHOP_ID.Length + "))='" + ParamInfo.SHOP_ID.ToUpper() + "' "
                                         + "AND SUBSTR(OrderID," + (ParamInfo.SHOP_ID.Length + 1) + ",6)='" + dtNow.ToString("yyyyMM") + "'";
                                     tempOrderID = SqlHelper.ExecuteScalar(CommandType.Text, strCom).ToString();
 
@@ -329,7 +329,7 @@ namespace TortaVo.OBRILIO
                                 sql = "SELECT MAX(OrderID) OrderID "
                                     + "FROM TBCreditList "
                                     + "WHERE CompanyID='" + txtGua.Tag.ToString() + "' "
-                                    + "AND UPPER(SUBSTR(OrderID,1," + ParamInfo.SHOP_ID.Length + "))='" + ParamInfo.SHOP_ID + "' "
+                                    + "AND UPPER(SUBSTR(OrderID,1," + ParamInfo.SHOP_ID.Length + "))='" + ParamInfo.SHOP_ID.ToUpper() + "' "
                                     + "AND SUBSTR(OrderID," + (ParamInfo.SHOP_ID.Length + 1) + ",6)='" + dtNow.ToString("yyyyMM") + "'";
                                 tempOrderID = SqlHelper.ExecuteScalar(CommandType.Text, sql).ToString();
                                 if (tempOrderID.Trim() == "")
@@ -450,7 +450,6 @@ namespace TortaVo.OBRILIO
                                     daMv.Fill(tbmv);
                                 }
                                 vpnupstr = ParamInfo.VPN_ID + "≡" + vipmemberid + "≡" + tbmv.Rows[0]["Point"].ToString() + "≡" + tbmv.Rows[0]["Amount"].ToString() + "≌" + vpnupstr;
-                                gf.addServerMemberConsum(vpnupstr);
                             }
 
                             //在线支付金额占用预定金额
@@ -473,6 +472,10 @@ namespace TortaVo.OBRILIO
                         {
                             tran.Dispose();
                         }
+                    }
+                    if (vipmemberid != "")
+                    {
+                        gf.addServerMemberConsum(vpnupstr);
                     }
 
                     #region 打印

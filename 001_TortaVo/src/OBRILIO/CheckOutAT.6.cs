@@ -369,7 +369,7 @@ namespace TortaVo.OBRILIO
                             // "A012015090008".
                             strOrder = QueryScalar(this.strCom,
                                 new SQLiteParameter("@MenberID", txtCard.Tag.ToString()),
-                                new SQLiteParameter("@ShopID", ParamInfo.SHOP_ID),
+                                new SQLiteParameter("@ShopID", ParamInfo.SHOP_ID.ToUpper()),
                                 new SQLiteParameter("@Month", dt.ToString("yyyyMM"))).ToString();
 
                             if (strOrder.Trim() == "")
@@ -522,7 +522,7 @@ namespace TortaVo.OBRILIO
                                 + "@ShopID AND SUBSTR(OrderID," + (ParamInfo.SHOP_ID.Length + 1) + ",6)=@Month";  //2015/09/12
                             strOrder = QueryScalar(strCom,
                                 new SQLiteParameter("@CompanyID", txtGua.Tag.ToString()),
-                                new SQLiteParameter("@ShopID", ParamInfo.SHOP_ID),
+                                new SQLiteParameter("@ShopID", ParamInfo.SHOP_ID.ToUpper()),
                                 new SQLiteParameter("@Month", dt.ToString("yyyyMM"))).ToString();
 
                             if (strOrder.Trim() == "")
@@ -713,8 +713,7 @@ namespace TortaVo.OBRILIO
                         {
                             // Rows[0] assumes the member row exists. It was just updated by ID.
                             DataTable dtMMobile = QueryTableInTran(tran, "select Point,Amount from TBMenberInfo where MenberID=@MenberID", new SQLiteParameter("@MenberID", strMenber));
-                            string ComMobile = ParamInfo.VPN_ID + "≡" + strMenber + "≡" + dtMMobile.Rows[0]["Point"].ToString() + "≡" + dtMMobile.Rows[0]["Amount"].ToString() + "≌" + mobileMess;
-                            gf.addServerMemberConsum(ComMobile);
+                            mobileMess = ParamInfo.VPN_ID + "≡" + strMenber + "≡" + dtMMobile.Rows[0]["Point"].ToString() + "≡" + dtMMobile.Rows[0]["Amount"].ToString() + "≌" + mobileMess;
                         }
 
 
@@ -744,6 +743,10 @@ namespace TortaVo.OBRILIO
                     }
                     }
 
+                }
+                if (strMenber != "")
+                {
+                    gf.addServerMemberConsum(mobileMess);
                 }
 
                 #region //打印结帐单   判断输入单份数量，如是1打1份否则多份打印
