@@ -148,6 +148,7 @@ namespace TortaVo.OBRILIO
                 using (GPConnection conn = new GPConnection())
                 using (GPTransaction dbCon = new GPTransaction(conn))
                 {
+                    bool committed = false;
                     try
                     {
                         if (dr_A.Length > 0)
@@ -280,9 +281,11 @@ namespace TortaVo.OBRILIO
                             {
                                 if (h == dt.Rows.Count - 1)
                                 {
-                                    if (Convert.ToDateTime(dtServer.ToString("yyyy-MM-dd ") + dt.Rows[h]["StartTime"].ToString().Substring(0, 2) + ":" + dt.Rows[h]["StartTime"].ToString().Substring(2, 2) + ":00") <= dtServer
+                                    if ((Convert.ToDateTime(dtServer.ToString("yyyy-MM-dd ") + dt.Rows[h]["StartTime"].ToString().Substring(0, 2) + ":" + dt.Rows[h]["StartTime"].ToString().Substring(2, 2) + ":00") <= dtServer
                                         &&
-                                        dtServer < Convert.ToDateTime(dtServer.AddDays(1).ToString("yyyy-MM-dd ") + dt.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dt.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00")
+                                        dtServer < Convert.ToDateTime(dtServer.AddDays(1).ToString("yyyy-MM-dd ") + dt.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dt.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
+                                        ||
+                                        dtServer < Convert.ToDateTime(dtServer.ToString("yyyy-MM-dd ") + dt.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dt.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00")
                                     )
                                     {
                                         para[10] = new GPParameter("@StrOrderID", dt.Rows[h]["OrderID"].ToString()); //班次编号
@@ -396,14 +399,18 @@ namespace TortaVo.OBRILIO
                                     {
                                         for (int i1 = 0; i1 < gvConsum.Rows.Count; i1++)
                                         {
-                                            if (key.IndexOf(gvConsum.Rows[i1].Cells["ClassID"].Value.ToString() + "|") > -1)
+                                            if (("|" + key).IndexOf("|" + gvConsum.Rows[i1].Cells["ClassID"].Value.ToString() + "|") > -1)
                                                 jifen = jifen + Convert.ToDecimal(gvConsum.Rows[i1].Cells["Price"].Value);
                                         }
                                     }
                                     // Earned points = (base − voucher − free discount − rounding)
                                     // × rate from txtPoint.Tag. Example: (200 − 20 − 10 − 0) × 0.5
-                                    // = 85. A large deduction can make this negative.
+                                    // = 85. A negative result is clamped to 0.
                                     jifen = (jifen - Convert.ToDecimal(txtCoupon.Text) - Convert.ToDecimal(txtSy.Text) - moling) * Convert.ToDecimal(txtPoint.Tag.ToString());
+                                    if (jifen < 0)
+                                    {
+                                        jifen = 0;
+                                    }
                                     jifenye = jifenye + jifen;
                                     inputID = txtName.Tag.ToString();
                                     para[20] = new GPParameter("@PointCard", txtName.Tag.ToString().Trim()); //积分卡类ID
@@ -431,11 +438,15 @@ namespace TortaVo.OBRILIO
                                 {
                                     for (int i1 = 0; i1 < gvConsum.Rows.Count; i1++)
                                     {
-                                        if (key.IndexOf(gvConsum.Rows[i1].Cells["ClassID"].Value.ToString() + "|") > -1)
+                                        if (("|" + key).IndexOf("|" + gvConsum.Rows[i1].Cells["ClassID"].Value.ToString() + "|") > -1)
                                             jifen = jifen + Convert.ToDecimal(gvConsum.Rows[i1].Cells["Price"].Value);
                                     }
                                 }
                                 jifen = (jifen - Convert.ToDecimal(txtCoupon.Text) - Convert.ToDecimal(txtSy.Text) - moling) * Convert.ToDecimal(txtPoint.Tag.ToString());
+                                if (jifen < 0)
+                                {
+                                    jifen = 0;
+                                }
                                 jifenye = jifenye + jifen;
                                 inputID = txtName.Tag.ToString();
                                 para[20] = new GPParameter("@PointCard", txtName.Tag.ToString().Trim()); //积分卡类ID
@@ -534,7 +545,7 @@ namespace TortaVo.OBRILIO
                             // Credit entry numbers are SHOP_ID + yyMM + a 4-digit monthly
                             // sequence, taken from the largest existing number. Example: the
                             // maximum ending in 0007 gives 0008.
-                            strSql = "SELECT MAX(OrderID) OrderID FROM TBCreditList WHERE CompanyID='" + QuoteSqlText(txtGua.Tag.ToString()) + "' AND UPPER(SUBSTR(OrderID,1," + ParamInfo.SHOP_ID.Length + "))='" + QuoteSqlText(ParamInfo.SHOP_ID) + "' AND SUBSTR(OrderID," + (ParamInfo.SHOP_ID.Length + 1) + ",4)='" + dtServer.ToString("yyMM") + "'";
+                            strSql = "SELECT MAX(OrderID) OrderID FROM TBCreditList WHERE CompanyID='" + QuoteSqlText(txtGua.Tag.ToString()) + "' AND UPPER(SUBSTR(OrderID,1," + ParamInfo.SHOP_ID.Length + "))='" + QuoteSqlText(ParamInfo.SHOP_ID.ToUpper()) + "' AND SUBSTR(OrderID," + (ParamInfo.SHOP_ID.Length + 1) + ",4)='" + dtServer.ToString("yyMM") + "'";
                             string strID = SqlHelper.ExecuteScalar(strSql).ToString();
                             if (strID.Trim() == "")
                             {
@@ -662,9 +673,11 @@ namespace TortaVo.OBRILIO
 
                                 if (i == dt.Rows.Count - 1)
                                 {
-                                    if (Convert.ToDateTime(dtServer.ToString("yyyy-MM-dd ") + dt.Rows[i]["StartTime"].ToString().Substring(0, 2) + ":" + dt.Rows[i]["StartTime"].ToString().Substring(2, 2) + ":00") <= dtServer
+                                    if ((Convert.ToDateTime(dtServer.ToString("yyyy-MM-dd ") + dt.Rows[i]["StartTime"].ToString().Substring(0, 2) + ":" + dt.Rows[i]["StartTime"].ToString().Substring(2, 2) + ":00") <= dtServer
                                         &&
-                                        dtServer < Convert.ToDateTime(dtServer.AddDays(1).ToString("yyyy-MM-dd ") + dt.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dt.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00")
+                                        dtServer < Convert.ToDateTime(dtServer.AddDays(1).ToString("yyyy-MM-dd ") + dt.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dt.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
+                                        ||
+                                        dtServer < Convert.ToDateTime(dtServer.ToString("yyyy-MM-dd ") + dt.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dt.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00")
                                     )
                                     {
                                         para[43] = new GPParameter("@EndOrderID", dt.Rows[i]["OrderID"].ToString()); //班次编号
@@ -746,6 +759,7 @@ namespace TortaVo.OBRILIO
                                 // The card is written only after commit and server acceptance, so
                                 // it never shows a balance that was not saved.
                                 dbCon.Commit();
+                                committed = true;
                                 if (ParamInfo.WRITECARDID == "2")
                                 {
                                     M1Card m1 = new M1Card();
@@ -768,17 +782,21 @@ namespace TortaVo.OBRILIO
                         else
                         {
                             dbCon.Commit();
+                            committed = true;
                         }
 
                         #endregion
                     }
                     catch (Exception ex)
                     {
-                        // Any failure rolls back the whole bill, shows the error and returns.
-                        // Printing and closing the form are skipped.
-                        dbCon.Rollback();
+                        // A failure before the commit rolls back the whole bill and returns. After
+                        // the commit the error is shown, and printing and closing the form go on.
                         this.ShowMsg(ex.Message);
-                        return;
+                        if (!committed)
+                        {
+                            dbCon.Rollback();
+                            return;
+                        }
                     }
                 }
 
