@@ -145,6 +145,7 @@ namespace TortaVo.OBRILIO
                 {
                     using (GPTransaction gpTran = new GPTransaction(gpConnection))
                     {
+                        bool committed = false;
                         try
                         {
                             // Combo dishes, selected from the copy with ClassID=2 and InFlag=1,
@@ -283,8 +284,9 @@ namespace TortaVo.OBRILIO
                                 {
                                     if (b == dt1.Rows.Count - 1)//最后一行
                                     {
-                                        if (Convert.ToDateTime(serverTime.ToString("yyyy-MM-dd ") + dt1.Rows[b]["StartTime"].ToString().Substring(0, 2) + ":" + dt1.Rows[b]["StartTime"].ToString().Substring(2, 2) + ":00") <= serverTime
+                                        if ((Convert.ToDateTime(serverTime.ToString("yyyy-MM-dd ") + dt1.Rows[b]["StartTime"].ToString().Substring(0, 2) + ":" + dt1.Rows[b]["StartTime"].ToString().Substring(2, 2) + ":00") <= serverTime
                                             && serverTime < Convert.ToDateTime(serverTime.AddDays(1).ToString("yyyy-MM-dd ") + dt1.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dt1.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
+                                            || serverTime < Convert.ToDateTime(serverTime.ToString("yyyy-MM-dd ") + dt1.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dt1.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
                                         {
                                             param[10] = new GPParameter("@StrOrderID", dt1.Rows[b]["OrderID"].ToString());
                                         }
@@ -663,8 +665,9 @@ namespace TortaVo.OBRILIO
                                 {
                                     if (b == dt.Rows.Count - 1)//最后一行
                                     {
-                                        if (Convert.ToDateTime(serverTime.ToString("yyyy-MM-dd ") + dt.Rows[b]["StartTime"].ToString().Substring(0, 2) + ":" + dt.Rows[b]["StartTime"].ToString().Substring(2, 2) + ":00") <= serverTime
+                                        if ((Convert.ToDateTime(serverTime.ToString("yyyy-MM-dd ") + dt.Rows[b]["StartTime"].ToString().Substring(0, 2) + ":" + dt.Rows[b]["StartTime"].ToString().Substring(2, 2) + ":00") <= serverTime
                                             && serverTime < Convert.ToDateTime(serverTime.AddDays(1).ToString("yyyy-MM-dd ") + dt.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dt.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
+                                            || serverTime < Convert.ToDateTime(serverTime.ToString("yyyy-MM-dd ") + dt.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dt.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
                                         {
                                             param[43] = new GPParameter("@EndOrderID", dt.Rows[b]["OrderID"].ToString());
                                         }
@@ -726,6 +729,7 @@ namespace TortaVo.OBRILIO
                                 if (gf.addServerMemberConsum(nextCode) == "OK")
                                 {
                                     gpTran.Commit();
+                                    committed = true;
                                     if (ParamInfo.WRITECARDID == "2")
                                     {
                                         M1Card mm = new M1Card();
@@ -750,14 +754,18 @@ namespace TortaVo.OBRILIO
                             else
                             {
                                 gpTran.Commit();
+                                committed = true;
                             }
 
                         }
                         catch (Exception ex)
                         {
                             ShowMsg("发生错误：" + ex.Message);
-                            gpTran.Rollback();
-                            return;
+                            if (!committed)
+                            {
+                                gpTran.Rollback();
+                                return;
+                            }
                         }
                     }
                 }
