@@ -345,14 +345,14 @@ namespace TortaVo.Common.Controls
                 {
                     if (Convert.ToInt32(dtPart.Rows[i]["Print_cnt"]) > 0)               //若选择打印
                     {
-                        Pmtype = dtPart.Rows[i]["Print_tp"].ToString().Trim();          //打印模板
-                        PPaper = dtPart.Rows[i]["Paper_tp"].ToString().Trim();          //纸张类型
-                        PCount = dtPart.Rows[i]["Print_cnt"].ToString().Trim();         //打印张数
                         // The same printer as the previous row, or the first row, keeps adding to
                         // the current ticket.
                         if (PName == dtPart.Rows[i]["Print0"].ToString().Trim() || PName == "")
                         {
                             #region 相同打印机
+                            Pmtype = dtPart.Rows[i]["Print_tp"].ToString().Trim();      //打印模板
+                            PPaper = dtPart.Rows[i]["Paper_tp"].ToString().Trim();      //纸张类型
+                            PCount = dtPart.Rows[i]["Print_cnt"].ToString().Trim();     //打印张数
                             PName = dtPart.Rows[i]["Print0"].ToString().Trim();         //打印机
                             drAll = dtTemp.Select("PlaceID='" + dtPart.Rows[i]["PlaceID"].ToString() + "'");
                             for (int j = 0; j < drAll.Length; j++)
@@ -402,7 +402,9 @@ namespace TortaVo.Common.Controls
 
                             dt = this.CreatePrintTable(2);                              //打印数据表
                             PName = dtPart.Rows[i]["Print0"].ToString().Trim();         //打印机
+                            Pmtype = dtPart.Rows[i]["Print_tp"].ToString().Trim();      //打印模板
                             PPaper = dtPart.Rows[i]["Paper_tp"].ToString().Trim();      //纸张类型
+                            PCount = dtPart.Rows[i]["Print_cnt"].ToString().Trim();     //打印张数
 
                             //复制菜单项
                             drAll = dtTemp.Select("PlaceID='" + dtPart.Rows[i]["PlaceID"].ToString() + "'");

@@ -151,7 +151,7 @@ namespace TortaVo.Common.Function
                         {
                             if (i == dtOrder.Rows.Count - 1)
                             {
-                                if (Convert.ToDateTime(iSysDateTime.ToString("yyyy-MM-dd ") + dtOrder.Rows[i]["StartTime"].ToString().Substring(0, 2) + ":" + dtOrder.Rows[i]["StartTime"].ToString().Substring(2, 2) + ":00") <= iSysDateTime && iSysDateTime < Convert.ToDateTime(iSysDateTime.AddDays(1).ToString("yyyy-MM-dd ") + dtOrder.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dtOrder.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
+                                if ((Convert.ToDateTime(iSysDateTime.ToString("yyyy-MM-dd ") + dtOrder.Rows[i]["StartTime"].ToString().Substring(0, 2) + ":" + dtOrder.Rows[i]["StartTime"].ToString().Substring(2, 2) + ":00") <= iSysDateTime && iSysDateTime < Convert.ToDateTime(iSysDateTime.AddDays(1).ToString("yyyy-MM-dd ") + dtOrder.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dtOrder.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00")) || iSysDateTime < Convert.ToDateTime(iSysDateTime.ToString("yyyy-MM-dd ") + dtOrder.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dtOrder.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
                                 {
                                     paras[10] = new GPParameter("@StrOrderID", dtOrder.Rows[i]["OrderID"].ToString());
                                 }
@@ -505,7 +505,7 @@ namespace TortaVo.Common.Function
                         {
                             if (i == dtOrder.Rows.Count - 1)
                             {
-                                if (Convert.ToDateTime(inTime.ToString("yyyy-MM-dd ") + dtOrder.Rows[i]["StartTime"].ToString().Substring(0, 2) + ":" + dtOrder.Rows[i]["StartTime"].ToString().Substring(2, 2) + ":00") <= inTime && inTime < Convert.ToDateTime(inTime.AddDays(1).ToString("yyyy-MM-dd ") + dtOrder.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dtOrder.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
+                                if ((Convert.ToDateTime(inTime.ToString("yyyy-MM-dd ") + dtOrder.Rows[i]["StartTime"].ToString().Substring(0, 2) + ":" + dtOrder.Rows[i]["StartTime"].ToString().Substring(2, 2) + ":00") <= inTime && inTime < Convert.ToDateTime(inTime.AddDays(1).ToString("yyyy-MM-dd ") + dtOrder.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dtOrder.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00")) || inTime < Convert.ToDateTime(inTime.ToString("yyyy-MM-dd ") + dtOrder.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dtOrder.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
                                 {
                                     paras[10] = new GPParameter("@StrOrderID", dtOrder.Rows[i]["OrderID"].ToString());
                                 }
@@ -986,11 +986,11 @@ namespace TortaVo.Common.Function
                 {
                     if (Convert.ToInt32(dtP.Rows[i]["Print_cnt"]) > 0)
                     {
-                        printtype = dtP.Rows[i]["Print_tp"].ToString();
-                        paperType = dtP.Rows[i]["Paper_tp"].ToString().Trim();
-                        printnum = dtP.Rows[i]["Print_cnt"].ToString().Trim();
                         if (strPrinter == dtP.Rows[i]["Print0"].ToString().Trim() || strPrinter == "")
                         {
+                            printtype = dtP.Rows[i]["Print_tp"].ToString();
+                            paperType = dtP.Rows[i]["Paper_tp"].ToString().Trim();
+                            printnum = dtP.Rows[i]["Print_cnt"].ToString().Trim();
                             strPrinter = dtP.Rows[i]["Print0"].ToString().Trim();
                             tempRows = tbMenu.Select("PlaceID='" + dtP.Rows[i]["PlaceID"].ToString() + "'");
                             for (int j = 0; j < tempRows.Length; j++)
@@ -1039,6 +1039,9 @@ namespace TortaVo.Common.Function
                                 }
                             }
                             tbKC = CreatePrintTable(2);
+                            printtype = dtP.Rows[i]["Print_tp"].ToString();
+                            paperType = dtP.Rows[i]["Paper_tp"].ToString().Trim();
+                            printnum = dtP.Rows[i]["Print_cnt"].ToString().Trim();
                             strPrinter = dtP.Rows[i]["Print0"].ToString().Trim();
                             tempRows = tbMenu.Select("PlaceID='" + dtP.Rows[i]["PlaceID"].ToString() + "'");
                             for (int j = 0; j < tempRows.Length; j++)
@@ -1325,11 +1328,11 @@ namespace TortaVo.Common.Function
                 {
                     if (Convert.ToInt32(dtP.Rows[i]["Print_cnt"]) > 0)
                     {
-                        printtype = dtP.Rows[i]["Print_tp"].ToString();
-                        paperType = dtP.Rows[i]["Paper_tp"].ToString().Trim();
-                        printnum = dtP.Rows[i]["Print_cnt"].ToString().Trim();
                         if (strPrinter == dtP.Rows[i]["Print0"].ToString().Trim() || strPrinter == "")
                         {
+                            printtype = dtP.Rows[i]["Print_tp"].ToString();
+                            paperType = dtP.Rows[i]["Paper_tp"].ToString().Trim();
+                            printnum = dtP.Rows[i]["Print_cnt"].ToString().Trim();
                             strPrinter = dtP.Rows[i]["Print0"].ToString().Trim();
                             tempRows = tb1.Select("PlaceID='" + dtP.Rows[i]["PlaceID"].ToString() + "'");
                             for (int j = 0; j < tempRows.Length; j++)
@@ -1355,6 +1358,9 @@ namespace TortaVo.Common.Function
                                 PrintAddConsmumTagByPage("传菜单 (" + tableNum + ")", inputID.Substring(8), "", strPrinter, printtype, paperType, printnum, tbKC, inputID);
                             }
                             tbKC = CreatePrintTable(2);
+                            printtype = dtP.Rows[i]["Print_tp"].ToString();
+                            paperType = dtP.Rows[i]["Paper_tp"].ToString().Trim();
+                            printnum = dtP.Rows[i]["Print_cnt"].ToString().Trim();
 
                             strPrinter = dtP.Rows[i]["Print0"].ToString().Trim();
                             tempRows = tb1.Select("PlaceID='" + dtP.Rows[i]["PlaceID"].ToString() + "'");
