@@ -349,7 +349,7 @@ namespace TortaVo.OBRILIO
 								{
 									if (j == tb5.Rows.Count - 1)
 									{
-										if (Convert.ToDateTime(inTime.ToString("yyyy-MM-dd ") + tb5.Rows[j]["StartTime"].ToString().Substring(0, 2) + ":" + tb5.Rows[j]["StartTime"].ToString().Substring(2, 2) + ":00") <= inTime && inTime < Convert.ToDateTime(inTime.AddDays(1).ToString("yyyy-MM-dd ") + tb5.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + tb5.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
+										if ((Convert.ToDateTime(inTime.ToString("yyyy-MM-dd ") + tb5.Rows[j]["StartTime"].ToString().Substring(0, 2) + ":" + tb5.Rows[j]["StartTime"].ToString().Substring(2, 2) + ":00") <= inTime && inTime < Convert.ToDateTime(inTime.AddDays(1).ToString("yyyy-MM-dd ") + tb5.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + tb5.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00")) || inTime < Convert.ToDateTime(inTime.ToString("yyyy-MM-dd ") + tb5.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + tb5.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
 										{
 											parm[10] = new GPParameter("@StrOrderID", tb5.Rows[j]["OrderID"].ToString());
 										}
@@ -470,7 +470,7 @@ namespace TortaVo.OBRILIO
 								{
 									if (j == tb5.Rows.Count - 1)
 									{
-										if (Convert.ToDateTime(inTime.ToString("yyyy-MM-dd ") + tb5.Rows[j]["StartTime"].ToString().Substring(0, 2) + ":" + tb5.Rows[j]["StartTime"].ToString().Substring(2, 2) + ":00") <= inTime && inTime < Convert.ToDateTime(inTime.AddDays(1).ToString("yyyy-MM-dd ") + tb5.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + tb5.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
+										if ((Convert.ToDateTime(inTime.ToString("yyyy-MM-dd ") + tb5.Rows[j]["StartTime"].ToString().Substring(0, 2) + ":" + tb5.Rows[j]["StartTime"].ToString().Substring(2, 2) + ":00") <= inTime && inTime < Convert.ToDateTime(inTime.AddDays(1).ToString("yyyy-MM-dd ") + tb5.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + tb5.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00")) || inTime < Convert.ToDateTime(inTime.ToString("yyyy-MM-dd ") + tb5.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + tb5.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
 										{
 											parm[10] = new GPParameter("@StrOrderID", tb5.Rows[j]["OrderID"].ToString());
 										}
@@ -786,7 +786,7 @@ namespace TortaVo.OBRILIO
 						{
 							if (j == tb5.Rows.Count - 1)
 							{
-								if (Convert.ToDateTime(inTime.ToString("yyyy-MM-dd ") + tb5.Rows[j]["StartTime"].ToString().Substring(0, 2) + ":" + tb5.Rows[j]["StartTime"].ToString().Substring(2, 2) + ":00") <= inTime && inTime < Convert.ToDateTime(inTime.AddDays(1).ToString("yyyy-MM-dd ") + tb5.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + tb5.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
+								if ((Convert.ToDateTime(inTime.ToString("yyyy-MM-dd ") + tb5.Rows[j]["StartTime"].ToString().Substring(0, 2) + ":" + tb5.Rows[j]["StartTime"].ToString().Substring(2, 2) + ":00") <= inTime && inTime < Convert.ToDateTime(inTime.AddDays(1).ToString("yyyy-MM-dd ") + tb5.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + tb5.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00")) || inTime < Convert.ToDateTime(inTime.ToString("yyyy-MM-dd ") + tb5.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + tb5.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
 								{
 									parm[10] = new GPParameter("@StrOrderID", tb5.Rows[j]["OrderID"].ToString());
 								}
@@ -1126,11 +1126,11 @@ namespace TortaVo.OBRILIO
 				{
 					if (Convert.ToInt32(tbPass.Rows[j]["Print_cnt"]) > 0)
 					{
-						clsPrint_tp = tbPass.Rows[j]["Print_tp"].ToString().Trim(); ;
-						clsPrint_paper = tbPass.Rows[j]["Paper_tp"].ToString().Trim(); ;
-						clsPrint_cnt = tbPass.Rows[j]["Print_cnt"].ToString().Trim();
 						if (clsPrint0 == tbPass.Rows[j]["Print0"].ToString().Trim() || clsPrint0 == "")
 						{
+							clsPrint_tp = tbPass.Rows[j]["Print_tp"].ToString().Trim(); ;
+							clsPrint_paper = tbPass.Rows[j]["Paper_tp"].ToString().Trim(); ;
+							clsPrint_cnt = tbPass.Rows[j]["Print_cnt"].ToString().Trim();
 							clsPrint0 = tbPass.Rows[j]["Print0"].ToString().Trim();
 							drs = tbMenu.Select("PlaceID='" + tbPass.Rows[j]["PlaceID"].ToString() + "'");
 							for (int k = 0; k < drs.Length; k++)
@@ -1193,6 +1193,9 @@ namespace TortaVo.OBRILIO
 								}
 							}
 							tbPrint = CreatePrintTable(2);
+							clsPrint_tp = tbPass.Rows[j]["Print_tp"].ToString().Trim(); ;
+							clsPrint_paper = tbPass.Rows[j]["Paper_tp"].ToString().Trim(); ;
+							clsPrint_cnt = tbPass.Rows[j]["Print_cnt"].ToString().Trim();
 							clsPrint0 = tbPass.Rows[j]["Print0"].ToString().Trim();
 
 							drs = tbMenu.Select("PlaceID='" + tbPass.Rows[j]["PlaceID"].ToString() + "'");
@@ -1216,19 +1219,40 @@ namespace TortaVo.OBRILIO
 				}
 				if (tbPrint.Rows.Count > 0)
 				{
-					if (openType == "0")
+					if (ParamInfo.PRINTTYPE2 == "0")
 					{
-						PrintAddConsmumTagByPage("传菜单 (" + tableName + ")", inputID.Substring(8), "", clsPrint0, clsPrint_tp, clsPrint_paper, clsPrint_cnt, tbPrint, inputID);
-					}
-					else
-					{
-						if (ParamInfo.PRINTNUMTYPE == "0")
+						if (openType == "0")
 						{
 							PrintAddConsmumTagByPage("传菜单 (" + tableName + ")", inputID.Substring(8), "", clsPrint0, clsPrint_tp, clsPrint_paper, clsPrint_cnt, tbPrint, inputID);
 						}
 						else
 						{
-							PrintAddConsmumTagByPage("传菜单 (" + inputID.Substring(8) + ")", "即起", "", clsPrint0, clsPrint_tp, clsPrint_paper, clsPrint_cnt, tbPrint, inputID);
+							if (ParamInfo.PRINTNUMTYPE == "0")
+							{
+								PrintAddConsmumTagByPage("传菜单 (" + tableName + ")", inputID.Substring(8), "", clsPrint0, clsPrint_tp, clsPrint_paper, clsPrint_cnt, tbPrint, inputID);
+							}
+							else
+							{
+								PrintAddConsmumTagByPage("传菜单 (" + inputID.Substring(8) + ")", "即起", "", clsPrint0, clsPrint_tp, clsPrint_paper, clsPrint_cnt, tbPrint, inputID);
+							}
+						}
+					}
+					else
+					{
+						if (openType == "0")
+						{
+							PrintAddConsmumTagByRow("传菜单 (" + tableName + ")", inputID.Substring(8), "", clsPrint0, clsPrint_tp, clsPrint_paper, clsPrint_cnt, tbPrint, inputID);
+						}
+						else
+						{
+							if (ParamInfo.PRINTNUMTYPE == "0")
+							{
+								PrintAddConsmumTagByRow("传菜单 (" + tableName + ")", inputID.Substring(8), "", clsPrint0, clsPrint_tp, clsPrint_paper, clsPrint_cnt, tbPrint, inputID);
+							}
+							else
+							{
+								PrintAddConsmumTagByRow("传菜单 (" + inputID.Substring(8) + ")", "即起", "", clsPrint0, clsPrint_tp, clsPrint_paper, clsPrint_cnt, tbPrint, inputID);
+							}
 						}
 					}
 				}
@@ -1245,11 +1269,11 @@ namespace TortaVo.OBRILIO
 				{
 					if (Convert.ToInt32(tbPass.Rows[j]["Print_cnt"]) > 0)
 					{
-						clsPrint_tp = tbPass.Rows[j]["Print_tp"].ToString().Trim(); ;
-						clsPrint_paper = tbPass.Rows[j]["Paper_tp"].ToString().Trim(); ;
-						clsPrint_cnt = tbPass.Rows[j]["Print_cnt"].ToString().Trim();
 						if (clsPrint0 == tbPass.Rows[j]["Print0"].ToString().Trim() || clsPrint0 == "")
 						{
+							clsPrint_tp = tbPass.Rows[j]["Print_tp"].ToString().Trim(); ;
+							clsPrint_paper = tbPass.Rows[j]["Paper_tp"].ToString().Trim(); ;
+							clsPrint_cnt = tbPass.Rows[j]["Print_cnt"].ToString().Trim();
 							clsPrint0 = tbPass.Rows[j]["Print0"].ToString().Trim();
 							for (int k = 0; k < tbMenu.Rows.Count; k++)
 							{
@@ -1283,6 +1307,9 @@ namespace TortaVo.OBRILIO
 								}
 							}
 							tbPrint = CreatePrintTable(2);
+							clsPrint_tp = tbPass.Rows[j]["Print_tp"].ToString().Trim(); ;
+							clsPrint_paper = tbPass.Rows[j]["Paper_tp"].ToString().Trim(); ;
+							clsPrint_cnt = tbPass.Rows[j]["Print_cnt"].ToString().Trim();
 							clsPrint0 = tbPass.Rows[j]["Print0"].ToString().Trim();
 							for (int k = 0; k < tbMenu.Rows.Count; k++)
 							{
