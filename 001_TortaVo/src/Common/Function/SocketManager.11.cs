@@ -204,7 +204,7 @@ namespace TortaVo.Common.Function
                                     {
                                         for (int j = 0; j < oIn.Rows.Count; j++)
                                         {
-                                            if (lsRanks.IndexOf(oIn.Rows[j]["ClassID"].ToString() + "|") > -1)
+                                            if (("|" + lsRanks).IndexOf("|" + oIn.Rows[j]["ClassID"].ToString() + "|") > -1)
                                             {
                                                 ldcPoint += Convert.ToDecimal(oIn.Rows[j]["SPrice"]) * Convert.ToDecimal(oIn.Rows[j]["Counts"]);
                                             }
@@ -349,7 +349,7 @@ namespace TortaVo.Common.Function
                             {
                                 end = Convert.ToDateTime(dt1.ToString("yyyy-MM-dd ") + lDtab.Rows[n + 1]["StartTime"].ToString().Substring(0, 2) + ":" + lDtab.Rows[n + 1]["StartTime"].ToString().Substring(2, 2) + ":00");
                             }
-                            if (start <= dt1 && dt1 < end)
+                            if ((start <= dt1 && dt1 < end) || (n == lDtab.Rows.Count - 1 && dt1 < Convert.ToDateTime(dt1.ToString("yyyy-MM-dd ") + lDtab.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + lDtab.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00")))
                             {
                                 pasParameters[31] = new GPParameter("@EndOrderID", lDtab.Rows[n]["OrderID"].ToString());
                             }

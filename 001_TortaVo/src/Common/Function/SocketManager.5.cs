@@ -335,14 +335,14 @@ namespace TortaVo.Common.Function
                                 // day, so it holds for any nowTime. The loop therefore ends on the
                                 // last shift, in StartTime order, whose start today is at or
                                 // before now. With starts 0600, 1100 and 1700 at 13:20, that is
-                                // the 1100 shift. At 02:30 none has started yet, and @StrOrderID
-                                // keeps "1". Every StartTime must be four digits "HHmm", or
-                                // Substring throws.
+                                // the 1100 shift. At 02:30 none has started yet, so the last
+                                // shift, begun the night before, is picked. Every StartTime must
+                                // be four digits "HHmm", or Substring throws.
                                 for (int i = 0; i < dtto.Rows.Count; ++i)
                                 {
                                     if (i == dtto.Rows.Count - 1)
                                     {
-                                        if (Convert.ToDateTime(nowTime.ToString("yyyy-MM-dd ") + dtto.Rows[i]["StartTime"].ToString().Substring(0, 2) + ":" + dtto.Rows[i]["StartTime"].ToString().Substring(2, 2) + ":00") <= nowTime)
+                                        if (Convert.ToDateTime(nowTime.ToString("yyyy-MM-dd ") + dtto.Rows[i]["StartTime"].ToString().Substring(0, 2) + ":" + dtto.Rows[i]["StartTime"].ToString().Substring(2, 2) + ":00") <= nowTime || nowTime < Convert.ToDateTime(nowTime.ToString("yyyy-MM-dd ") + dtto.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dtto.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
                                         {
                                             if (nowTime < Convert.ToDateTime(nowTime.AddDays(1).ToString("yyyy-MM-dd ") + dtto.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dtto.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
                                             {

@@ -233,11 +233,13 @@ namespace TortaVo.Common.Function
                             for (int i = 0; i < dt.Rows.Count; i++)
                             {
                                 // The last period's window runs from its start today up to the
-                                // first period's start tomorrow.
+                                // first period's start tomorrow, and also covers the time before
+                                // the first period's start today.
                                 if (i == dt.Rows.Count - 1)
                                 {
-                                    if (dt1 >= Convert.ToDateTime(dt1.ToString("yyyy-MM-dd ") + dt.Rows[i]["StartTime"].ToString().Substring(0, 2) + ":" + dt.Rows[i]["StartTime"].ToString().Substring(2, 2) + ":00")
-                                        && dt1 < Convert.ToDateTime(dt1.AddDays(1).ToString("yyyy-MM-dd ") + dt.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dt.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00")
+                                    if ((dt1 >= Convert.ToDateTime(dt1.ToString("yyyy-MM-dd ") + dt.Rows[i]["StartTime"].ToString().Substring(0, 2) + ":" + dt.Rows[i]["StartTime"].ToString().Substring(2, 2) + ":00")
+                                        && dt1 < Convert.ToDateTime(dt1.AddDays(1).ToString("yyyy-MM-dd ") + dt.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dt.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
+                                        || dt1 < Convert.ToDateTime(dt1.ToString("yyyy-MM-dd ") + dt.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dt.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00")
                                         )
                                     {
                                         para[10] = new GPParameter("@StrOrderID", dt.Rows[i]["OrderID"].ToString());

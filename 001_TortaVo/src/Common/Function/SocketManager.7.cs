@@ -235,7 +235,7 @@ namespace TortaVo.Common.Function
                                     {
                                         if (ss == dt12.Rows.Count - 1)
                                         {
-                                            if ((Convert.ToDateTime(strNow.ToString("yyyy-MM-dd ") + dt12.Rows[ss]["StartTime"].ToString().Substring(0, 2) + ":" + dt12.Rows[ss]["StartTime"].ToString().Substring(2, 2) + ":00") <= strNow) && (strNow < Convert.ToDateTime(strNow.AddDays(1).ToString("yyyy-MM-dd ") + dt12.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dt12.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00")))
+                                            if (((Convert.ToDateTime(strNow.ToString("yyyy-MM-dd ") + dt12.Rows[ss]["StartTime"].ToString().Substring(0, 2) + ":" + dt12.Rows[ss]["StartTime"].ToString().Substring(2, 2) + ":00") <= strNow) && (strNow < Convert.ToDateTime(strNow.AddDays(1).ToString("yyyy-MM-dd ") + dt12.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dt12.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))) || (strNow < Convert.ToDateTime(strNow.ToString("yyyy-MM-dd ") + dt12.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dt12.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00")))
                                             {
                                                 parms[10] = new GPParameter("@StrOrderID", dt12.Rows[ss]["OrderID"].ToString());
                                             }
@@ -300,7 +300,7 @@ namespace TortaVo.Common.Function
                                     {
                                         for (int _H = 0; _H < _dtConsum.Rows.Count; _H++)
                                         {
-                                            if (_d_prmJFClassPro.IndexOf(_dtConsum.Rows[_H]["ClassID"].ToString() + "|") > -1)
+                                            if (("|" + _d_prmJFClassPro).IndexOf("|" + _dtConsum.Rows[_H]["ClassID"].ToString() + "|") > -1)
                                             {
                                                 _JFClassXF += Convert.ToDecimal(_dtConsum.Rows[_H]["Price"].ToString());
                                             }
