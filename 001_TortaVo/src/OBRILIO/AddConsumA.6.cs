@@ -21,11 +21,11 @@ namespace TortaVo.OBRILIO
             // 账单号：当天日期 + 4 位流水号
             string inputID = SqlHelper.ExecuteScalar("SELECT MAX(InputID) FROM TBCheckIn WHERE SUBSTR(InputID,1,8)=@Day", new GPParameter("@Day", inTime.ToString("yyyyMMdd"))).ToString();
             inputID = inTime.ToString("yyyyMMdd") + (inputID == "" ? 1 : Convert.ToInt32(inputID.Substring(8, 4)) + 1).ToString("0000");
-            // 营业日期：早于最早班次开始时间算前一天；班次：开始时间不晚于现在的最后一个班次
+            // 营业日期：早于最早班次开始时间算前一天；班次：开始时间不晚于现在的最后一个班次，都未开始时取最后一个班次
             string workTime = SqlHelper.ExecuteScalar("SELECT MIN(StartTime) FROM TBOrderList").ToString();
             workTime = (workTime.Trim() != "" && Convert.ToInt32(inTime.ToString("HHmm")) < Convert.ToInt32(workTime) ? inTime.AddDays(-1) : inTime).ToString("yyyyMMdd");
             DataTable dWork = SqlHelper.ExecuteTables("SELECT OrderID,StartTime FROM TBOrderList ORDER BY StartTime");
-            string orderID = dWork.Rows.Count == 1 ? dWork.Rows[0]["OrderID"].ToString() : "1";
+            string orderID = dWork.Rows.Count > 0 ? dWork.Rows[dWork.Rows.Count - 1]["OrderID"].ToString() : "1";
             foreach (DataRow dr in dWork.Rows)
             {
                 if (string.CompareOrdinal(dr["StartTime"].ToString(), inTime.ToString("HHmm")) <= 0)

@@ -218,7 +218,7 @@ namespace TortaVo.OBRILIO
                                         {
                                             for (int i = 0; i < gvConsum.Rows.Count; i++)
                                             {
-                                                if (mStr.IndexOf(gvConsum.Rows[i].Cells["ClassID"].Value.ToString() + "|") > -1)
+                                                if (("|" + mStr).IndexOf("|" + gvConsum.Rows[i].Cells["ClassID"].Value.ToString() + "|") > -1)
                                                 {
                                                     tShould += Convert.ToDecimal(gvConsum.Rows[i].Cells["Price"].Value);
                                                 }

@@ -113,7 +113,7 @@ namespace TortaVo.OBRILIO
                                 {
                                     if (lpi == dtOr.Rows.Count - 1)
                                     {
-                                        if (Convert.ToDateTime(dt.ToString("yyyy-MM-dd ") + dtOr.Rows[lpi]["StartTime"].ToString().Substring(0, 2) + ":" + dtOr.Rows[lpi]["StartTime"].ToString().Substring(2, 2) + ":00") <= dt)
+                                        if (Convert.ToDateTime(dt.ToString("yyyy-MM-dd ") + dtOr.Rows[lpi]["StartTime"].ToString().Substring(0, 2) + ":" + dtOr.Rows[lpi]["StartTime"].ToString().Substring(2, 2) + ":00") <= dt || dt < Convert.ToDateTime(dt.ToString("yyyy-MM-dd ") + dtOr.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dtOr.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
                                             if (dt < Convert.ToDateTime(dt.AddDays(1).ToString("yyyy-MM-dd ") + dtOr.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dtOr.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))
                                             {
                                                 parms[10] = new GPParameter("@StrOrderID", dtOr.Rows[lpi]["OrderID"].ToString());
@@ -193,7 +193,7 @@ namespace TortaVo.OBRILIO
                                     {
                                         for (int lpi = 0; lpi < gvConsum.Rows.Count; lpi++)
                                         {
-                                            if (flidsrT.IndexOf(gvConsum.Rows[lpi].Cells["ClassID"].Value.ToString() + "|") > -1)
+                                            if (("|" + flidsrT).IndexOf("|" + gvConsum.Rows[lpi].Cells["ClassID"].Value.ToString() + "|") > -1)
                                             {
                                                 jf = jf + Convert.ToDecimal(gvConsum.Rows[lpi].Cells["Price"].Value);
                                             }

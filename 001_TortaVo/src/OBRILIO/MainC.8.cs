@@ -158,7 +158,7 @@ namespace TortaVo.OBRILIO
                                 {
                                     if (i == (dtOrder.Rows.Count - 1))
                                     {
-                                        if ((Convert.ToDateTime(timeOut.ToString("yyyy-MM-dd ") + dtOrder.Rows[i]["StartTime"].ToString().Substring(0, 2) + ":" + dtOrder.Rows[i]["StartTime"].ToString().Substring(2, 2) + ":00") <= timeOut) && (timeOut < Convert.ToDateTime(timeOut.AddDays(1).ToString("yyyy-MM-dd ") + dtOrder.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dtOrder.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00")))
+                                        if (((Convert.ToDateTime(timeOut.ToString("yyyy-MM-dd ") + dtOrder.Rows[i]["StartTime"].ToString().Substring(0, 2) + ":" + dtOrder.Rows[i]["StartTime"].ToString().Substring(2, 2) + ":00") <= timeOut) && (timeOut < Convert.ToDateTime(timeOut.AddDays(1).ToString("yyyy-MM-dd ") + dtOrder.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dtOrder.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00"))) || (timeOut < Convert.ToDateTime(timeOut.ToString("yyyy-MM-dd ") + dtOrder.Rows[0]["StartTime"].ToString().Substring(0, 2) + ":" + dtOrder.Rows[0]["StartTime"].ToString().Substring(2, 2) + ":00")))
                                         {
                                             p[10] = new GPParameter("@StrOrderID", dtOrder.Rows[i]["OrderID"].ToString());
                                         }
@@ -243,7 +243,7 @@ namespace TortaVo.OBRILIO
                                     {
                                         for (int k = 0; k < dtConsum.Rows.Count; k++)
                                         {
-                                            if (ids.IndexOf(dtConsum.Rows[k]["ClassID"].ToString() + "|") > -1)
+                                            if (("|" + ids).IndexOf("|" + dtConsum.Rows[k]["ClassID"].ToString() + "|") > -1)
                                             {
                                                 tMoney += Convert.ToDecimal(dtConsum.Rows[k]["Price"]);
                                             }

@@ -212,7 +212,7 @@ namespace TortaVo.OBRILIO
                                     {
                                         for (int i = 0; i < this.gvConsum.Rows.Count; i++)
                                         {                                          
-                                            if (vipspID.IndexOf(gvConsum.Rows[i].Cells["ClassID"].Value.ToString() + "|") >-1)
+                                            if (("|" + vipspID).IndexOf("|" + gvConsum.Rows[i].Cells["ClassID"].Value.ToString() + "|") >-1)
                                             {
                                                 vipxfze += Convert.ToDecimal(gvConsum.Rows[i].Cells["Price"].Value);
                                             }                                      
