@@ -560,8 +560,8 @@ namespace TortaVo.OBRILIO
         {
             try
             {
-                // Any exception from the checks or from AddConsum, including a non-numeric
-                // quantity, is shown as a message instead of escaping the click handler.
+                // Any exception from the checks or from AddConsum is shown as a message instead
+                // of escaping the click handler.
                 CheckAddConsum();
             }
             catch (Exception error)
@@ -603,7 +603,8 @@ namespace TortaVo.OBRILIO
                         this.txtNum.Select(0, this.txtNum.Text.Length);
                         return;
                     }
-                    if (Convert.ToDecimal(this.txtNum.Text) <= 0)
+                    decimal num;
+                    if (!decimal.TryParse(this.txtNum.Text, out num) || num <= 0)
                     {
                         this.ShowMessge(1, "请正确输入要增加的商品数量！");
                         this.txtNum.Focus();
@@ -642,7 +643,8 @@ namespace TortaVo.OBRILIO
                         this.txtNum.Select(0, this.txtNum.Text.Length);
                         return;
                     }
-                    if (Convert.ToDecimal(this.txtNum.Text) <= 0)
+                    decimal num;
+                    if (!decimal.TryParse(this.txtNum.Text, out num) || num <= 0)
                     {
                         this.ShowMessge(1, "请正确输入要增加的商品数量！");
                         this.txtNum.Focus();
