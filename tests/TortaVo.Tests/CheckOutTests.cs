@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Windows.Forms;
 using TortaVo.Common.Function;
 using TortaVo.OBRILIO;
@@ -49,6 +50,22 @@ namespace TortaVo.Tests
             }
             Assert.Equal("2|5|78.0|78.0", Scalar("SELECT IsSettle||'|'||SettleType||'|'||ROUND(SumShould,1)||'|'||ROUND(ReceivedCash,1) FROM TBCheckIn"));
             Assert.Equal("78.0", Scalar("SELECT ROUND(Amount,1)||'' FROM TBTableList WHERE TableID='A01'"));
+        }
+
+        [Fact]
+        public void SettlementBeforeTheFirstShiftStartGoesToTheLastShift()
+        {
+            Arrange();
+            Exec("INSERT INTO TBOrderList (OrderID,OrderName0,StartTime,EndTime) VALUES (1,'晚班','2358','2359'),(2,'夜班','2359','2358')");
+            using (Dialogs dialogs = new Dialogs())
+            using (CheckOutA form = Open(new CheckOutA(Bill)))
+            {
+                Set(form, "txtPriceF", "100");
+                Click(form, "btnOK_Click");
+                Assert.Empty(dialogs.Texts);
+            }
+            // From 23:58 to 23:59 the first shift has begun.
+            Assert.Equal(DateTime.Now.ToString("HHmm") == "2358" ? "2|1" : "2|2", Scalar("SELECT IsSettle||'|'||EndOrderID FROM TBCheckIn"));
         }
 
         [Fact]
@@ -145,6 +162,24 @@ namespace TortaVo.Tests
             Assert.Equal("宫保鸡丁,鱼香肉丝", Scalar("SELECT GROUP_CONCAT(MenuName) FROM (SELECT MenuName FROM TBEndConsumList ORDER BY OrderNo)"));
             Assert.Equal("1|0.0", Scalar("SELECT TableState||'|'||Amount FROM TBTableList WHERE TableID='A01'"));
         }
+
+        [Theory]
+        [InlineData(typeof(CheckOutS))]
+        [InlineData(typeof(CheckOutST))]
+        public void DefaultDiscountPlanOffTodayLeavesTheBillTotalDue(Type checkout)
+        {
+            Arrange();
+            Exec("UPDATE TBTableList SET TableState=2,InputID=@ID,Amount=78 WHERE TableID='A01'", "@ID", Bill);
+            // a weekday plan with no day ticked
+            Exec("INSERT INTO TBDiscountType (DiscountID,DiscountName0,DiscountFlag,IsDefault,UseYn) VALUES (1,'周末八五折',1,1,0)");
+            Exec("INSERT INTO TBDiscountRange (DiscountID,ClassID,DiscountValue) VALUES (1,3,0.85)");
+            using (Dialogs dialogs = new Dialogs())
+            using (Form form = Open((Form)Activator.CreateInstance(checkout, "A01")))
+            {
+                Assert.Equal("0.0", Text(form, "txtSale"));
+                Assert.Equal("78.0", Text(form, "txtPriceY"));
+            }
+        }
     }
 
     /// <summary>The member stored-value card tender asks the cloud for the card.</summary>
@@ -178,6 +213,34 @@ namespace TortaVo.Tests
                 Assert.Equal("请正确设定会员卡信息！", dialogs.Last);
                 Assert.Equal("0.0", Field<Label>(form, "txtCard").Text);
             }
+        }
+
+        [Fact]
+        public void MemberCardPaymentRecordsTheBalanceAfterTheSale()
+        {
+            cloud.Member("10000009", "C009", "13900000009", "123456", "500");
+            DataRow type = cloud.Server.Store.Types.NewRow();
+            type["Shop"] = ParamInfo.VPN_ID;
+            type["TypeID"] = "1";
+            type["Name"] = "储值卡";
+            type["IsDeposit"] = "1";
+            cloud.Server.Store.Types.Rows.Add(type);
+            using (NetPrinter printer = new NetPrinter())
+            using (Dialogs dialogs = new Dialogs())
+            using (CheckOutA form = Open(new CheckOutA(Bill)))
+            {
+                Field<CheckBox>(form, "chkCard").Checked = true;
+                Set(form, "txtCardCC", "C009");
+                Set(form, "txtPWCC", "123456");
+                Click(form, "btnCC_Click");
+                Field<RadioButton>(form, "rdoCC").Checked = true;
+                Set(form, "txtZFCC", "50");
+                Click(form, "btnOKCC_Click");
+                Set(form, "txtPriceF", "28");
+                Click(form, "btnOK_Click");
+                Assert.Empty(dialogs.Texts);
+            }
+            Assert.Equal("50.0|450.0", Scalar("SELECT ROUND(AmountMoney,1)||'|'||ROUND(AmountBalance,1) FROM TBCardBusiness"));
         }
     }
 }

@@ -100,6 +100,33 @@ namespace TortaVo.Tests
         }
 
         [Fact]
+        public void AlipayPaymentIsRecordedAsAlipay()
+        {
+            Menu("1001", "可乐", 5);
+            using (Dialogs dialogs = new Dialogs())
+            using (Modals modals = new Modals())
+            {
+                MainC form = Start(modals, true);
+                try
+                {
+                    ParamInfo.LOGIN_GUBUM = 2;
+                    ParamInfo.JIEZHANG_QRCODE = "1";
+                    Code(form, "100");
+                    Key(form, Keys.F6);
+                    cloud.Server.Push(new DRAMEVAN_Library.Protocol.Message { from = "server", MessageType = MessageType.WeixinPay, Content = "2A0001" });
+                    Pump(() => Scalar("SELECT COUNT(*) FROM TBEndConsumList") == "1");
+                    Assert.Equal("下单成功！", dialogs.Last);
+                }
+                finally
+                {
+                    ParamInfo.JIEZHANG_QRCODE = "";
+                    Stop(form);
+                }
+            }
+            Assert.Equal("7|5.0|7", Scalar("SELECT C.SettleType||'|'||ROUND(C.ReceivedCash,1)||'|'||E.SettleType FROM TBCheckIn C JOIN TBEndConsumList E ON E.InputID=C.InputID"));
+        }
+
+        [Fact]
         public void PushedScanOrderReachesWaimaiList()
         {
             using (Dialogs dialogs = new Dialogs())

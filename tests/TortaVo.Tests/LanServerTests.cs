@@ -125,12 +125,14 @@ namespace TortaVo.Tests
         {
             Terminal.Send("F0002A01↑2位↑0↑0001↑1");
             Terminal.Send("F0003A01|0001|1001︴2︴︴1﹏");
+            SqlHelper.ExecuteNonQuery("UPDATE TBTableList SET Amount=36 WHERE TableID='A01'");
             Assert.Equal("OK", Terminal.Send("F0009A01|0001|1001︴1︴︴1﹏"));
 
             Assert.Single(JobsWith("宫保鸡丁<退单>"));
             string inputID = InputIDOf("A01");
             Assert.Equal("1", Scalar("SELECT SUM(Counts*CountFlag) FROM TBConsumList WHERE InputID='" + inputID + "'"));
             Assert.Equal("-1", Scalar("SELECT CountFlag FROM TBConsumList WHERE InputID='" + inputID + "' AND BuyFlag=2"));
+            Assert.Equal("18.0", Scalar("SELECT ROUND(Amount,1)||'' FROM TBTableList WHERE TableID='A01'"));
         }
 
         [Fact]
