@@ -2,6 +2,7 @@ namespace TortaVo.Common.Function
 {
     using TortaVo.Common.Controls;
     using TortaVo.OBRILIO;
+    using Microsoft.VisualBasic;
     using System;
     using System.Collections.Specialized;
     using System.Data;

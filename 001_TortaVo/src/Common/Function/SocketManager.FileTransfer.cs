@@ -8,6 +8,7 @@ using System.Data;
 using TortaVo.Common.Controls;
 using System.Timers;
 using System.Collections.Specialized;
+using Microsoft.VisualBasic;
 
 namespace TortaVo.Common.Function
 {

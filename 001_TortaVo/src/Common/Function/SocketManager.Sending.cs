@@ -58,9 +58,9 @@ namespace TortaVo.Common.Function
         /// <summary>
         /// 两个时间的间隔（同 VB 的 DateDiff）
         /// </summary>
-        private long DateDiff(DateInterval interval, DateTime date1, DateTime date2)
+        private long DateDiff(Microsoft.VisualBasic.DateInterval interval, DateTime date1, DateTime date2)
         {
-            return Microsoft.VisualBasic.DateAndTime.DateDiff((Microsoft.VisualBasic.DateInterval)interval, date1, date2);
+            return Microsoft.VisualBasic.DateAndTime.DateDiff(interval, date1, date2);
         }
 
         /// <summary>
