@@ -141,23 +141,23 @@ namespace TortaVo.GPSkin.Forms
                     DataTable dtPower;
                     dtPower = SqlHelper.ExecuteTables("SELECT MenuTire FROM TBUserPower WHERE UserID='" + ("" + ParamInfo.USER_ID).Replace("'", "''") + "' ORDER BY MenuTire");
 
-                    int countHeight = 100;
-                    int iCount = 0;
+                    int rowTop = 100;
+                    int column = 0;
 
-                    int sx = 0;
+                    int placed = 0;
 
                    
 
                     for (int i = 0; i < dtMenu.Rows.Count; i++)
                     {
-                        // Starts a new row once six buttons have been placed. sx counts only
+                        // Starts a new row once six buttons have been placed. placed counts only
                         // buttons that passed the filters below, so skipped entries leave no gap.
-                        // Columns sit at x = 130 * iCount + 50 (50, 180 … 700) and rows step down
+                        // Columns sit at x = 130 * column + 50 (50, 180 … 700) and rows step down
                         // 100 px from y = 100.
-                        if (sx % 6 == 0 && sx>0)
+                        if (placed % 6 == 0 && placed>0)
                         {
-                            countHeight += 100;
-                            iCount = 0;
+                            rowTop += 100;
+                            column = 0;
                         }
 
 
@@ -190,16 +190,16 @@ namespace TortaVo.GPSkin.Forms
                               dtMenu.Rows[i]["MenuPath"].ToString().Trim().IndexOf("Tuangou") > 0 ||
                              dtMenu.Rows[i]["MenuPath"].ToString().Trim().IndexOf("CouponM") > 0
                               ) continue;
-                            sx++;
+                            placed++;
                         }
                         else {
-                            sx++;
+                            placed++;
                         }
                         GPButton box = new GPButton();
                         box.Text = dtMenu.Rows[i]["MenuTitle0"].ToString();
                         box.Size = new System.Drawing.Size(110, 60);
                         box.BaseColor = Color.YellowGreen;
-                        box.Location = new System.Drawing.Point(130 * iCount+50 , countHeight);
+                        box.Location = new System.Drawing.Point(130 * column+50 , rowTop);
                         box.Tag = "TortaVo.IXVELIN." + dtMenu.Rows[i]["MenuPath"].ToString().Trim();
                         box.Click += new EventHandler(ShowSubForm);
 
@@ -214,7 +214,7 @@ namespace TortaVo.GPSkin.Forms
                             pnlSysMenu.Controls.Add(box);
                        
 
-                        iCount++;
+                        column++;
                         
                     }
 
@@ -237,8 +237,8 @@ namespace TortaVo.GPSkin.Forms
                             // The service returns the image as Base64 text. FromBase64String
                             // throws on anything else, and the catch at the end of the method
                             // reports it.
-                            string cuponAd = bf.LoadingYun(nvCollection,ParamInfo.HTTPS + ParamInfo.MSW_IP + "/Shops/Haocanyin_V2/XCXQRCodeCreate/0?sid=" + ParamInfo.SHOP_ID);
-                            byte[] bytes = Convert.FromBase64String(cuponAd);
+                            string qrCodeBase64 = bf.LoadingYun(nvCollection,ParamInfo.HTTPS + ParamInfo.MSW_IP + "/Shops/Haocanyin_V2/XCXQRCodeCreate/0?sid=" + ParamInfo.SHOP_ID);
+                            byte[] bytes = Convert.FromBase64String(qrCodeBase64);
                             using (MemoryStream ms = new MemoryStream(bytes, 0, bytes.Length))
                             {
                                 ms.Write(bytes, 0, bytes.Length);
@@ -369,17 +369,15 @@ namespace TortaVo.GPSkin.Forms
                 }
                 
                 Form frm;
-                object tm = null;
 
                 // 实例化要打开的窗体
-                Assembly ass = Assembly.LoadFrom("DRAMEVAN.exe");
+                Assembly assembly = Assembly.LoadFrom("DRAMEVAN.exe");
                 // Tag holds the full type name built from "TortaVo.IXVELIN." plus MenuPath, so the
                 // form is created by reflection from DRAMEVAN.exe, resolved against the current
                 // directory. If the type is not found, GetType returns null, CreateInstance
                 // throws, and the catch below shows the message.
-                Type aass = ass.GetType(box.Tag.ToString().Trim().Substring(0, box.Tag.ToString().Trim().Length));
-                tm = Activator.CreateInstance(aass);
-                frm = (Form)tm;
+                Type formType = assembly.GetType(box.Tag.ToString().Trim());
+                frm = (Form)Activator.CreateInstance(formType);
                 frm.Text = box.Text;
 				frm.StartPosition = FormStartPosition.CenterScreen;
                 // 调用从基类中继承过来的方法
