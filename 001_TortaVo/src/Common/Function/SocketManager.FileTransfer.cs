@@ -529,8 +529,8 @@ namespace TortaVo.Common.Function
         {
             if (fileNames.Length == 0) return false;
 
-            t.Elapsed += new ElapsedEventHandler(theout);
-            t.AutoReset = true;
+            sendTimer.Elapsed += new ElapsedEventHandler(OnSendTimeout);
+            sendTimer.AutoReset = true;
 
             try
             {
@@ -539,11 +539,11 @@ namespace TortaVo.Common.Function
                 int len;
                 while ((len = fs.Read(content, 0, 8192)) != 0)
                 {
-                    tcnt = 0;
-                    t.Enabled = true;
-                    if (socket.Send(content, 0, len, SocketFlags.None) > 0) //fs.Read(content, 0, count),为实际长度，
+                    sendTicks = 0;
+                    sendTimer.Enabled = true;
+                    if (socket.Send(content, 0, len, SocketFlags.None) > 0) //fs.Read(content, 0, bufferSize),为实际长度，
                     {
-                        t.Enabled = false;
+                        sendTimer.Enabled = false;
                     }
                 }
                 //发送结束标志
@@ -571,8 +571,8 @@ namespace TortaVo.Common.Function
         {
             if (fileNames.Length == 0 || safeFileNames.Length == 0) return false;
 
-            t.Elapsed += new ElapsedEventHandler(theout);
-            t.AutoReset = true;
+            sendTimer.Elapsed += new ElapsedEventHandler(OnSendTimeout);
+            sendTimer.AutoReset = true;
 
             Socket socket = null;
             try
@@ -586,23 +586,23 @@ namespace TortaVo.Common.Function
                 }
 
                 fs = new FileStream(fileNames, FileMode.Open);
-                byte[] content = new byte[count];
+                byte[] content = new byte[bufferSize];
                 socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                 IPEndPoint point = new IPEndPoint(ip, port);
                 socket.Connect(point);
                 //发送文件数据
                 int len;
-                while ((len = fs.Read(content, 0, count)) != 0)
+                while ((len = fs.Read(content, 0, bufferSize)) != 0)
                 {
-                    tcnt = 0;
-                    t.Enabled = true;
-                    if (socket.Send(content, 0, len, SocketFlags.None) > 0) //fs.Read(content, 0, count),为实际长度，
+                    sendTicks = 0;
+                    sendTimer.Enabled = true;
+                    if (socket.Send(content, 0, len, SocketFlags.None) > 0) //fs.Read(content, 0, bufferSize),为实际长度，
                     {
-                        t.Enabled = false;
+                        sendTimer.Enabled = false;
                     }
                 }
                 //发送结束标志
-                socket.Send(new byte[count], 0, count, SocketFlags.None);
+                socket.Send(new byte[bufferSize], 0, bufferSize, SocketFlags.None);
                 State(TransmitState.SendCompleted);
                 return true;
             }
@@ -621,15 +621,15 @@ namespace TortaVo.Common.Function
             }           
         }
 
-        public void theout(Object source, ElapsedEventArgs e)
+        public void OnSendTimeout(Object source, ElapsedEventArgs e)
         {
-            tcnt++;
+            sendTicks++;
             try
             {
-                if (tcnt > 5)
+                if (sendTicks > 5)
                 {
-                    t.Enabled = false;
-                    tcnt = 0;
+                    sendTimer.Enabled = false;
+                    sendTicks = 0;
                     SendString("94", System.Net.IPAddress.Parse(cip), 5177);
                 }
             }

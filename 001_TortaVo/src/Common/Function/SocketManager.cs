@@ -12,7 +12,7 @@ namespace TortaVo.Common.Function
     public partial class SocketManager: TortaVo.Common.Controls.BaseForm
     {
 
-        private int count = 1024;//设置一个缓存区大小
+        private int bufferSize = 1024;//设置一个缓存区大小
         
         string savePath = Application.StartupPath + @"\Receive\";//保存路径
         string cip = "";//远程主机IP
@@ -22,8 +22,8 @@ namespace TortaVo.Common.Function
 
         public event SetStateEventHandler SetState;
         private TouchInfo tc = new TouchInfo();
-        System.Timers.Timer t = new System.Timers.Timer(1000);
-        int tcnt = 0;
+        System.Timers.Timer sendTimer = new System.Timers.Timer(1000);
+        int sendTicks = 0;
         public SocketManager()
         {
            
@@ -37,17 +37,17 @@ namespace TortaVo.Common.Function
         {
             serverSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             
-            int snretryCount = 5176;
+            int port = 5176;
 
             // Tries ports 5176 down to 5171, six in all; any exception from Bind or Listen moves
             // on to the next lower port.
-            while (snretryCount > 5170)
+            while (port > 5170)
             {
                 try
                 {
 
 
-                    IPEndPoint ipe = new IPEndPoint(IPAddress.Any, snretryCount);//监听设置的端口
+                    IPEndPoint ipe = new IPEndPoint(IPAddress.Any, port);//监听设置的端口
                     serverSocket.Bind(ipe);//把地址和socket绑定
                     serverSocket.Listen(100);
 
@@ -57,10 +57,10 @@ namespace TortaVo.Common.Function
                 catch (Exception)
                 {
 
-                    snretryCount--;
+                    port--;
                     continue;
                 }
-                // Reached only when Bind and Listen both succeed, so snretryCount holds the
+                // Reached only when Bind and Listen both succeed, so port holds the
                 // listening port.
                 break;
 
@@ -69,14 +69,14 @@ namespace TortaVo.Common.Function
             }
 
             // The counter reaches 5170 only after all six ports failed.
-            if (snretryCount == 5170)
+            if (port == 5170)
                 return -1;
   
             // The receive thread starts only once a port is listening.
             Thread sThread = new Thread(ReceiveFile);
             sThread.Start();
 
-            return snretryCount;
+            return port;
         }
     }
 }
