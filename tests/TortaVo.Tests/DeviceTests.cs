@@ -78,7 +78,7 @@ namespace TortaVo.Tests
         {
             using (PseudoTerminal display = new PseudoTerminal("97"))
             {
-                CustomerDisplay disliay = new CustomerDisplay("COM97", int.Parse("2400"), StopBits.One.ToString(), 8);
+                CustomerDisplay disliay = new CustomerDisplay("COM97", 2400, StopBits.One.ToString(), 8);
                 disliay.DispiayType = CustomerDispiayType.Total;
                 disliay.DisplayData("125.5");
                 Assert.Equal("\u001b@\u001bs2\u001bQA125.5\r", Encoding.ASCII.GetString(display.Received()));

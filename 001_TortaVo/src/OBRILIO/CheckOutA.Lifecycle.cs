@@ -123,7 +123,7 @@ namespace TortaVo.OBRILIO
 
                 if (ParamInfo.KEXIAN != "0")
                 {
-                    disliay = new CustomerDisplay("COM" + ParamInfo.KEXIAN, int.Parse("2400"), (StopBits.One).ToString(), 8);
+                    disliay = new CustomerDisplay("COM" + ParamInfo.KEXIAN, 2400, StopBits.One.ToString(), 8);
                     disliay.DispiayType = CustomerDispiayType.Total;
                     disliay.DisplayData(txtPriceY.Text);
                 }

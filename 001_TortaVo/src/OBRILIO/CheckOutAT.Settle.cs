@@ -970,7 +970,7 @@ namespace TortaVo.OBRILIO
         /// </summary>
         private DataTable QueryTableInTran(SQLiteTransaction tran, string sql, params SQLiteParameter[] prms)
         {
-            using (SQLiteCommand cmd = new SQLiteCommand(sql, (SQLiteConnection)tran.Connection, tran))
+            using (SQLiteCommand cmd = new SQLiteCommand(sql, tran.Connection, tran))
             using (SQLiteDataAdapter da = new SQLiteDataAdapter(cmd))
             {
                 cmd.Parameters.AddRange(prms);

@@ -134,7 +134,7 @@ namespace TortaVo.OBRILIO
         void worker_DoWork(object sender, DoWorkEventArgs e)
         {
             System.Net.IPAddress ip = System.Net.IPAddress.Parse(cip);
-            int port = int.Parse("5177");
+            int port = 5177;
             if (msg == "4")
             {
                 e.Result = socketManager.SendFile(fileNames, safeFileNames, ip, port);
