@@ -107,7 +107,7 @@ namespace TortaVo.OBRILIO
 
         private void txtUserID_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if (e.KeyChar == 13)
+            if (e.KeyChar == (char)Keys.Enter)
             {
                 txtPassWord.Select();
             }
@@ -115,7 +115,7 @@ namespace TortaVo.OBRILIO
 
         private void txtPassWord_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if (e.KeyChar == 13)
+            if (e.KeyChar == (char)Keys.Enter)
             {
                 btnOK.Select();
             }

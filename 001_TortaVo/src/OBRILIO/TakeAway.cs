@@ -328,7 +328,7 @@ namespace TortaVo.OBRILIO
 
         private void txtID_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if (e.KeyChar == 13)
+            if (e.KeyChar == (char)Keys.Enter)
             {
                 e.Handled = true;
                 AddMenu();
