@@ -26,7 +26,7 @@ namespace TortaVo.OBRILIO
 
                 state = 0;//程序执行的状态
                 strCom = "";
-                m = 0;//程序计数器
+                adTicks = 0;//程序计数器
                 this.components = null;
 
                 if (ParamInfo.ISUSEPOS == "1")

@@ -261,7 +261,7 @@ namespace TortaVo.OBRILIO
                 worker1.RunWorkerAsync();
             }
         }
-        int m = 0;
+        int adTicks = 0;
         private void timer1_Tick(object sender, EventArgs e)
         {
             // The timer is paused while the tick runs so that a slow image swap cannot let ticks
@@ -269,9 +269,9 @@ namespace TortaVo.OBRILIO
             timer1.Enabled = false;
             // The image only changes after 31 ticks; the counter resets to 0 at each change, so
             // the rotation period is 31 timer intervals.
-            if (m > 30)
+            if (adTicks > 30)
             {
-                m = 0;
+                adTicks = 0;
                 ad_img_indx++;
                 // Wraps to the first image after the last; with an empty list (no adverts were
                 // fetched) the index also falls back to 0 and the picture stays as it is.
@@ -286,7 +286,7 @@ namespace TortaVo.OBRILIO
             }
             else
             {
-                m++;
+                adTicks++;
             }
             timer1.Enabled = true;
         }
