@@ -16,7 +16,7 @@ namespace TortaVo.Common.Function
 
     public partial class SocketManager : BaseForm
     {
-        private void ReceiveFile()
+        private void ServeTerminals()
         {
              string strSQL = "";
             DataTable dtTemp;

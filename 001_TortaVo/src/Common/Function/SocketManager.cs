@@ -73,7 +73,7 @@ namespace TortaVo.Common.Function
                 return -1;
   
             // The receive thread starts only once a port is listening.
-            Thread sThread = new Thread(ReceiveFile);
+            Thread sThread = new Thread(ServeTerminals);
             sThread.Start();
 
             return port;
