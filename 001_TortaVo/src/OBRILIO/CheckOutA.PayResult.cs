@@ -321,13 +321,7 @@ namespace TortaVo.OBRILIO
                                     sCom = "SELECT Point,Amount FROM TBMenberInfo WHERE MenberID=@MenberID";
                                     // This balance read runs inside sqlTran, so AmountBalance and
                                     // PointBalance reflect the deduction made above.
-                                    using (SQLiteCommand balCmd = new SQLiteCommand(sCom, conn, sqlTran))
-                                    using (SQLiteDataAdapter balAdapter = new SQLiteDataAdapter(balCmd))
-                                    {
-                                        balCmd.Parameters.Add(new SQLiteParameter("@MenberID", txtCard.Tag.ToString()));
-                                        dt = new DataTable();
-                                        balAdapter.Fill(dt);
-                                    }
+                                    dt = ExecuteCheckOutTable(sqlTran, sCom, new SQLiteParameter("@MenberID", txtCard.Tag.ToString()));
                                     if (dt.Rows.Count == 0)
                                     {
                                         parm[17] = new SQLiteParameter("@AmountBalance", "0");
@@ -525,13 +519,7 @@ namespace TortaVo.OBRILIO
                                 {
                                     // This read runs inside sqlTran, so it sees the point and
                                     // amount changes made above.
-                                    using (SQLiteCommand balCmd = new SQLiteCommand("select Point,Amount from TBMenberInfo where MenberID=@MenberID", conn, sqlTran))
-                                    using (SQLiteDataAdapter balAdapter = new SQLiteDataAdapter(balCmd))
-                                    {
-                                        balCmd.Parameters.Add(new SQLiteParameter("@MenberID", MenberID_));
-                                        dt = new DataTable();
-                                        balAdapter.Fill(dt);
-                                    }
+                                    dt = ExecuteCheckOutTable(sqlTran, "select Point,Amount from TBMenberInfo where MenberID=@MenberID", new SQLiteParameter("@MenberID", MenberID_));
                                     // Assumes the member row still exists; with no row, Rows[0]
                                     // throws inside the transaction and the whole settlement is
                                     // rolled back. The header prepended before "≌" carries the
