@@ -287,9 +287,8 @@ namespace TortaVo.Common.Function {
 
 
         /// <summary>
-        /// PrintPage handler for 50×30 labels, width 204. When t2 is non-empty, it is appended to
-        /// the static field t1 itself, so every later print that reuses t1 without resetting it
-        /// gets another "[t2]" added.
+        /// PrintPage handler for 50×30 labels, width 204. When t2 is non-empty, the title is t1
+        /// followed by "[t2]"; t1 itself is left as it is for the next page.
         /// </summary>
         public static void PrintAddConsmumTagBy50_30(object sender, PrintPageEventArgs e) {
             Graphics g = e.Graphics;//绘图对象
@@ -300,13 +299,14 @@ namespace TortaVo.Common.Function {
                 SolidBrush drawBrush = new SolidBrush(Color.Black);
                 float pos_y = 3f; ///坐标Y
                 Font printFont = new Font("黑体", 12, FontStyle.Bold);//设置字体格式
+                string title = t1;
                 if (t2 != "") {
-                    t1 = t1 + " [" + t2 + "]";
+                    title = t1 + " [" + t2 + "]";
                 }
                 // Centres the combined title with the same -5 shift. Example: a measured width of
                 // 104 gives x = (204 - 104) / 2 - 5 = 45.
-                x = (204 - g.MeasureString(t1, printFont).Width) / 2 - 5;
-                g.DrawString(t1, printFont, drawBrush, x, pos_y, new StringFormat());
+                x = (204 - g.MeasureString(title, printFont).Width) / 2 - 5;
+                g.DrawString(title, printFont, drawBrush, x, pos_y, new StringFormat());
                 pos_y = pos_y + printFont.GetHeight(g) + 5;
 
                 x = 1;
