@@ -126,6 +126,7 @@ namespace TortaVo.IXVELIN.Menbers
         private void SaveInfo()
         {
             string strOrderID = "";
+            SQLiteConnection conn = SqlHelper.GetConnection();
             try
             {
                 if (this.txtCardID.Text.Trim() == this.txtInCardID.Text.Trim())
@@ -190,6 +191,8 @@ namespace TortaVo.IXVELIN.Menbers
                 }
 
                 //2-写入转出会员账
+                conn.Open();
+                SQLiteTransaction trans = conn.BeginTransaction();
                 #region 取得本次交易流水号
                 this.strCom = "SELECT MAX(OrderID) OrderID FROM TBCardBusiness WHERE MenberID='" + this.menberID_.Replace("'", "''") + "' AND SUBSTR(OrderID,1," + shopID_.Length.ToString() + ")='" + shopID_.Replace("'", "''") + "' AND SUBSTR(OrderID," + (shopID_.Length+1).ToString() + ",6)='" + DateTime.Now.ToString("yyyyMM") + "'";
                 strOrderID = SqlHelper.ExecuteScalar(CommandType.Text, this.strCom).ToString();
@@ -257,11 +260,11 @@ namespace TortaVo.IXVELIN.Menbers
                 this.strCom += "(MenberID,OrderID,CardID,ShopName,Flag,AmountInOut,AmountService,InputID,AmountConsum,AmountMoney,AmountPoint,GoodsID,GoodsNum,MinusPoint,MenberIDMobile,CardIDMobile,AmountMobile,AmountBalance,PointBalance,NewCardID,InDate,InUser,UserName0,UserName1,DownDate)";
                 this.strCom += "VALUES";
                 this.strCom += "(@MenberID,@OrderID,@CardID,@ShopName,@Flag,@AmountInOut,@AmountService,@InputID,@AmountConsum,@AmountMoney,@AmountPoint,@GoodsID,@GoodsNum,@MinusPoint,@MenberIDMobile,@CardIDMobile,@AmountMobile,@AmountBalance,@PointBalance,@NewCardID,@InDate,@InUser,@UserName0,@UserName1,@DownDate)";
-                SqlHelper.ExecuteNonQuery(CommandType.Text, this.strCom, cmdParm);
+                SqlHelper.ExecuteNonQuery(trans, CommandType.Text, this.strCom, cmdParm);
 
                 //修改余额
                 this.strCom = "UPDATE TBMenberInfo SET Amount=" + cmdParm[17].Value.ToString() + ",States='U' WHERE MenberID='" + this.menberID_.Replace("'", "''") + "'";
-                SqlHelper.ExecuteNonQuery(CommandType.Text, this.strCom);
+                SqlHelper.ExecuteNonQuery(trans, CommandType.Text, this.strCom);
 
                 //3-写入转入会员卡账
                 #region 取得本次交易流水号
@@ -331,11 +334,12 @@ namespace TortaVo.IXVELIN.Menbers
                 this.strCom += "(MenberID,OrderID,CardID,ShopName,Flag,AmountInOut,AmountService,InputID,AmountConsum,AmountMoney,AmountPoint,GoodsID,GoodsNum,MinusPoint,MenberIDMobile,CardIDMobile,AmountMobile,AmountBalance,PointBalance,NewCardID,InDate,InUser,UserName0,UserName1,DownDate)";
                 this.strCom += "VALUES";
                 this.strCom += "(@MenberID,@OrderID,@CardID,@ShopName,@Flag,@AmountInOut,@AmountService,@InputID,@AmountConsum,@AmountMoney,@AmountPoint,@GoodsID,@GoodsNum,@MinusPoint,@MenberIDMobile,@CardIDMobile,@AmountMobile,@AmountBalance,@PointBalance,@NewCardID,@InDate,@InUser,@UserName0,@UserName1,@DownDate)";
-                SqlHelper.ExecuteNonQuery(CommandType.Text, this.strCom, cmdParm);
+                SqlHelper.ExecuteNonQuery(trans, CommandType.Text, this.strCom, cmdParm);
 
                 //修改余额
                 this.strCom = "UPDATE TBMenberInfo SET Amount=" + cmdParm[17].Value.ToString() + ",States='U' WHERE MenberID='" + menberIDInT_.Replace("'", "''") + "'";
-                SqlHelper.ExecuteNonQuery(CommandType.Text, this.strCom);
+                SqlHelper.ExecuteNonQuery(trans, CommandType.Text, this.strCom);
+                trans.Commit();
 
                 //写入成功！
                 this.ShowMessge(38, "会员卡金额转帐成功！");
@@ -345,6 +349,10 @@ namespace TortaVo.IXVELIN.Menbers
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "系统错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            finally
+            {
+                conn.Dispose();
             }
         }
         #endregion
