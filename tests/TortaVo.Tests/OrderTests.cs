@@ -119,6 +119,9 @@ namespace TortaVo.Tests
                 List<byte[]> jobs = printer.Jobs();
                 Assert.Single(jobs);
                 Assert.True(Bytes.Contains(jobs[0], "鱼香肉丝<退单>"));
+                // the menu list shows the stock given back
+                System.Data.DataTable menu = (System.Data.DataTable)Grid(form, "gvList").DataSource;
+                Assert.Equal(12m, System.Convert.ToDecimal(menu.Select("MenuID0='1001'")[0]["Stock0"]));
             }
             Assert.Equal("0", Scalar("SELECT COUNT(*) FROM TBConsumList"));
             Assert.Equal("1001:宫保鸡丁:3,1002:鱼香肉丝:3", Scalar("SELECT GROUP_CONCAT(MenuID||':'||MenuName||':'||SettleType) FROM (SELECT * FROM TBEndConsumList ORDER BY OrderNo)"));

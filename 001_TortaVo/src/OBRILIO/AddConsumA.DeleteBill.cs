@@ -11,6 +11,9 @@ namespace TortaVo.OBRILIO
     public partial class AddConsumA : BaseForm
     {
         #region 删除订单明细****************************************
+        // The member reversal for the server, sent by the caller once dbTrans has committed.
+        private string memberReversal = "";
+
         /// <summary>
         /// Cancels the order selected in gvMain inside the caller's transaction dbTrans. Every
         /// write goes through dbTrans, but the SELECTs run outside it through SqlHelper, so they
@@ -21,6 +24,7 @@ namespace TortaVo.OBRILIO
         {
             try
             {
+                memberReversal = "";
                 //删除指定账单账务数据
                 strCom = "SELECT A.MenuID MenuID,A.Counts Counts,A.MenuType MenuType,B.MenuName0 MenuName," +
                          "B.PlaceID PlaceID,B.IsStock IsStock,C.UnitName0 UnitName " +
@@ -231,10 +235,11 @@ namespace TortaVo.OBRILIO
                     //上传服务端
                     if (decPoint != 0 || decCard != 0)
                     {
-                        // The server is told only about non-zero changes. The fields are joined
-                        // with "≌" in a fixed order: VPN_ID, member, points, card amount, InputID.
-                        gf.delServerMemberConsum(ParamInfo.VPN_ID + "≌" + dtblCheckIn.Rows[0]["MenberID"].ToString().Trim() + "≌" +
-                             decPoint.ToString() + "≌" + decCard.ToString() + "≌" + gvMain.CurrentRow.Cells["InputID"].Value.ToString().Trim());
+                        // The server is told only about non-zero changes, after the commit. The
+                        // fields are joined with "≌" in a fixed order: VPN_ID, member, points,
+                        // card amount, InputID.
+                        memberReversal = ParamInfo.VPN_ID + "≌" + dtblCheckIn.Rows[0]["MenberID"].ToString().Trim() + "≌" +
+                             decPoint.ToString() + "≌" + decCard.ToString() + "≌" + gvMain.CurrentRow.Cells["InputID"].Value.ToString().Trim();
                     }
                     //打印退菜单
                     DataTable dtblPlace = CreatePrintTable(2);
@@ -478,7 +483,8 @@ namespace TortaVo.OBRILIO
                     SqlHelper.ExecuteNonQuery(dbTrans, CommandType.Text, strCom,
                         new SQLiteParameter[] { new SQLiteParameter("@InputID", gvMain.CurrentRow.Cells["InputID"].Value.ToString()) });
                 }
-                // These reload the form's grids from the database. The reads run outside dbTrans.
+                // These reload the form's grids from the database. The reads run outside dbTrans,
+                // so the caller reloads the bills and the menu again after the commit.
                 GetConsumMain();
                 GetAddConsumType();
                 GetMenuList(txtID.Text);

@@ -250,6 +250,10 @@ namespace TortaVo.OBRILIO
                             {
                                 DeleteCheckInfo(transaction);
                                 transaction.Commit();
+                                if (memberReversal != "")
+                                {
+                                    gf.delServerMemberConsum(memberReversal);
+                                }
                             }
                             catch (Exception ex)
                             {
@@ -264,6 +268,7 @@ namespace TortaVo.OBRILIO
                     GetConsumMain();
                     CreateConsumTable();
                     gvConsum.DataSource = dtConsum;
+                    GetMenuList(txtID.Text);
                 }
             }
             else
