@@ -104,6 +104,8 @@ namespace TortaVo.Tests
             Assert.Equal("2", lines.Rows[0]["Counts"].ToString());
             Assert.Equal("0001", lines.Rows[0]["InUser"].ToString());
             Assert.Equal("少辣", lines.Rows[0]["Memos"].ToString());
+            // the charged dishes are added to the table's amount
+            Assert.Equal("36.0", Scalar("SELECT ROUND(Amount,1)||'' FROM TBTableList WHERE TableID='A01'"));
 
             // a dish the shop does not sell refuses the whole order
             Assert.Equal("菜品停售或有误", Terminal.Send("F0003A01|0001|9999︴1︴︴1﹏"));

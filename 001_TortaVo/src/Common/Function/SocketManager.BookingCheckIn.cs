@@ -73,7 +73,7 @@ namespace TortaVo.Common.Function
                     return "菜品停售或有误";
                 }
                 sumprice += Convert.ToDecimal(dt1.Rows[0]["CPrice"])*Convert.ToDecimal(dt1.Rows[0]["Counts"]);
-                if (dt1.Rows[0]["BuyFlag"].ToString()=="3")
+                if (dt1.Rows[0]["BuyFlag"].ToString()!="3")
                 {
                     ywlPrice += Convert.ToDecimal(dt1.Rows[0]["SPrice"]) * Convert.ToDecimal(dt1.Rows[0]["Counts"]); 
                 }

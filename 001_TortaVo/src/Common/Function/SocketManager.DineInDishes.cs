@@ -540,7 +540,7 @@ namespace TortaVo.Common.Function
 
             DataTable dtAdd = new DataTable();//存入的菜品信息
             decimal douSPriceAndCounts = 0;//点菜金额
-            decimal douSPrice = 0;//赠送菜品金额
+            decimal douSPrice = 0;//收费菜品金额
 
             DateTime inTime = DateTime.Now;//点菜时间
 
@@ -581,11 +581,11 @@ namespace TortaVo.Common.Function
 
                 douSPriceAndCounts += Convert.ToDecimal(dtMenu.Rows[0]["CPrice"]) * Convert.ToDecimal(dtMenu.Rows[0]["Counts"]);//计算本次点菜的总价
 
-                // douSPrice sums list price × count of free dishes only, and it is the only amount
-                // added to the table below. Example: 2 free dishes at 18 add 36.
-                if (dtMenu.Rows[0]["BuyFlag"].ToString() == "3")
+                // douSPrice sums list price × count of charged dishes only, and it is the only
+                // amount added to the table below. Example: 2 charged dishes at 18 add 36.
+                if (dtMenu.Rows[0]["BuyFlag"].ToString() != "3")
                 {
-                    douSPrice += Convert.ToDecimal(dtMenu.Rows[0]["SPrice"]) * Convert.ToDecimal(dtMenu.Rows[0]["Counts"]);//计算赠送菜品的金额
+                    douSPrice += Convert.ToDecimal(dtMenu.Rows[0]["SPrice"]) * Convert.ToDecimal(dtMenu.Rows[0]["Counts"]);//计算收费菜品的金额
                 }
 
                 if (dtAdd.Rows.Count == 0)
