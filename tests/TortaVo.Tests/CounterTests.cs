@@ -51,6 +51,13 @@ namespace TortaVo.Tests
                     Code(form, "900");
                     Assert.Equal("条码有误，商品不存在！", dialogs.Last);
                     Assert.Equal(3, Cart(form).Rows.Count);
+
+                    // a whole MenuID is found too: it is listed, and the next Enter adds it
+                    Code(form, "1001");
+                    Assert.True(Field<DataGridView>(form, "gvList").Visible);
+                    Code(form, "1001");
+                    Assert.Equal(4, Cart(form).Rows.Count);
+                    Assert.Equal("可乐", Cart(form).Rows[3]["MenuName"]);
                 }
                 finally
                 {
@@ -135,7 +142,11 @@ namespace TortaVo.Tests
                 {
                     ParamInfo.QIANXIANG = qianxiang;
                     Code(form, "100");
+                    // a paid amount begun with "." counts as nothing paid yet
+                    Field<TextBox>(form, "txtZhifu").Text = ".";
+                    Assert.Equal("-5.0", Field<Label>(form, "lbZhaoling").Text);
                     Code(form, "100");
+                    Field<TextBox>(form, "txtZhifu").Text = "";
                     Code(form, "200");
                     Key(form, Keys.Space);
                     Assert.Equal("下单成功！", dialogs.Last);
@@ -215,6 +226,34 @@ namespace TortaVo.Tests
                     Field<GpComboBox>(form, "cmbDisCount").SelectedIndex = 1;
                     Assert.Equal(due, Due(form));
                     Assert.Equal((25 - Convert.ToDecimal(due)).ToString("0.0"), Field<Label>(form, "lbYouhui").Text);
+                }
+                finally
+                {
+                    Stop(form);
+                }
+            }
+        }
+
+        [Fact]
+        public void WeighedLineIsDiscountedOnceWhenTheCartChanges()
+        {
+            Menu("2000011", "猪肉", 20, isDiscount: 1);
+            Menu("1001", "可乐", 5, classID: 6);
+            SqlHelper.ExecuteNonQuery("INSERT INTO TBDiscountType (DiscountID,DiscountName0,DiscountName1,DiscountFlag,IsDefault,UseYn) VALUES (1,'九折','九折',0,0,0)");
+            SqlHelper.ExecuteNonQuery("INSERT INTO TBDiscountRange (DiscountID,ClassID,DiscountValue) VALUES (1,5,0.9)");
+            using (Dialogs dialogs = new Dialogs())
+            using (Modals modals = new Modals())
+            {
+                MainC form = Start(modals);
+                try
+                {
+                    Field<GpComboBox>(form, "cmbDisCount").SelectedIndex = 1;
+                    Code(form, "920000101800015003");
+                    Assert.Equal(16.2m, Cart(form).Rows[0]["Price"]);
+                    Code(form, "100");
+                    Code(form, "100");
+                    Assert.Equal(16.2m, Cart(form).Rows[0]["Price"]);
+                    Assert.Equal("26.2", Due(form));
                 }
                 finally
                 {

@@ -153,13 +153,14 @@ namespace TortaVo.OBRILIO
                 drNew["MenuName"] = dtSql.Rows[0]["MenuName"].ToString();
                 drNew["ClassID"] = dtSql.Rows[0]["ClassID"].ToString();
                 // SPrice holds the derived unit price, PriceZ the catalogue price, Counts the
-                // weight and Price the barcode total. CheckDisCountInfo does not rebuild Price for
-                // weighed rows; it starts from this stored value.
+                // weight and Price the barcode total, which ChengzhongPrice keeps. CheckDisCountInfo
+                // rebuilds Price for weighed rows from ChengzhongPrice, not from SPrice × Counts.
                 drNew["SPrice"] = strSPrice.ToString("0.0");
                 drNew["Discount"] = "1";
                 drNew["PriceZ"] = Convert.ToDecimal(dtSql.Rows[0]["SPrice"].ToString()).ToString("0.0");
                 drNew["Counts"] = intNum.ToString("0.0");
                 drNew["Price"] = strPrice.ToString("0.0");
+                drNew["ChengzhongPrice"] = strPrice.ToString("0.0");
                 drNew["UnitName"] = dtSql.Rows[0]["UnitName"].ToString();
                 drNew["ClassName"] = dtSql.Rows[0]["ClassName"].ToString();
                 drNew["InDate"] = gf.GetServerTime();
@@ -312,6 +313,9 @@ namespace TortaVo.OBRILIO
                 dtConsum.Columns.Add(dc);
 
                 dc = new DataColumn("IsChengzhong", typeof(string));
+                dtConsum.Columns.Add(dc);
+
+                dc = new DataColumn("ChengzhongPrice", typeof(decimal));   //称重条码金额
                 dtConsum.Columns.Add(dc);
 
                 dtConsum.AcceptChanges();
@@ -606,7 +610,7 @@ namespace TortaVo.OBRILIO
                 {
                     // Plain rows are rebuilt from SPrice × Counts × CountFlag on every pass:
                     // SPrice 12.5, Counts 2 and CountFlag 1 give a Price of 25.0. Weighed rows
-                    // start from their stored Price instead.
+                    // start from their barcode total in ChengzhongPrice instead.
                     if (dtConsum.Rows[i]["isChengzhong"].ToString() == "0")
                     {
                         dtConsum.Rows[i]["Price"] = Convert.ToDecimal(Convert.ToDecimal(dtConsum.Rows[i]["SPrice"].ToString()) * Convert.ToDecimal(dtConsum.Rows[i]["Counts"].ToString()) * Convert.ToDecimal(dtConsum.Rows[i]["CountFlag"].ToString())).ToString("0.0");
@@ -622,9 +626,9 @@ namespace TortaVo.OBRILIO
                     }
                     else
                     {
-                        // For weighed rows, the stored barcode total times CountFlag is written
-                        // back into Price.
-                        dtConsum.Rows[i]["Price"] = Convert.ToDecimal(Convert.ToDecimal(dtConsum.Rows[i]["Price"].ToString()) * Convert.ToDecimal(dtConsum.Rows[i]["CountFlag"].ToString())).ToString("0.0");
+                        // For weighed rows, the barcode total times CountFlag is written back into
+                        // Price, so a discount taken on an earlier pass is not taken again.
+                        dtConsum.Rows[i]["Price"] = Convert.ToDecimal(Convert.ToDecimal(dtConsum.Rows[i]["ChengzhongPrice"].ToString()) * Convert.ToDecimal(dtConsum.Rows[i]["CountFlag"].ToString())).ToString("0.0");
 
                         txtPrice.Text = Convert.ToDecimal(Convert.ToDecimal(txtPrice.Text) + Convert.ToDecimal(dtConsum.Rows[i]["Price"].ToString())).ToString("0.0");
                         txtPriceY.Text = Convert.ToDecimal(Convert.ToDecimal(txtPriceY.Text) + Convert.ToDecimal(dtConsum.Rows[i]["Price"].ToString())).ToString("0.0");
@@ -766,7 +770,7 @@ namespace TortaVo.OBRILIO
 
 
                 //找零计算
-                lbZhaoling.Text = Convert.ToDecimal(Convert.ToDecimal(txtZhifu.Text) - Convert.ToDecimal(txtPriceY.Text)).ToString("0.0");
+                txtZhifu_TextChanged(txtZhifu, EventArgs.Empty);
 
                 // The discount shown is the list total minus the amount due, so it also includes
                 // rounding: a list total of 40.0 with 37.0 due after rounding shows 3.0. Change
@@ -792,9 +796,10 @@ namespace TortaVo.OBRILIO
         /// <param name="e"></param>
         private void txtZhifu_TextChanged(object sender, EventArgs e)
         {
-            // An empty paid box counts as 0, so the change shows as minus the amount due. Any
-            // other non-numeric text makes Convert.ToDecimal throw.
-            if (txtZhifu.Text.Trim() == "")
+            // An empty or unfinished paid box such as "." counts as 0, so the change shows as
+            // minus the amount due.
+            decimal paid;
+            if (!decimal.TryParse(txtZhifu.Text, out paid))
             {
                 lbZhaoling.Text = Convert.ToDecimal(0 - Convert.ToDecimal(txtPriceY.Text)).ToString("0.0");
             }

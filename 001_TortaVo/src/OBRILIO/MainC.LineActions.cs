@@ -259,6 +259,7 @@ namespace TortaVo.OBRILIO
                 // Line price is PriceZ times the weight, rounded to one decimal. For example 12.5
                 // × 0.84 = 10.5.
                 dtConsum.Rows[gvConsum.SelectedItems[0].Index]["Price"] = Convert.ToDecimal( Convert.ToDecimal(dtConsum.Rows[gvConsum.SelectedItems[0].Index]["PriceZ"]) * Convert.ToDecimal(ParamInfo.ZHONG_LIANG)).ToString("0.0");
+                dtConsum.Rows[gvConsum.SelectedItems[0].Index]["ChengzhongPrice"] = dtConsum.Rows[gvConsum.SelectedItems[0].Index]["Price"];
 
                 gvConsum.SelectedItems[0].SubItems[3].Text = ParamInfo.ZHONG_LIANG;
                 gvConsum.SelectedItems[0].SubItems[4].Text = dtConsum.Rows[gvConsum.SelectedItems[0].Index]["Price"].ToString();

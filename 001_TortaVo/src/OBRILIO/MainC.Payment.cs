@@ -240,7 +240,7 @@ namespace TortaVo.OBRILIO
             }
             else
             {
-                lbZhaoling.Text = Convert.ToDecimal(Convert.ToDecimal(txtZhifu.Text) - Convert.ToDecimal(txtPriceY.Text)).ToString("0.0");
+                txtZhifu_TextChanged(txtZhifu, EventArgs.Empty);
             }
         }
         #endregion

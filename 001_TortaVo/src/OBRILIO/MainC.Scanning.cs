@@ -203,16 +203,16 @@ namespace TortaVo.OBRILIO
                         txtID.Select(txtID.Text.Length, 0);
                         return;
                     }
-                    else if (tabMenu.Rows.Count == 1)
+                    else if (tabMenu.Rows.Count == 1 && tabMenu.Rows[0]["MenuID0"].ToString() == txtID.Text + "1")
                     {
-                        // A single hit is passed on as the typed text, and AddConsumScan then
-                        // looks for MenuID equal to that text plus "1".
+                        // A single hit on MenuID equal to the text plus "1" is passed on as the
+                        // typed text, and AddConsumScan then looks for that MenuID.
                         AddConsumScan(txtID.Text);
                     }
                     else
                     {
-                        // With several hits, the grid is shown, and the next Enter adds its
-                        // current row through the branch above.
+                        // With several hits, or a single hit found another way, the grid is shown,
+                        // and the next Enter adds its current row through the branch above.
                         gvList.Visible = true;
                         gvList.DataSource = tabMenu;
 
