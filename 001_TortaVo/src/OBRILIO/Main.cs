@@ -512,7 +512,8 @@ namespace TortaVo.OBRILIO
                         if (xintiao == 0)
                         {
                             if (tcpClient != null && tcpClient.IsConnected) { tcpClient.Disconnect(); }
-                            WebLogin(ShowType.showFormIfError);
+                            // The login shows the loading screen, so it runs on the UI thread.
+                            Invoke(new MethodInvoker(delegate { WebLogin(ShowType.showFormIfError); }));
                         }
                         else
                         {
