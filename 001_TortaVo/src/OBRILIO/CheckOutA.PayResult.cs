@@ -69,9 +69,8 @@ namespace TortaVo.OBRILIO
                 string MenberID_ = "";
                 string noc = "";
 
-                // A leading "1" marks WeChat. Any other leading character is treated as Alipay in
-                // the failure text, but only the WeChat case settles the bill here.
-                if (data.Substring(0, 1) == "1")//打印小票去微信微信支付完成
+                // A leading "1" marks WeChat and "2" Alipay; both settle the bill here.
+                if (data.Substring(0, 1) == "1" || data.Substring(0, 1) == "2")//打印小票去微信微信支付完成
                 {//修改订单信息
                     using (SQLiteConnection conn = SqlHelper.GetConnection())
                     {
@@ -613,12 +612,12 @@ namespace TortaVo.OBRILIO
                                     if (Convert.ToDecimal(WXYS.Text) - Convert.ToDecimal(WXZF.Text) == 0)
                                     {
                                         txtM[12] = "应付 金 额：" + a.ToString("0.0");
-                                        txtM[13] = "微信 支 付：" + Convert.ToDecimal(WXZF.Text).ToString("0.0");
+                                        txtM[13] = (data.Substring(0, 1) == "1" ? "微信 支 付：" : "支付宝支付：") + Convert.ToDecimal(WXZF.Text).ToString("0.0");
                                     }
                                     else
                                     {
                                         txtM[12] = "应付 金 额：" + a.ToString("0.0");
-                                        txtM[13] = "微信 支 付：" + Convert.ToDecimal(WXZF.Text).ToString("0.0");
+                                        txtM[13] = (data.Substring(0, 1) == "1" ? "微信 支 付：" : "支付宝支付：") + Convert.ToDecimal(WXZF.Text).ToString("0.0");
                                         txtM[14] = "抹零 金 额：" + Convert.ToDecimal((Convert.ToDecimal(WXYS.Text) - Convert.ToDecimal(WXZF.Text))).ToString("0.0");
                                     }
                                     DataTable orderData = CreatePrintTable(1);

@@ -37,7 +37,7 @@ namespace TortaVo.OBRILIO
                 DataTable DT;
                 string tempOrderID = "";
                 DateTime dtNow = gf.GetServerTime();
-                if (data.Substring(0, 1) == "1")
+                if (data.Substring(0, 1) == "1" || data.Substring(0, 1) == "2")
                 {
                     WxImg.Image = TortaVo.Properties.Resources.OKPay;
 
@@ -548,12 +548,12 @@ namespace TortaVo.OBRILIO
                         if (Convert.ToDecimal(WXYS.Text) - Convert.ToDecimal(WXZF.Text) == 0)
                         {
                             strTitle[12] = "应付 金 额：" + Y.ToString("0.0");
-                            strTitle[13] = "微信 支 付：" + Convert.ToDecimal(WXZF.Text).ToString("0.0");
+                            strTitle[13] = (data.Substring(0, 1) == "1" ? "微信 支 付：" : "支付宝支付：") + Convert.ToDecimal(WXZF.Text).ToString("0.0");
                         }
                         else
                         {
                             strTitle[12] = "应付 金 额：" + Y.ToString("0.0");
-                            strTitle[13] = "微信 支 付：" + Convert.ToDecimal(WXZF.Text).ToString("0.0");
+                            strTitle[13] = (data.Substring(0, 1) == "1" ? "微信 支 付：" : "支付宝支付：") + Convert.ToDecimal(WXZF.Text).ToString("0.0");
                             strTitle[14] = "抹零 金 额：" + Convert.ToDecimal(Convert.ToDecimal(WXYS.Text) - Convert.ToDecimal(WXZF.Text)).ToString("0.0");
                         }
 
