@@ -1311,7 +1311,14 @@ namespace TortaVo.Common.Function
                 {
                     Exception exception = exception2;
                     byte[] bytes = Encoding.UTF8.GetBytes(exception.Message);
-                    service.Send(bytes, SocketFlags.None);
+                    try
+                    {
+                        service.Send(bytes, SocketFlags.None);
+                    }
+                    catch (SocketException)
+                    {
+                        // 终端已断开
+                    }
                 }
                 reader.Close();
                 stream.Close();
