@@ -242,5 +242,30 @@ namespace TortaVo.Tests
             }
             Assert.Equal("50.0|450.0", Scalar("SELECT ROUND(AmountMoney,1)||'|'||ROUND(AmountBalance,1) FROM TBCardBusiness"));
         }
+
+        [Fact]
+        public void MemberDiscountOnTopOfTheDiscountPlanShowsOnTheLines()
+        {
+            Exec("INSERT INTO TBDiscountType (DiscountID,DiscountName0,DiscountFlag,UseYn) VALUES (1,'八五折',0,0),(2,'会员九折',0,0)");
+            Exec("INSERT INTO TBDiscountRange (DiscountID,ClassID,DiscountValue) VALUES (1,3,0.85),(2,3,0.9)");
+            Exec("INSERT INTO TBMenberType (MenberTypeID,IsDiscount) VALUES ('3',2)");
+            Exec("INSERT INTO TBMenberInfo (MenberID,CardID,MenberTypeID) VALUES ('10000010','C010','3')");
+            using (Dialogs dialogs = new Dialogs())
+            using (CheckOutA form = Open(new CheckOutA(Bill)))
+            {
+                Field<ComboBox>(form, "cmbDisCount").SelectedIndex = 1;
+                Set(form, "txtDisCount", "C010");
+                Click(form, "btnFind_Click");
+                Assert.Empty(dialogs.Texts);
+                // 15% and 10% of 78 off, and the lines add up to what is left
+                Assert.Equal("19.5", Field<Control>(form, "txtSale").Text);
+                decimal lines = 0;
+                foreach (DataGridViewRow row in Field<DataGridView>(form, "gvConsum").Rows)
+                {
+                    lines += Convert.ToDecimal(row.Cells["Price"].Value);
+                }
+                Assert.Equal(58.5m, lines);
+            }
+        }
     }
 }

@@ -53,8 +53,8 @@ namespace TortaVo.OBRILIO
 							drDis = dt.Select("ClassID=" + gvConsum.Rows[i].Cells["ClassID"].Value.ToString());
 							if (drDis.Length > 0)
 							{
-								gvConsum.Rows[i].Cells["ZPrice"].Value = (Convert.ToDecimal(gvConsum.Rows[i].Cells["SPrice"].Value.ToString()) * Convert.ToDecimal(drDis[0]["DiscountValue"].ToString())).ToString("0.0");
-								gvConsum.Rows[i].Cells["Price"].Value = (Convert.ToDecimal(gvConsum.Rows[i].Cells["SPrice"].Value.ToString()) * Convert.ToDecimal(gvConsum.Rows[i].Cells["Counts"].Value.ToString()) * Convert.ToDecimal(gvConsum.Rows[i].Cells["CountFlag"].Value.ToString()) * Convert.ToDecimal(drDis[0]["DiscountValue"].ToString())).ToString("0.0");
+								gvConsum.Rows[i].Cells["ZPrice"].Value = (Convert.ToDecimal(gvConsum.Rows[i].Cells["ZPrice"].Value.ToString()) - Convert.ToDecimal(gvConsum.Rows[i].Cells["SPrice"].Value.ToString()) * (1 - Convert.ToDecimal(drDis[0]["DiscountValue"].ToString()))).ToString("0.0");
+								gvConsum.Rows[i].Cells["Price"].Value = (Convert.ToDecimal(gvConsum.Rows[i].Cells["Price"].Value.ToString()) - Convert.ToDecimal(gvConsum.Rows[i].Cells["SPrice"].Value.ToString()) * Convert.ToDecimal(gvConsum.Rows[i].Cells["Counts"].Value.ToString()) * Convert.ToDecimal(gvConsum.Rows[i].Cells["CountFlag"].Value.ToString()) * (1 - Convert.ToDecimal(drDis[0]["DiscountValue"].ToString()))).ToString("0.0");
 
 								txtSale.Text = Convert.ToDecimal(Convert.ToDecimal(txtSale.Text) + Convert.ToDecimal(gvConsum.Rows[i].Cells["SPrice"].Value.ToString()) * Convert.ToDecimal(gvConsum.Rows[i].Cells["Counts"].Value.ToString()) * Convert.ToDecimal(gvConsum.Rows[i].Cells["CountFlag"].Value.ToString()) * (1 - Convert.ToDecimal(drDis[0]["DiscountValue"].ToString()))).ToString("0.0");
 							}

@@ -234,8 +234,8 @@ public partial class CheckOutAT : BaseForm
                             DataRow[] dr = dt.Select("ClassID=" + gvConsum.Rows[i].Cells["ClassID"].Value.ToString());
                             if (dr.Length > 0)
                             {
-                                gvConsum.Rows[i].Cells["ZPrice"].Value = Convert.ToDecimal(Convert.ToDecimal(gvConsum.Rows[i].Cells["SPrice"].Value.ToString()) * Convert.ToDecimal(dr[0]["DiscountValue"].ToString())).ToString("0.0");
-                                gvConsum.Rows[i].Cells["Price"].Value = Convert.ToDecimal(Convert.ToDecimal(gvConsum.Rows[i].Cells["SPrice"].Value.ToString()) * Convert.ToDecimal(gvConsum.Rows[i].Cells["Counts"].Value.ToString()) * Convert.ToDecimal(gvConsum.Rows[i].Cells["CountFlag"].Value.ToString()) * Convert.ToDecimal(dr[0]["DiscountValue"].ToString())).ToString("0.0");
+                                gvConsum.Rows[i].Cells["ZPrice"].Value = Convert.ToDecimal(Convert.ToDecimal(gvConsum.Rows[i].Cells["ZPrice"].Value.ToString()) - Convert.ToDecimal(gvConsum.Rows[i].Cells["SPrice"].Value.ToString()) * (1 - Convert.ToDecimal(dr[0]["DiscountValue"].ToString()))).ToString("0.0");
+                                gvConsum.Rows[i].Cells["Price"].Value = Convert.ToDecimal(Convert.ToDecimal(gvConsum.Rows[i].Cells["Price"].Value.ToString()) - Convert.ToDecimal(gvConsum.Rows[i].Cells["SPrice"].Value.ToString()) * Convert.ToDecimal(gvConsum.Rows[i].Cells["Counts"].Value.ToString()) * Convert.ToDecimal(gvConsum.Rows[i].Cells["CountFlag"].Value.ToString()) * (1 - Convert.ToDecimal(dr[0]["DiscountValue"].ToString()))).ToString("0.0");
                                 txtSale.Text = Convert.ToDecimal(Convert.ToDecimal(txtSale.Text) + Convert.ToDecimal(gvConsum.Rows[i].Cells["SPrice"].Value.ToString()) * Convert.ToDecimal(gvConsum.Rows[i].Cells["Counts"].Value.ToString()) * Convert.ToDecimal(gvConsum.Rows[i].Cells["CountFlag"].Value.ToString()) * (1 - Convert.ToDecimal(dr[0]["DiscountValue"].ToString()))).ToString("0.0");
                             }
                         }

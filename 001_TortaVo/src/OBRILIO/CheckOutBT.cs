@@ -23,8 +23,8 @@ namespace TortaVo.OBRILIO
                     {
                         if (gvConsum.Rows[i].Cells["IsDiscount"].Value.ToString() == "1")
                         {
-                            gvConsum.Rows[i].Cells["ZPrice"].Value = gvConsum.Rows[i].Cells["MPrice"].Value.ToString();//折扣价格
-                            gvConsum.Rows[i].Cells["Price"].Value = (Convert.ToDecimal(Convert.ToDecimal(gvConsum.Rows[i].Cells["MPrice"].Value.ToString())* Convert.ToDecimal(gvConsum.Rows[i].Cells["Counts"].Value.ToString())* Convert.ToDecimal(gvConsum.Rows[i].Cells["CountFlag"].Value.ToString()))).ToString("0.0");//折扣价格×数量
+                            gvConsum.Rows[i].Cells["ZPrice"].Value = (Convert.ToDecimal(gvConsum.Rows[i].Cells["ZPrice"].Value.ToString()) - (Convert.ToDecimal(gvConsum.Rows[i].Cells["SPrice"].Value.ToString()) - Convert.ToDecimal(gvConsum.Rows[i].Cells["MPrice"].Value.ToString()))).ToString("0.0");//折扣价格
+                            gvConsum.Rows[i].Cells["Price"].Value = (Convert.ToDecimal(gvConsum.Rows[i].Cells["Price"].Value.ToString()) - (Convert.ToDecimal(gvConsum.Rows[i].Cells["SPrice"].Value.ToString()) - Convert.ToDecimal(gvConsum.Rows[i].Cells["MPrice"].Value.ToString()))* Convert.ToDecimal(gvConsum.Rows[i].Cells["Counts"].Value.ToString())* Convert.ToDecimal(gvConsum.Rows[i].Cells["CountFlag"].Value.ToString())).ToString("0.0");//折扣价格×数量
                             txtSale.Text = (Convert.ToDecimal(Convert.ToDecimal(txtSale.Text) + (Convert.ToDecimal(gvConsum.Rows[i].Cells["SPrice"].Value.ToString()) - Convert.ToDecimal(gvConsum.Rows[i].Cells["MPrice"].Value.ToString())) *Convert.ToDecimal(gvConsum.Rows[i].Cells["Counts"].Value.ToString()) * Convert.ToDecimal(gvConsum.Rows[i].Cells["CountFlag"].Value.ToString()))).ToString("0.0");
                         }
                     }
@@ -71,8 +71,8 @@ namespace TortaVo.OBRILIO
                             DataRow[] drs = GetClassInfo.Select("ClassID=" + gvConsum.Rows[i].Cells["ClassID"].Value.ToString());
                             if (drs.Length > 0)//相应的商品或商品类被设置了折扣
                             {
-                                gvConsum.Rows[i].Cells["ZPrice"].Value = Convert.ToDecimal(Convert.ToDecimal(gvConsum.Rows[i].Cells["SPrice"].Value.ToString()) * Convert.ToDecimal(drs[0]["DiscountValue"].ToString())).ToString("0.0");//折扣价格
-                                gvConsum.Rows[i].Cells["Price"].Value = Convert.ToDecimal(Convert.ToDecimal(gvConsum.Rows[i].Cells["SPrice"].Value.ToString()) * Convert.ToDecimal(gvConsum.Rows[i].Cells["Counts"].Value.ToString()) * Convert.ToDecimal(gvConsum.Rows[i].Cells["CountFlag"].Value.ToString()) * Convert.ToDecimal(drs[0]["DiscountValue"].ToString())).ToString("0.0");//折扣价格×数量
+                                gvConsum.Rows[i].Cells["ZPrice"].Value = Convert.ToDecimal(Convert.ToDecimal(gvConsum.Rows[i].Cells["ZPrice"].Value.ToString()) - Convert.ToDecimal(gvConsum.Rows[i].Cells["SPrice"].Value.ToString()) * (1 - Convert.ToDecimal(drs[0]["DiscountValue"].ToString()))).ToString("0.0");//折扣价格
+                                gvConsum.Rows[i].Cells["Price"].Value = Convert.ToDecimal(Convert.ToDecimal(gvConsum.Rows[i].Cells["Price"].Value.ToString()) - Convert.ToDecimal(gvConsum.Rows[i].Cells["SPrice"].Value.ToString()) * Convert.ToDecimal(gvConsum.Rows[i].Cells["Counts"].Value.ToString()) * Convert.ToDecimal(gvConsum.Rows[i].Cells["CountFlag"].Value.ToString()) * (1 - Convert.ToDecimal(drs[0]["DiscountValue"].ToString()))).ToString("0.0");//折扣价格×数量
                                 //让利金额计算
                                 txtSale.Text = (Convert.ToDecimal(txtSale.Text) + (Convert.ToDecimal(gvConsum.Rows[i].Cells["SPrice"].Value.ToString()) * Convert.ToDecimal(gvConsum.Rows[i].Cells["Counts"].Value.ToString()) * Convert.ToDecimal(gvConsum.Rows[i].Cells["CountFlag"].Value.ToString())) * (1 - Convert.ToDecimal(drs[0]["DiscountValue"].ToString()))).ToString("0.0");
                             }
