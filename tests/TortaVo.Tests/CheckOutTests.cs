@@ -166,6 +166,29 @@ namespace TortaVo.Tests
         [Theory]
         [InlineData(typeof(CheckOutS))]
         [InlineData(typeof(CheckOutST))]
+        public void GroupCheckoutSettlesTheBillsLinkedToEveryTable(Type checkout)
+        {
+            Arrange();
+            Exec("INSERT INTO TBTableList (TableID,TableName0,TableType) VALUES ('A02','A02',1)");
+            Exec("UPDATE TBTableList SET TableState=2,InputID=@ID,Amount=78 WHERE TableID='A01'", "@ID", Bill);
+            Exec("UPDATE TBTableList SET TableState=2,InputID='202401010002',Amount=0 WHERE TableID='A02'");
+            Exec("INSERT INTO TBCheckIn (InputID,TableID,GuestCount,StrTime,StrUserID,IsSettle) VALUES ('202401010002','A02',2,'2024-01-01 12:00:00','0001',0)");
+            Exec("UPDATE TBCheckIn SET GroupID='G1'");
+            // a bill linked to each table of the group
+            Exec("INSERT INTO TBCheckIn (InputID,TableID,IsSettle,InputIDP) VALUES ('202401010003','',0,@ID),('202401010004','',0,'202401010002')", "@ID", Bill);
+            using (Dialogs dialogs = new Dialogs())
+            using (Form form = Open((Form)Activator.CreateInstance(checkout, "A01")))
+            {
+                Set(form, "txtPriceF", "100");
+                Click(form, "btnOK_Click");
+                Assert.Empty(dialogs.Texts);
+            }
+            Assert.Equal("1,1", Scalar("SELECT GROUP_CONCAT(IsSettle) FROM (SELECT IsSettle FROM TBCheckIn WHERE InputIDP<>'' ORDER BY InputID)"));
+        }
+
+        [Theory]
+        [InlineData(typeof(CheckOutS))]
+        [InlineData(typeof(CheckOutST))]
         public void DefaultDiscountPlanOffTodayLeavesTheBillTotalDue(Type checkout)
         {
             Arrange();

@@ -817,13 +817,13 @@ namespace TortaVo.OBRILIO
                                         SqlHelper.ExecuteNonQuery(tr, strCom, pasParameters);
                                     }
                                 }
+                                arrParameter = new GPParameter[1];
+                                arrParameter[0] = new GPParameter("@InputIDP", id);
+                                // Child check-ins linked through InputIDP to this table's bill
+                                // are marked settled and flagged for upload (UpState 0).
+                                SqlHelper.ExecuteNonQuery(tr, "update TBCheckIn SET IsSettle=1,UpState=0 where  InputIDP = @InputIDP", arrParameter);
                             }
                             #endregion
-                            arrParameter = new GPParameter[1];
-                            arrParameter[0] = new GPParameter("@InputIDP", id);
-                            // Child check-ins linked through InputIDP to the last table processed
-                            // are marked settled and flagged for upload (UpState 0).
-                            SqlHelper.ExecuteNonQuery(tr, "update TBCheckIn SET IsSettle=1,UpState=0 where  InputIDP = @InputIDP", arrParameter);
                             if (lsUser != "" && (rdoCC.Checked || rdoJF.Checked))
                             {
                                 // Both balances are checked only after all database writes inside

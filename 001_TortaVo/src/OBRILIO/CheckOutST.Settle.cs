@@ -726,8 +726,8 @@ namespace TortaVo.OBRILIO
                                     SqlHelper.ExecuteNonQuery(tran, strCom, param);
                                 }
                             }
+                            SqlHelper.ExecuteNonQuery(tran, "update TBCheckIn SET IsSettle=1,UpState=0 where  InputIDP = @InputID", new GPParameter[] { new GPParameter("@InputID", strInputID) });
                         }
-                        SqlHelper.ExecuteNonQuery(tran, "update TBCheckIn SET IsSettle=1,UpState=0 where  InputIDP = @InputID", new GPParameter[] { new GPParameter("@InputID", strInputID) });
 
 
                         if (payTxt != "" && (rdoCC.Checked || rdoJF.Checked))
