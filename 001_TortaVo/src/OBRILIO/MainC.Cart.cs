@@ -804,7 +804,7 @@ namespace TortaVo.OBRILIO
                 lbZhaoling.Text = Convert.ToDecimal(0 - Convert.ToDecimal(txtPriceY.Text)).ToString("0.0");
             }
             else
-                lbZhaoling.Text = Convert.ToDecimal(Convert.ToDecimal(txtZhifu.Text) - Convert.ToDecimal(txtPriceY.Text)).ToString("0.0");
+                lbZhaoling.Text = Convert.ToDecimal(paid - Convert.ToDecimal(txtPriceY.Text)).ToString("0.0");
         }
 
         /// <summary>
