@@ -204,6 +204,13 @@ namespace TortaVo.Tests
             Assert.Equal("5", Scalar("SELECT SumShould FROM TBCheckIn"));
         }
 
+        /// <summary>Discount plan 1, 九折: class 5 pays 0.9.</summary>
+        private static void TenPercentOffClassFive()
+        {
+            SqlHelper.ExecuteNonQuery("INSERT INTO TBDiscountType (DiscountID,DiscountName0,DiscountName1,DiscountFlag,IsDefault,UseYn) VALUES (1,'九折','九折',0,0,0)");
+            SqlHelper.ExecuteNonQuery("INSERT INTO TBDiscountRange (DiscountID,ClassID,DiscountValue) VALUES (1,5,0.9)");
+        }
+
         [Theory]
         [InlineData("0", "22.5")]
         [InlineData("1", "23.0")]
@@ -212,8 +219,7 @@ namespace TortaVo.Tests
         public void DiscountPlanChangesTheTotalWithRounding(string rounding, string due)
         {
             Menu("1001", "牛排", 25, classID: 5, isDiscount: 1);
-            SqlHelper.ExecuteNonQuery("INSERT INTO TBDiscountType (DiscountID,DiscountName0,DiscountName1,DiscountFlag,IsDefault,UseYn) VALUES (1,'九折','九折',0,0,0)");
-            SqlHelper.ExecuteNonQuery("INSERT INTO TBDiscountRange (DiscountID,ClassID,DiscountValue) VALUES (1,5,0.9)");
+            TenPercentOffClassFive();
             using (Dialogs dialogs = new Dialogs())
             using (Modals modals = new Modals())
             {
@@ -239,8 +245,7 @@ namespace TortaVo.Tests
         {
             Menu("2000011", "猪肉", 20, isDiscount: 1);
             Menu("1001", "可乐", 5, classID: 6);
-            SqlHelper.ExecuteNonQuery("INSERT INTO TBDiscountType (DiscountID,DiscountName0,DiscountName1,DiscountFlag,IsDefault,UseYn) VALUES (1,'九折','九折',0,0,0)");
-            SqlHelper.ExecuteNonQuery("INSERT INTO TBDiscountRange (DiscountID,ClassID,DiscountValue) VALUES (1,5,0.9)");
+            TenPercentOffClassFive();
             using (Dialogs dialogs = new Dialogs())
             using (Modals modals = new Modals())
             {
